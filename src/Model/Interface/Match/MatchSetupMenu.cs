@@ -1,0 +1,6 @@
+namespace TelviRa.Model.Interface.Match
+{
+    class MatchSetupMenu
+    {
+    }
+}
