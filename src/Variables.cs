@@ -17,10 +17,10 @@ namespace TelviRa
         {
             get
             {
-                // Only Volley_Fenlafen uses the first host. Every other value, including the
+                // Only Volley_Vlaanderen uses the first host. Every other value, including the
                 // default None, falls through to the second host.
-                if (MAIN_APP_VERSION == enums.enum_app_version.Volley_Fenlafen) { return "https://www.app-host-a.example/admin/"; }
-                return "http://www.app-host-b.example/admin/";
+                if (MAIN_APP_VERSION == enums.enum_app_version.Volley_Vlaanderen) { return CrossSettings.Current.GetValueOrDefault("api_url", "https://www.app-host-a.example/admin/"); }
+                return CrossSettings.Current.GetValueOrDefault("api_url", "http://www.app-host-b.example/admin/");
             }
         }
 
@@ -29,13 +29,24 @@ namespace TelviRa
             get
             {
                 // Same host choice as api_url, applied to the v2 web API.
-                if (MAIN_APP_VERSION == enums.enum_app_version.Volley_Fenlafen) { return "https://app-host-a.example/telvira_web_api/api/"; }
-                return "https://www.app-host-b.example/telvira_web_api/api/";
+                if (MAIN_APP_VERSION == enums.enum_app_version.Volley_Vlaanderen) { return CrossSettings.Current.GetValueOrDefault("api_v2_url", "https://app-host-a.example/telvira_web_api/api/"); }
+                return CrossSettings.Current.GetValueOrDefault("api_v2_url", "https://www.app-host-b.example/telvira_web_api/api/");
             }
         }
 
         public static GameManager gm = new GameManager();
         public static ActionLogger log = new ActionLogger();
+
+        /// <summary>
+        /// Data-format version and classic flag of the loaded match (GameManager.SetAppVersionMode).
+        /// </summary>
+        public static string versionOfApp = "v1";
+        public static bool classicMode = true;
+
+        public static void Log(string message)
+        {
+            log.Log_Action(message);
+        }
         public static bool signed_in = false;
         public static string email = "";
         public static string password = "";

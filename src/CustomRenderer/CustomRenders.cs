@@ -7,7 +7,6 @@ using CustomRenderer.Android;
 using PCLCrypto;
 using System;
 using TelviRa.Model.Enums;
-using TelviRa.Resource;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using static Android.Graphics.Paint;
@@ -73,7 +72,7 @@ namespace CustomRenderer
                     // any other side is blue.
                     if (value.liberals == true)
                     {
-                        if (value.side == TelviRa.Model.Enums.enums.enum_match_round.home)
+                        if (value.side == TelviRa.Model.Enums.enums.Home_Away.Home)
                             BackgroundColor = Color.Red;
                         else
                             BackgroundColor = Color.Blue;
@@ -81,7 +80,7 @@ namespace CustomRenderer
 
                         TextColor = Color.White;
                     }
-                    else if (value.side == TelviRa.Model.Enums.enums.enum_match_round.home)
+                    else if (value.side == TelviRa.Model.Enums.enums.Home_Away.Home)
                     {
                         BackgroundColor = Color.White;
                         BorderColor = Color.Red;

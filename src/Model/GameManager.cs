@@ -149,13 +149,13 @@ namespace TelviRa.Model
             current_match.match_date = match_date;
             current_match.sports_hall = sports_hall;
             current_match.event_code = event_code;
-            current_match.home_team = home_team;
+            current_match.home_team = new TeamModel { name = home_team, side = enums.Home_Away.Home };
             current_match.home_allowed_players = home_allowed_players;
             current_match.home_allowed_officials = home_allowed_officials;
-            current_match.away_team = away_team;
+            current_match.away_team = new TeamModel { name = away_team, side = enums.Home_Away.Away };
             current_match.away_allowed_players = away_allowed_players;
             current_match.away_allowed_officials = away_allowed_officials;
-            current_match.officials = officials;
+            current_match.allowed_officials = officials;
             current_match.match_format = match_format;            
         }
 
@@ -179,8 +179,8 @@ namespace TelviRa.Model
             // TimeOfDay prints as hh:mm:ss, e.g. 14:30 on the match date gives "14:30:00".
             result.match_time = String.Format("{0}", match.match_date.TimeOfDay);
             // Formatting with {0} turns a null team name into an empty string instead of null.
-            result.home_team = String.Format("{0}",match.home_team);
-            result.away_team = String.Format("{0}",match.away_team);
+            result.home_team = String.Format("{0}",match.home_team?.name);
+            result.away_team = String.Format("{0}",match.away_team?.name);
             result.series = String.Format("{0}",match.series);
             return result;
         }
@@ -250,7 +250,7 @@ namespace TelviRa.Model
         {
             var t = new Task<MatchModel>(() =>
             {
-                return Api_Operations.Get_Match(club_matches.uuid);
+                return Api_Operations.Get_Match(club_matches.match_id);
             });
             t.Start();
             return await t;
@@ -394,6 +394,84 @@ namespace TelviRa.Model
                     Variables.gm.current_match.instance_match= new TelviRa.Model.Match.GoldenMatch();
                     break;
             }
+        }
+
+        /// <summary>
+        /// Runs the file operations (save, copy, file list, sign, zip) of the local match store.
+        /// </summary>
+        public StorageManager sm = new StorageManager();
+
+        /// <summary>
+        /// The folder of a match under the local match store, or the store itself for "". With create
+        /// the folder is made when it is missing.
+        /// </summary>
+        public string GetBasePath(string match_no, bool create = false)
+        {
+            string path = Path.Combine(File_Helper.LocalMatchStorageDirectoryPath(), match_no ?? "");
+            if (create)
+                Directory.CreateDirectory(path);
+            return path;
+        }
+
+        /// <summary>
+        /// The match file of a match (its folder holds it under the match number), or with log the
+        /// folder's debug log.
+        /// </summary>
+        public string SavePath(string match_no, bool create = false, bool log = false)
+        {
+            return Path.Combine(GetBasePath(match_no, create), log ? "debug.log" : match_no + ".xml");
+        }
+
+        /// <summary>
+        /// Reads a match file; null when it is missing or not a match.
+        /// </summary>
+        public static MatchModel QuickLoad(string path)
+        {
+            try
+            {
+                XmlSerializer xmlSer = new XmlSerializer(typeof(MatchModel));
+                using (StreamReader sr = new StreamReader(path))
+                {
+                    var match = (MatchModel)xmlSer.Deserialize(sr);
+                    match.base_path = Path.GetDirectoryName(path);
+                    return match;
+                }
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Makes the saved match of that number the current match; false when it cannot be read.
+        /// </summary>
+        public static bool Read_Match_Data(string matchno)
+        {
+            var match = Variables.gm.Return_Match_Object(matchno);
+            if (match == null)
+                return false;
+            Variables.gm.current_match = match;
+            Variables.gm.matchLocalFilePath = match.base_path;
+            return true;
+        }
+
+        /// <summary>
+        /// The saved match of that number (its folder uses the file form of the number), or null.
+        /// </summary>
+        public MatchModel Return_Match_Object(string match_no)
+        {
+            string file_no = match_no.Replace("/", "-");
+            return QuickLoad(SavePath(file_no));
+        }
+
+        /// <summary>
+        /// Saves o to path through the storage manager, or with no object copies the file at path;
+        /// with backup the file also goes to the backup folder.
+        /// </summary>
+        public void Save_Using_Manager(string path, object o, bool backup)
+        {
+            sm.Run(o == null ? Run_Type.Copy : Run_Type.Save, path, o, backup);
         }
 
         public enums.mode eGameMode { get; set; }

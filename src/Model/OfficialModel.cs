@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using TelviRa.Validation;
 using System.Runtime.CompilerServices;
-using TelviRa.ViewModel;
 using TelviRa.Experimental;
 using System.Collections;
 using TelviRa.Helper;

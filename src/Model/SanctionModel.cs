@@ -35,13 +35,13 @@ namespace TelviRa.Model
             // With no current match or set, the stored ban flags stay as they were.
             if(match != null && match.current_set != null)
             {
-                // Relies on the enum's declared order: cards from Red through Red_2nd_set bar the
+                // Relies on the enum's declared order: cards from Red through Red_Yellow_2 (expulsion) bar the
                 // person only while the sanction's set is the match's current set.
-                if (card >= enums.enum_player_cards.Red && card <= enums.enum_player_cards.Red_2nd_set && set == match.current_set_id)
+                if (card >= enums.enum_player_cards.Red && card <= enums.enum_player_cards.Red_Yellow_2 && set == match.current_set_id)
                 {
                     set_ban = true;
                 }
-                else if (card > enums.enum_player_cards.Red_2nd_set)
+                else if (card > enums.enum_player_cards.Red_Yellow_2)
                 {
                     match_ban = true;
                     set_ban = true;

@@ -26,10 +26,10 @@ namespace TelviRa.Model
 
         SanctionModel team_sanction { get; set; }
 
-        [TypeConverter(typeof(ExpandableObjectConverter))]
+        [System.ComponentModel.TypeConverter(typeof(ExpandableObjectConverter))]
         public ObservableCollection<PlayerModel> players { get; set; }
 
-        [TypeConverter(typeof(ExpandableObjectConverter))]
+        [System.ComponentModel.TypeConverter(typeof(ExpandableObjectConverter))]
         public ObservableCollection<OfficialModel> officials { get; set; }
         public int rank { get; set; }
 

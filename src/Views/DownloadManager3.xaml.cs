@@ -3,7 +3,6 @@ using TelviRa.Model;
 
 using TelviRa.Helper;
 using TelviRa.Exceptions;
-using TelviRa.CustomRenderer;
 using TelviRa.Model.Enums;
 
 using Xamarin.Forms;

@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using CustomRenderer;
 using TelviRa.Helper;
-using TelviRa.Resources;
 using TelviRa.Model.Interface;
 using TelviRa.Model.Api.v2.Model.Match;
 using TelviRa.Model.Api.v2;

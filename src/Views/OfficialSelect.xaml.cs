@@ -2,7 +2,6 @@ using CustomRenderer;
 using System;
 using TelviRa.Model;
 using TelviRa.Model.Enums;
-using TelviRa.Model.Notifications;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -38,7 +37,7 @@ namespace TelviRa.Views
             InitializeComponent();
             this.team = team;
             // Any value other than HOME shows the away team.
-            if (team == enums.Home_Away.HOME)
+            if (team == enums.Home_Away.Home)
             {
                 this.ViewOfficials.ItemsSource = Variables.gm.current_match.home_team.officials;
                 // The subtitle is appended with no separator, so the caller supplies any leading

@@ -53,7 +53,7 @@ namespace TelviRa.Views
         lblTitle.Text = Title;
       }
 
-      if (side == enums.Home_Away.home)
+      if (side == enums.Home_Away.Home)
       {
         lblTeam.Text = Variables.gm.current_match.match_information.home_team.ToString();
       }

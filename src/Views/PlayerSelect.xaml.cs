@@ -53,7 +53,7 @@ namespace TelviRa.Views
                 quick_pick = true;
                 cmdOK.IsVisible = false;
             }
-            if (this.team == enums.Home_Away.HOME)
+            if (this.team == enums.Home_Away.Home)
             {
                 ViewHomeTeamPlayersAvailable.ItemsSource = im.Available_home_team_players.OrderBy(n => n.shirt_number);
                 lblTitle.Text = im.mm.home_team.name + subttitle;

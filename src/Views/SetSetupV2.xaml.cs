@@ -1,3 +1,5 @@
+using TelviRa.Converter;
+using CustomRenderer;
 using System;
 using TelviRa.ResX;
 using TelviRa.Model.Interface;
@@ -424,6 +426,310 @@ namespace TelviRa.Views
                     Navigation.PushModalAsync(modalPage);
                 }
             }
+        }
+
+        private FlatButton cmdShowRoster;
+        private Label lblHomeTeamName;
+        private VolleyButton HomePos1;
+        private VolleyButton HomePos2;
+        private VolleyButton HomePos3;
+        private VolleyButton HomePos4;
+        private VolleyButton HomePos5;
+        private VolleyButton HomePos6;
+        private Label lblAwayTeamName;
+        private VolleyButton AwayPos1;
+        private VolleyButton AwayPos2;
+        private VolleyButton AwayPos3;
+        private VolleyButton AwayPos4;
+        private VolleyButton AwayPos5;
+        private VolleyButton AwayPos6;
+        private FlatButton Cmd5Players;
+        private FlatButton Cmd6Players;
+        private Label lblteamselection;
+        private FlatButton cmdHomeTeamServer;
+        private FlatButton cmdHomeTeamRecieve;
+        private FlatButton cmdHomeTeamSideA;
+        private FlatButton cmdHomeTeamSideB;
+        private FlatButton cmdSelectOk;
+        private FlatButton CmdMatchSignOff;
+        private FlatButton cmdHomePlayers;
+        private FlatButton cmdAwayPlayers;
+        private FlatButton cmdConfirmSet;
+        private FlatButton cmdUndo;
+
+        private void InitializeComponent()
+        {
+            var showHideConverter = new ShowHideConverter();
+            Resources = new ResourceDictionary();
+            Resources.Add("ShowHideConverter", showHideConverter);
+            BackgroundColor = Color.White;
+
+            var templateView = new ContentView
+            {
+                ControlTemplate = (ControlTemplate)FindResource("TitleMenuOKCancelContentPage")
+            };
+
+            var mainLayout = new StackLayout
+            {
+                Margin = new Thickness(10, 2, 10, 2),
+                BackgroundColor = Color.AliceBlue,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.StartAndExpand
+            };
+
+            cmdShowRoster = CreateFlatButton("SetSetupButtonStyleLightGreen", "Show Roster");
+            cmdShowRoster.Clicked += cmdShowRoster_Click;
+            mainLayout.Children.Add(cmdShowRoster);
+
+            // Court positions of both teams
+            var positionsLayout = new StackLayout
+            {
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                Orientation = StackOrientation.Horizontal,
+                VerticalOptions = LayoutOptions.FillAndExpand
+            };
+            positionsLayout.SetBinding(VisualElement.IsVisibleProperty, "enable_interface_selection4");
+
+            var positionsGrid = new Grid
+            {
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.FillAndExpand
+            };
+            positionsGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            positionsGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(50, GridUnitType.Star) });
+            positionsGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(50, GridUnitType.Star) });
+
+            var homeLayout = new StackLayout
+            {
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                Orientation = StackOrientation.Vertical,
+                VerticalOptions = LayoutOptions.FillAndExpand
+            };
+            lblHomeTeamName = CreateLabel(NamedSize.Medium, Translate("SS_LBL_SELECTION_HOME"));
+            lblHomeTeamName.HeightRequest = 50;
+            homeLayout.Children.Add(lblHomeTeamName);
+
+            var homeGrid = CreatePositionGrid();
+            HomePos5 = CreatePositionButton("V", "SetButtonRed");
+            homeGrid.Children.Add(HomePos5, 0, 0);
+            HomePos6 = CreatePositionButton("VI", "SetButtonRed");
+            homeGrid.Children.Add(HomePos6, 0, 1);
+            HomePos1 = CreatePositionButton("I", "SetButtonRed");
+            HomePos1.BorderWidth = 4;
+            homeGrid.Children.Add(HomePos1, 0, 2);
+            HomePos4 = CreatePositionButton("IV", "SetButtonRed");
+            homeGrid.Children.Add(HomePos4, 1, 0);
+            HomePos3 = CreatePositionButton("III", "SetButtonRed");
+            homeGrid.Children.Add(HomePos3, 1, 1);
+            HomePos2 = CreatePositionButton("II", "SetButtonRed");
+            homeGrid.Children.Add(HomePos2, 1, 2);
+            homeLayout.Children.Add(homeGrid);
+            positionsGrid.Children.Add(homeLayout, 0, 0);
+
+            var awayLayout = new StackLayout
+            {
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                Orientation = StackOrientation.Vertical,
+                VerticalOptions = LayoutOptions.FillAndExpand
+            };
+            lblAwayTeamName = CreateLabel(NamedSize.Medium, "Make Selection for Home Team");
+            lblAwayTeamName.HeightRequest = 50;
+            awayLayout.Children.Add(lblAwayTeamName);
+
+            var awayGrid = CreatePositionGrid();
+            AwayPos2 = CreatePositionButton("II", "SetButtonBlue");
+            awayGrid.Children.Add(AwayPos2, 0, 0);
+            AwayPos3 = CreatePositionButton("III", "SetButtonBlue");
+            awayGrid.Children.Add(AwayPos3, 0, 1);
+            AwayPos4 = CreatePositionButton("IV", "SetButtonBlue");
+            awayGrid.Children.Add(AwayPos4, 0, 2);
+            AwayPos1 = CreatePositionButton("I", "SetButtonBlue");
+            AwayPos1.BorderWidth = 4;
+            awayGrid.Children.Add(AwayPos1, 1, 0);
+            AwayPos6 = CreatePositionButton("VI", "SetButtonBlue");
+            awayGrid.Children.Add(AwayPos6, 1, 1);
+            AwayPos5 = CreatePositionButton("V", "SetButtonBlue");
+            awayGrid.Children.Add(AwayPos5, 1, 2);
+            awayLayout.Children.Add(awayGrid);
+            positionsGrid.Children.Add(awayLayout, 1, 0);
+
+            positionsLayout.Children.Add(positionsGrid);
+            mainLayout.Children.Add(positionsLayout);
+
+            // Number of players
+            var playersCountLayout = CreateSection("enable_interface_noplayers");
+            playersCountLayout.Children.Add(CreateLabel(NamedSize.Default, "Mumber of players"));
+            Cmd5Players = CreateFlatButton("SetSetupButtonStyleLightGreen", "5");
+            Cmd5Players.Clicked += Cmd5Players_Clicked;
+            playersCountLayout.Children.Add(Cmd5Players);
+            Cmd6Players = CreateFlatButton("SetSetupButtonStyleLightGreen", "6");
+            Cmd6Players.Clicked += Cmd6Players_Clicked;
+            playersCountLayout.Children.Add(Cmd6Players);
+            mainLayout.Children.Add(playersCountLayout);
+
+            // Serve / receive and side of the home team
+            var selectionLayout = CreateSection("enable_interface_selection1");
+            lblteamselection = CreateLabel(NamedSize.Medium, Translate("SS_LBL_SELECTION_HOME"));
+            selectionLayout.Children.Add(lblteamselection);
+            selectionLayout.Children.Add(CreateLabel(NamedSize.Default, Translate("SS_LBL_SERVE_RECIVE")));
+
+            cmdHomeTeamServer = CreateFlatButton("SetSetupButtonStyleLightGreen", Translate("SS_LBL_SERVE"));
+            cmdHomeTeamServer.SetBinding(FlatButton.CheckedProperty, new Binding("enable_interface_home_team_server_tick", converter: showHideConverter));
+            cmdHomeTeamServer.Clicked += cmdHomeTeamServer_Clicked;
+            selectionLayout.Children.Add(cmdHomeTeamServer);
+
+            cmdHomeTeamRecieve = CreateFlatButton("SetSetupButtonStyleLightGreen", Translate("SS_LBL_RECIVE"));
+            cmdHomeTeamRecieve.SetBinding(FlatButton.CheckedProperty, new Binding("enable_interface_home_team_receive_tick", converter: showHideConverter));
+            cmdHomeTeamRecieve.Clicked += cmdHomeTeamRecieve_Clicked;
+            selectionLayout.Children.Add(cmdHomeTeamRecieve);
+
+            selectionLayout.Children.Add(CreateLabel(NamedSize.Default, Translate("SS_LBL_SIDE")));
+
+            cmdHomeTeamSideA = CreateFlatButton("SetSetupButtonStyleLightBlue", Translate("SS_LBL_SIDEA"));
+            cmdHomeTeamSideA.SetBinding(FlatButton.CheckedProperty, new Binding("enable_interface_home_team_SideA_tick", converter: showHideConverter));
+            cmdHomeTeamSideA.Clicked += cmdHomeTeamSideA_Clicked;
+            selectionLayout.Children.Add(cmdHomeTeamSideA);
+
+            cmdHomeTeamSideB = CreateFlatButton("SetSetupButtonStyleLightBlue", Translate("SS_LBL_SIDEB"));
+            cmdHomeTeamSideB.SetBinding(FlatButton.CheckedProperty, new Binding("enable_interface_home_team_SideB_tick", converter: showHideConverter));
+            cmdHomeTeamSideB.Clicked += cmdHomeTeamSideB_Clicked;
+            selectionLayout.Children.Add(cmdHomeTeamSideB);
+
+            cmdSelectOk = CreateFlatButton("SetSetupButtonStyleLightGreen", Translate("MSG_OK"));
+            cmdSelectOk.SetBinding(VisualElement.IsVisibleProperty, "enable_interface_send_recive_ok");
+            cmdSelectOk.Clicked += cmdSelectOk_Clicked;
+            selectionLayout.Children.Add(cmdSelectOk);
+            mainLayout.Children.Add(selectionLayout);
+
+            // Sign off
+            var signOffLayout = CreateSection("enable_interface_selection2");
+            signOffLayout.Children.Add(CreateLabel(NamedSize.Default, Translate("MSG_CONFIRM")));
+            CmdMatchSignOff = CreateFlatButton("SetSetupButtonStyleLightGreen", Translate("MSG_SIGN_OFF"));
+            CmdMatchSignOff.Clicked += CmdMatchSignOff_Clicked;
+            signOffLayout.Children.Add(CmdMatchSignOff);
+            mainLayout.Children.Add(signOffLayout);
+
+            // Player selection
+            var playerSelectLayout = CreateSection("enable_interface_selection3");
+            var lblSelectPlayers = CreateLabel(NamedSize.Default, "Select Players");
+            lblSelectPlayers.VerticalOptions = LayoutOptions.Start;
+            playerSelectLayout.Children.Add(lblSelectPlayers);
+
+            cmdHomePlayers = CreateFlatButton("SetSetupButtonStyleLightGreen", Translate("SS_LBL_HOME_PLAYERS"));
+            cmdHomePlayers.Image = "ic_action_add_bench_blue.png";
+            cmdHomePlayers.VerticalOptions = LayoutOptions.Start;
+            cmdHomePlayers.SetBinding(VisualElement.IsVisibleProperty, "enable_interface_home_team_player_select");
+            cmdHomePlayers.Clicked += cmdHomePlayers_Clicked;
+            playerSelectLayout.Children.Add(cmdHomePlayers);
+
+            cmdAwayPlayers = CreateFlatButton("SetSetupButtonStyleLightBlue", Translate("SS_LBL_VISITOR_PLAYERS"));
+            cmdAwayPlayers.Image = "ic_action_add_bench_blue.png";
+            cmdAwayPlayers.VerticalOptions = LayoutOptions.Start;
+            cmdAwayPlayers.SetBinding(VisualElement.IsVisibleProperty, "enable_interface_away_team_player_select");
+            cmdAwayPlayers.Clicked += cmdAwayPlayers_Clicked;
+            playerSelectLayout.Children.Add(cmdAwayPlayers);
+            mainLayout.Children.Add(playerSelectLayout);
+
+            // Confirm set
+            var confirmLayout = CreateSection("enable_interface_selection4");
+            confirmLayout.Children.Add(CreateLabel(NamedSize.Default, "Confirm"));
+            cmdConfirmSet = CreateFlatButton("SetSetupButtonStyleLightGreen", Translate("MSG_CONFIRM"));
+            cmdConfirmSet.Clicked += cmdConfirmSet_Clicked;
+            confirmLayout.Children.Add(cmdConfirmSet);
+            mainLayout.Children.Add(confirmLayout);
+
+            cmdUndo = CreateFlatButton("SetSetupButtonStyleLightRed", Translate("MSG_UNDO"));
+            cmdUndo.SetBinding(VisualElement.IsVisibleProperty, "enable_interface_undo_button");
+            cmdUndo.Clicked += cmdUndo_Clicked;
+            mainLayout.Children.Add(cmdUndo);
+
+            templateView.Content = mainLayout;
+            Content = templateView;
+        }
+
+        private object FindResource(string key)
+        {
+            // Page resources are checked first, so a key added to this page's dictionary overrides
+            // the application-wide one.
+            if (Resources != null && Resources.TryGetValue(key, out object value))
+                return value;
+            // If the key is in neither dictionary, the application indexer throws instead of
+            // returning null.
+            return Application.Current.Resources[key];
+        }
+
+        private static string Translate(string key)
+        {
+            // ProvideValue gets a null service provider, so the extension is only usable here
+            // while it does not read from the provider.
+            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+        }
+
+        private static Label CreateLabel(NamedSize fontSize, string text)
+        {
+            return new Label
+            {
+                Margin = new Thickness(0),
+                FontSize = Device.GetNamedSize(fontSize, typeof(Label)),
+                Text = text
+            };
+        }
+
+        /// <summary>
+        /// Each section's visibility follows a boolean view-model property, so the view model
+        /// decides which step of the setup is shown.
+        /// </summary>
+        private static StackLayout CreateSection(string visibilityPath)
+        {
+            var section = new StackLayout { VerticalOptions = LayoutOptions.StartAndExpand };
+            section.SetBinding(VisualElement.IsVisibleProperty, visibilityPath);
+            return section;
+        }
+
+        private FlatButton CreateFlatButton(string styleKey, string text)
+        {
+            return new FlatButton
+            {
+                Style = (Style)FindResource(styleKey),
+                Text = text,
+                TextColor = Color.Black
+            };
+        }
+
+        private static Grid CreatePositionGrid()
+        {
+            var grid = new Grid
+            {
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.FillAndExpand
+            };
+            // Three auto-height rows by two equal star columns, matching the (column, row) cells
+            // 0..1 and 0..2 used for the six position buttons.
+            grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(50, GridUnitType.Star) });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(50, GridUnitType.Star) });
+            return grid;
+        }
+
+        /// <summary>
+        /// Position buttons start hidden; only the bound section around them controls when the grid
+        /// is visible, not the buttons themselves.
+        /// </summary>
+        private VolleyButton CreatePositionButton(string smallText, string styleKey)
+        {
+            var button = new VolleyButton
+            {
+                HeightRequest = 50,
+                IsVisible = false
+            };
+            // The sanction starts at None so no card is shown before a player is assigned to the
+            // position.
+            button.SetValue(VolleyButton.SanctionProperty, enums.enum_player_cards.None);
+            button.SetValue(VolleyButton.SmallTextProperty, smallText);
+            button.Style = (Style)FindResource(styleKey);
+            return button;
         }
     }
 }

@@ -7,7 +7,6 @@ using TelviRa.Model.Interface;
 using System.Collections.ObjectModel;
 using TelviRa.Views.Alerts;
 using TelviRa.Views.Dialog;
-using TelviRa.Model.Dialog;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using System.Threading.Tasks;
@@ -321,11 +320,11 @@ namespace TelviRa.Views
 
         private bool Check_Swap_Exceeded(enums.Home_Away side, PlayerModel selected_player, enums.enum_player_cards sanction)
         {
-            // At 6 or more substitutions, a sanction above Penalty goes to the forfeit
+            // At 6 or more substitutions, a sanction above a penalty (Red) goes to the forfeit
             // confirmation; anything else is just refused. Both return false, so the caller stops.
             if (sf.mm.current_set.Player_Swap_Count(side) >= 6)
             {
-                if (sanction > enums.enum_player_cards.Penalty)
+                if (sanction > enums.enum_player_cards.Red)
                 {
                     Display_Other_Team_Will_Win(side, selected_player, sanction);
                     return false;

@@ -8,7 +8,6 @@ using Rg.Plugins.Popup.Services;
 
 using TelviRa.Helper;
 using TelviRa.Model;
-using TelviRa.Model.Dialog;
 using TelviRa.Model.Enums;
 using TelviRa.Model.Interface;
 using TelviRa.Views.Alerts;

@@ -8,9 +8,6 @@ using TelviRa.Model;
 using TelviRa.Model.Enums;
 using TelviRa.Model.Interface;
 using TelviRa.Views.Alerts;
-using TelviRa.Views.Common;
-using TelviRa.Views.Helper;
-using TelviRa.Views.Menu;
 using Xamarin.Forms;
 
 namespace TelviRa.Views

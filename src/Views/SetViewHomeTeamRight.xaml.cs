@@ -247,7 +247,7 @@ namespace TelviRa.Views
         /// </summary>
         private string GetScore(Model.UndoItem data)
         {
-            if(sf.mm.current_set.left_side_team == enums.Team_Side.MatchSetTeamA)
+            if(sf.mm.current_set.left_side_team == enums.Home_Away.Home)
                 return data.home_score + ":" + data.away_score;
             else
                 return data.away_score + ":" + data.home_score;
@@ -258,7 +258,7 @@ namespace TelviRa.Views
         /// </summary>
         private TextAlignment GetUndoAlign(enums.Home_Away side)
         {
-            if (sf.mm.current_set.left_side_team == enums.Team_Side.MatchSetTeamA)
+            if (sf.mm.current_set.left_side_team == enums.Home_Away.Home)
             {
                 if (side == enums.Home_Away.Home)
                     return TextAlignment.Start;
@@ -283,7 +283,7 @@ namespace TelviRa.Views
         /// </summary>
         private Color GetUndoColor (enums.Home_Away side)
         {
-            if (sf.mm.current_set.left_side_team == enums.Team_Side.MatchSetTeamA)
+            if (sf.mm.current_set.left_side_team == enums.Home_Away.Home)
             {
                 if (side == enums.Home_Away.Home)
                     return Color.Red;

@@ -96,7 +96,7 @@ namespace TelviRa.Views
                 if (item.GetType() == typeof(PlayerModel))
                 {
                     PlayerModel p = (PlayerModel)item;
-                    if (p.side == TeamSides.Home)
+                    if (p.side == TelviRa.Model.Enums.enums.Home_Away.Home)
                     {
                         AddPlayer(p, mm.home_team.name + " Captain SignOff", "Home Captain");
 
@@ -110,7 +110,7 @@ namespace TelviRa.Views
                 else
                 {
                     OfficialModel p = (OfficialModel)item;
-                    if (p.side == TeamSides.Home)
+                    if (p.side == TelviRa.Model.Enums.enums.Home_Away.Home)
                     {
                         AddOfficials(p, mm.home_team.name, "Home");
                     }

@@ -7,10 +7,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using SignaturePad.Forms;
 using TelviRa.Model.Enums;
-using TelviRa.Model.db;
-using TelviRa.Model.Json;
-using TelviRa.Model.model;
-using TelviRa.Services;
 using TelviRa.Helper;
 
 namespace TelviRa.Views {

@@ -1,5 +1,4 @@
 using TelviRa.Base;
-using TelviRa.Resx;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

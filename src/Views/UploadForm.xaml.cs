@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using TelviRa.Model;
 using TelviRa;
-using TelviRa.Views.Logon;
 using CustomRenderer;
 using System.IO;
 using TelviRa.Model.Api.v2;

@@ -5,7 +5,6 @@ using Xamarin.Forms.Platform.Android;
 using Android.Util;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using VolleyButtonApp.CustomRenderers;
 
 namespace CustomRenderer.Android
 {

@@ -8,7 +8,6 @@ using Android.Util;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Views;
-using VolleyButtonApp.CustomRenderers;
 using TelviRa.Model.Enums;
 
 //https://developer.xamarin.com/guides/xamarin-forms/custom-renderer/button/

@@ -203,6 +203,27 @@ namespace TelviRa.Model.Enums
             delete_home_official
         }
 
+        /// <summary>
+        /// Where an injured player stood: on court, or the first / second libero slot (Config.Lpos).
+        /// </summary>
+        public enum Injured_From
+        {
+            None,
+            Court,
+            Lf11,
+            Lf12
+        }
+
+        public enum mode
+        {
+            None
+        }
+
+        public enum event_code
+        {
+            None
+        }
+
         public enum enum_app_version
         {
             None,

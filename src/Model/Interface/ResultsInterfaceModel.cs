@@ -1,5 +1,4 @@
 using System;
-using TelviRa.Common;
 using static TelviRa.Model.Enums.enums;
 
 namespace TelviRa.Model.Interface

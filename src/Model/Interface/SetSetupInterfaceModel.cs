@@ -527,7 +527,7 @@ namespace TelviRa.Model.Interface
             full_away_team_name = "Away Team:\r\n " + mm.away_team.name;
             form_instructions = "Select the team that won the toss";
             //set Sides
-            if (mm.current_set.home_team_side == Team_Side.TeamA)
+            if (mm.current_set.home_team_side == Team_Side.A)
             {
                 home_team_side = "Team A";
                 away_team_side = "Team B";
@@ -537,7 +537,7 @@ namespace TelviRa.Model.Interface
                 home_team_side = "Team B";
                 away_team_side = "Team A";
             }
-            if (mm.current_set.home_team_server_receive == Server_Receive.Server)
+            if (mm.current_set.home_team_server_receive == Server_Receive.Serve)
             {
                 home_team_serve_recieve = "Server";
                 away_team_serve_recieve = "Receive ";

@@ -2,11 +2,8 @@ using System;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using TelviRa.Global;
-using TelviRa.Comon;
 
 using TelviRa.Model;
-using TelviRa.Global.Methods;
 
 namespace TelviRa.Views.Alerts
 {

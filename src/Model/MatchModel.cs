@@ -1,0 +1,268 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.IO;
+using System.Xml.Serialization;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using TelviRa.Model.Enums;
+using static TelviRa.Model.Enums.enums;
+using TelviRa.Validation;
+using Xamarin.Forms;
+
+namespace TelviRa.Model
+{
+    /// <summary>
+    /// Reference to the match's banner image on the cloud store.
+    /// </summary>
+    public class BannerFile
+    {
+        public string uuid { get; set; }
+    }
+
+    public class MatchModel
+    {
+        /// <summary>
+        /// A new match: two empty teams, no officials, the five sets of a match and the first set
+        /// current.
+        /// </summary>
+        public MatchModel()
+        {
+            home_team = new TeamModel { side = Home_Away.Home };
+            away_team = new TeamModel { side = Home_Away.Away };
+            clear_All_Sets();
+        }
+
+        public int allowed_officials { get; set; }
+        public ObservableCollection<Comment> all_comments { get; set; }
+        public string apiversion { get; set; }
+        public string app_build_version { get; set; }
+        public int AvailableLinesmanCount { get; set; }
+        public int AvailableObserverCount { get; set; }
+        public int AvailableOfficialCount { get; set; }
+        public int AvailableRefereeCount { get; set; }
+        public int away_allowed_officials { get; set; }
+        public int away_allowed_players { get; set; }
+        public bool away_blocked_lib { get; set; }
+        public int away_match_point { get; set; }
+        public TeamModel away_team { get; set; }
+        public string away_team_captain_sig { get; set; }
+        public bool away_team_captain_sig_validated { get; set; }
+        public string away_team_coach_sig { get; set; }
+        public bool away_team_coach_sig_validated { get; set; }
+        public bool away_team_has_coach { get; set; }
+        public ObservableCollection<PlayerModel> away_team_libero_players { get; set; }
+        [XmlIgnore, JsonIgnore]
+        public ObservableCollection<PlayerModel> away_team_players { get { return away_team.players; } }
+        public ObservableCollection<PlayerModel> away_team_players_Available { get; set; }
+        public int away_team_wins { get; set; }
+        public BannerFile banner_file_name { get; set; }
+        public string base_path { get; set; }
+        public void Calc_Players_Playing(bool refresh_data = false, bool active_side = false)
+        {
+            throw new NotImplementedException();
+        }
+        public bool Can_Sign_Off()
+        {
+            throw new NotImplementedException();
+        }
+        /// <summary>
+        /// Five new sets (the most a match has), numbered 0 to 4, with the first one current.
+        /// </summary>
+        public void clear_All_Sets()
+        {
+            set_model = new SetModel[5];
+            for (int i = 0; i < set_model.Length; i++)
+                set_model[i] = new SetModel { set_id = i };
+            current_set_id = 0;
+        }
+        public void Clear_All_Team_Player_Pos(Home_Away side)
+        {
+            throw new NotImplementedException();
+        }
+        public void Clear_Match_Signoff()
+        {
+            throw new NotImplementedException();
+        }
+        public string cloud_build_version { get; set; }
+        public ObservableCollection<Comment> comments { get; set; } = new ObservableCollection<Comment>();
+        public int Count_Away_Team_Sanctions_For_Set(int set)
+        {
+            throw new NotImplementedException();
+        }
+        public int Count_Home_Team_Sanctions_For_Set(int set)
+        {
+            throw new NotImplementedException();
+        }
+        [XmlIgnore, JsonIgnore]
+        public SetModel current_set { get { return set_model[current_set_id]; } }
+        public int current_set_id { get; set; }
+        public Home_Away default_win { get; set; }
+        public string event_code { get; set; }
+        [XmlIgnore, JsonIgnore]
+        public SetModel first_set { get { return set_model[0]; } }
+        public List<SanctionModel> Get_Away_Team_Player_Sanction_History(string player)
+        {
+            throw new NotImplementedException();
+        }
+        public ObservableCollection<PlayerModel> Get_BenchPlayers(Home_Away side, Bench_Select select, int set_id = -1)
+        {
+            throw new NotImplementedException();
+        }
+        public SetModel Get_Current_Set()
+        {
+            return current_set;
+        }
+        public List<SanctionModel> Get_Home_Team_Player_Sanction_History(string player)
+        {
+            throw new NotImplementedException();
+        }
+        public List<SanctionModel> Get_Home_Team_Sanction_History()
+        {
+            throw new NotImplementedException();
+        }
+        public PlayerModel get_team_players_from_id(Home_Away side, string id)
+        {
+            throw new NotImplementedException();
+        }
+        public PlayerModel Get_Team_Players_From_Pos(Home_Away side, int pos)
+        {
+            throw new NotImplementedException();
+        }
+        public SanctionModel Get_Top_Away_Team_Sanction()
+        {
+            throw new NotImplementedException();
+        }
+        public SanctionModel Get_Top_Home_Team_Sanction()
+        {
+            throw new NotImplementedException();
+        }
+        public SanctionModel Get_Top_Team_Player_Sanction(Home_Away side, string player_id, bool b)
+        {
+            throw new NotImplementedException();
+        }
+        public int home_allowed_officials { get; set; }
+        public int home_allowed_players { get; set; }
+        public bool home_blocked_lib { get; set; }
+        public int home_match_point { get; set; }
+        public TeamModel home_team { get; set; }
+        public string home_team_captain_sig { get; set; }
+        public bool home_team_captain_sig_validated { get; set; }
+        public string home_team_coach_sig { get; set; }
+        public bool home_team_coach_sig_validated { get; set; }
+        public bool home_team_has_coach { get; set; }
+        public ObservableCollection<PlayerModel> home_team_libero_players { get; set; }
+        [XmlIgnore, JsonIgnore]
+        public ObservableCollection<PlayerModel> home_team_players { get { return home_team.players; } }
+        public ObservableCollection<PlayerModel> home_team_players_Available { get; set; }
+        public int home_team_wins { get; set; }
+        public TelviRa.Model.Match.MatchFormat instance_match { get; set; }
+        public bool Is_Captain_On_Court(Home_Away side)
+        {
+            throw new NotImplementedException();
+        }
+        public bool? Is_Classic_App { get; set; }
+        public bool Is_Field_Captain_On_Court(Home_Away side)
+        {
+            throw new NotImplementedException();
+        }
+        public bool IsLite { get; set; }
+        public int lite_no_matches { get; set; }
+        public SetModel Load_Setup_Set(string state_path, int counter)
+        {
+            throw new NotImplementedException();
+        }
+        public bool match_3_set_match { get; set; }
+        public bool match_away_team_officials_setup_complete { get; set; }
+        public bool match_away_team_setup_complete { get; set; }
+        public bool match_completed { get; set; }
+        [XmlIgnore, JsonIgnore]
+        public DateTime match_date { get { return match_information.Match_Date_Time; } set { match_information.Match_Date_Time = value; } }
+        public match_format match_format { get; set; }
+        public bool match_home_team_officials_setup_complete { get; set; }
+        public bool match_home_team_setup_complete { get; set; }
+        public MatchInformation match_information { get; set; } = new MatchInformation();
+        public string match_name { get; set; }
+        /// <summary>
+        /// The match number, kept in match_information.Match_Number.
+        /// </summary>
+        [XmlIgnore, JsonIgnore]
+        public string match_no { get { return match_information.Match_Number; } set { match_information.Match_Number = value; } }
+        public bool match_officials_setup_complete { get; set; }
+        public bool match_setup_complete { get; set; }
+        public bool Match_SignedOff()
+        {
+            throw new NotImplementedException();
+        }
+        public bool match_signoff_complete { get; set; }
+        public bool match_stared { get; set; }
+        public bool match_uploaded { get; set; }
+        public int number_of_players { get; set; }
+        public string object_id { get; set; }
+        public ObservableCollection<OfficialModel> officials { get; set; } = new ObservableCollection<OfficialModel>();
+        public bool Players_on_Court_Full(Home_Away side)
+        {
+            throw new NotImplementedException();
+        }
+        public void Remove_Banned_Players_Current_Set(Home_Away side)
+        {
+            throw new NotImplementedException();
+        }
+        public void Remove_Duplicate_Captains_On_Court(Home_Away side)
+        {
+            throw new NotImplementedException();
+        }
+        public void Rotate_Players_AntiClockwise(Home_Away side)
+        {
+            throw new NotImplementedException();
+        }
+        public void Rotate_Players_Clockwise(Home_Away side)
+        {
+            throw new NotImplementedException();
+        }
+        /// <summary>
+        /// Writes the match as XML to path, by default the match file in its folder
+        /// (GameManager.SavePath of File_Match_Number), and keeps the folder in base_path. With backup
+        /// the file is also copied to the backup folder.
+        /// </summary>
+        public void Save(string path = "", bool backup = true, string note = "", object callback = null, bool saveAll = false)
+        {
+            if (string.IsNullOrEmpty(path))
+                path = Variables.gm.SavePath(match_information.File_Match_Number, true);
+            base_path = Path.GetDirectoryName(path);
+            Directory.CreateDirectory(base_path);
+            XmlSerializer xmlSer = new XmlSerializer(typeof(MatchModel));
+            using (StreamWriter sw = new StreamWriter(path))
+            {
+                xmlSer.Serialize(sw, this);
+            }
+            if (backup)
+                Variables.gm.Save_Using_Manager(path, null, backup);
+        }
+        [XmlIgnore, JsonIgnore]
+        public string series { get { return match_information.series; } set { match_information.series = value; } }
+        public void Set_Field_Captain(Home_Away side, PlayerModel p)
+        {
+            throw new NotImplementedException();
+        }
+        public SetModel[] set_model { get; set; }
+        public void Set_Team_Player_Pos(Home_Away side, PlayerModel p, int pos)
+        {
+            throw new NotImplementedException();
+        }
+        public TeamModel Side(Home_Away side)
+        {
+            return side == Home_Away.Home ? home_team : away_team;
+        }
+        [XmlIgnore, JsonIgnore]
+        public string sports_hall { get { return match_information.Location_Name; } set { match_information.Location_Name = value; } }
+        public bool Uploaded { get; set; }
+        public string uploadedby { get; set; }
+        public ValidationResults ValidateOfficials()
+        {
+            throw new NotImplementedException();
+        }
+    }
+}
