@@ -90,11 +90,11 @@ namespace TelviRa.Model
         public ObservableCollection<Comment> comments { get; set; } = new ObservableCollection<Comment>();
         public int Count_Away_Team_Sanctions_For_Set(int set)
         {
-            throw new NotImplementedException();
+            return set_model[set].away_team_sanctions.Count;
         }
         public int Count_Home_Team_Sanctions_For_Set(int set)
         {
-            throw new NotImplementedException();
+            return set_model[set].home_team_sanctions.Count;
         }
         [XmlIgnore, JsonIgnore]
         public SetModel current_set { get { return set_model[current_set_id]; } }
@@ -105,11 +105,63 @@ namespace TelviRa.Model
         public SetModel first_set { get { return set_model[0]; } }
         public List<SanctionModel> Get_Away_Team_Player_Sanction_History(string player)
         {
-            throw new NotImplementedException();
+            return Sanctions(Home_Away.Away).Where(n => n.id == player).ToList();
         }
+        public List<SanctionModel> Get_Away_Team_Sanction_History()
+        {
+            return Sanctions(Home_Away.Away).Where(n => string.IsNullOrEmpty(n.id)).ToList();
+        }
+        /// <summary>
+        /// Every sanction of one team over the match's sets, oldest first.
+        /// </summary>
+        private IEnumerable<SanctionModel> Sanctions(Home_Away side, int set_id = -1)
+        {
+            return set_model.Where(n => n != null && (set_id < 0 || n.set_id == set_id))
+                .SelectMany(n => side == Home_Away.Home ? n.home_team_sanctions : n.away_team_sanctions);
+        }
+        /// <summary>
+        /// Players of one team off the court, by use: bench_view every bench player, with
+        /// can_be_swapped marking who may come in; Available those who may come in for a
+        /// substitution in the set (no partner yet in the set, not injured, not banned);
+        /// bench_Exception and bench_Normal_With_Libero_select anyone off court who is not injured
+        /// or banned (the latter with the liberos not on court), for an injury or a re-designation.
+        /// A player with no partner in the set is cleared of swap_count_exceeded.
+        /// </summary>
         public ObservableCollection<PlayerModel> Get_BenchPlayers(Home_Away side, Bench_Select select, int set_id = -1)
         {
-            throw new NotImplementedException();
+            if (set_id < 0)
+            {
+                set_id = current_set_id;
+            }
+            List<PlayerModel> team = Side(side).players.Where(n => n.available || n.liberals).ToList();
+            foreach (PlayerModel p in team.Where(n => string.IsNullOrEmpty(n.player_swapped_with_id[set_id])))
+            {
+                p.swap_count_exceeded = false;
+            }
+            Func<PlayerModel, bool> fit = n => !n.injured && (n.player_sanction == null || !n.player_sanction.set_ban);
+            Func<PlayerModel, bool> bench = n => !n.liberals && n.position <= 0;
+            IEnumerable<PlayerModel> list;
+            switch (select)
+            {
+                case Bench_Select.bench_view:
+                    list = team.Where(bench).ToList();
+                    foreach (PlayerModel p in list)
+                    {
+                        PlayerModel partner = team.FirstOrDefault(n => n.id == p.player_swapped_with_id[set_id]);
+                        p.can_be_swapped = fit(p) && !p.swap_count_exceeded && !p.libero_on_court && (partner == null || partner.position > 0);
+                    }
+                    break;
+                case Bench_Select.Available:
+                    list = team.Where(n => bench(n) && fit(n) && !n.libero_on_court && string.IsNullOrEmpty(n.player_swapped_with_id[set_id]));
+                    break;
+                case Bench_Select.bench_Normal_With_Libero_select:
+                    list = team.Where(n => (bench(n) || (n.liberals && !n.selected)) && fit(n) && !n.libero_on_court);
+                    break;
+                default:
+                    list = team.Where(n => bench(n) && fit(n) && !n.libero_on_court);
+                    break;
+            }
+            return new ObservableCollection<PlayerModel>(list);
         }
         public SetModel Get_Current_Set()
         {
@@ -117,11 +169,11 @@ namespace TelviRa.Model
         }
         public List<SanctionModel> Get_Home_Team_Player_Sanction_History(string player)
         {
-            throw new NotImplementedException();
+            return Sanctions(Home_Away.Home).Where(n => n.id == player).ToList();
         }
         public List<SanctionModel> Get_Home_Team_Sanction_History()
         {
-            throw new NotImplementedException();
+            return Sanctions(Home_Away.Home).Where(n => string.IsNullOrEmpty(n.id)).ToList();
         }
         public PlayerModel get_team_players_from_id(Home_Away side, string id)
         {
@@ -131,17 +183,29 @@ namespace TelviRa.Model
         {
             throw new NotImplementedException();
         }
+        /// <summary>
+        /// The heaviest team sanction of the match (team sanctions, delay ones included, stay for the
+        /// whole match); the latest one of equal weight. Null when there is none.
+        /// </summary>
         public SanctionModel Get_Top_Away_Team_Sanction()
         {
-            throw new NotImplementedException();
+            return Top(Get_Away_Team_Sanction_History());
         }
         public SanctionModel Get_Top_Home_Team_Sanction()
         {
-            throw new NotImplementedException();
+            return Top(Get_Home_Team_Sanction_History());
         }
+        /// <summary>
+        /// The heaviest sanction of a player or official: over the whole match with b (to catch a
+        /// card from an earlier set), else in the current set only.
+        /// </summary>
         public SanctionModel Get_Top_Team_Player_Sanction(Home_Away side, string player_id, bool b)
         {
-            throw new NotImplementedException();
+            return Top(Sanctions(side, b ? -1 : current_set_id).Where(n => n.id == player_id));
+        }
+        private static SanctionModel Top(IEnumerable<SanctionModel> sanctions)
+        {
+            return sanctions.Reverse().OrderByDescending(n => n.card).FirstOrDefault();
         }
         public int home_allowed_officials { get; set; }
         public int home_allowed_players { get; set; }

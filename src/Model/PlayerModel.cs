@@ -43,8 +43,8 @@ namespace TelviRa.Model
         public int old_position { get; set; }
         public ImageSource picture_img { get; set; }
         public SanctionModel player_sanction { get; set; }
-        public string[] player_swapped_with_id { get; set; }
-        public int[] player_swapped_with_shirt_no { get; set; }
+        public string[] player_swapped_with_id { get; set; } = new string[5];
+        public int[] player_swapped_with_shirt_no { get; set; } = new int[5];
         public int position { get; set; }
         public bool released { get; set; }
         public string role { get; set; }

@@ -35,9 +35,29 @@ namespace TelviRa.Model
         {
             throw new NotImplementedException();
         }
+        /// <summary>
+        /// The side that can no longer field a legal team loses the set: the other team is given the
+        /// points it needs to win, the losing team keeps its own points, and the set ends.
+        /// </summary>
         public void Action_Other_Team_Wins(Home_Away side)
         {
-            throw new NotImplementedException();
+            MatchModel mm = Variables.gm.current_match;
+            int points = Variables.MAX_POINTS;
+            if (set_id == 4 || (set_id == 2 && mm != null && (mm.match_format == match_format.mini || mm.match_format == match_format.reserves)))
+            {
+                points = Variables.MAX_POINTS_5_SET;
+            }
+            if (side == Home_Away.Home)
+            {
+                away_team_score = Math.Max(Math.Max(points, home_team_score + Variables.MIN_POINT_DIFF), away_team_score);
+                winning_team = Home_Away.Away;
+            }
+            else
+            {
+                home_team_score = Math.Max(Math.Max(points, away_team_score + Variables.MIN_POINT_DIFF), home_team_score);
+                winning_team = Home_Away.Home;
+            }
+            Action_EndGame();
         }
         public void Action_Set_Confirmed()
         {
@@ -49,20 +69,25 @@ namespace TelviRa.Model
         }
         public void Add_Away_Team_Player_Sanction(int set, string player_id, string note, enum_player_cards card, int home_score, int away_score)
         {
-            throw new NotImplementedException();
+            away_team_sanctions.Add(new SanctionModel(set, player_id, note, card, home_score, away_score, Home_Away.Away));
         }
         public void Add_Away_Team_Sanction(int set, string note, enum_player_cards card, int home_score, int away_score)
         {
-            throw new NotImplementedException();
+            away_team_sanctions.Add(new SanctionModel(set, note, card, home_score, away_score, Home_Away.Away));
         }
         public void Add_Home_Team_Player_Sanction(int set, string player_id, string note, enum_player_cards card, int home_score, int away_score)
         {
-            throw new NotImplementedException();
+            home_team_sanctions.Add(new SanctionModel(set, player_id, note, card, home_score, away_score, Home_Away.Home));
         }
         public void Add_Home_Team_Sanction(int set, string note, enum_player_cards card, int home_score, int away_score)
         {
-            throw new NotImplementedException();
+            home_team_sanctions.Add(new SanctionModel(set, note, card, home_score, away_score, Home_Away.Home));
         }
+        /// <summary>
+        /// Sanctions given in this set: to the team (no id), its players and its officials (by id).
+        /// </summary>
+        public List<SanctionModel> home_team_sanctions { get; set; } = new List<SanctionModel>();
+        public List<SanctionModel> away_team_sanctions { get; set; } = new List<SanctionModel>();
         public void Assign_Player_to_Away_Team(int pos, PlayerModel p)
         {
             throw new NotImplementedException();
@@ -102,7 +127,7 @@ namespace TelviRa.Model
         {
             throw new NotImplementedException();
         }
-        public ObservableCollection<Comment> comments { get; set; }
+        public ObservableCollection<Comment> comments { get; set; } = new ObservableCollection<Comment>();
         public int current_action_injured_At_Position { get; set; }
         public Injured_From current_action_injured_From { get; set; }
         public string current_action_injured_Id { get; set; }
@@ -114,9 +139,19 @@ namespace TelviRa.Model
         public DateTime game_end_time { get; set; }
         public bool game_started { get; set; }
         public DateTime game_started_time { get; set; }
+        /// <summary>
+        /// Id of the libero in the libero slot pos (Config.Lpos: Lf11 first, Lf12 second), which the
+        /// line-up keeps after the court players (slots 6 and 7); null when the slot is empty.
+        /// </summary>
         public string get_libro_player(Home_Away side, int pos)
         {
-            throw new NotImplementedException();
+            PlayerModel[] players = side == Home_Away.Home ? home_team_players : away_team_players;
+            int slot = pos - (int)Config.Lpos.Lf11 + 6;
+            if (players == null || slot < 0 || slot >= players.Length || players[slot] == null)
+            {
+                return null;
+            }
+            return players[slot].id;
         }
         public bool has_5th_set_reset { get; set; }
         public bool home_team_improper_request { get; set; }
@@ -139,13 +174,17 @@ namespace TelviRa.Model
             throw new NotImplementedException();
         }
         public Home_Away left_side_team { get; set; }
+        /// <summary>
+        /// Substitutions within the limit of six per set; the swap count also holds the injury
+        /// replacements, so any beyond six are the exceptional ones (Player_Swap_Ex_Count).
+        /// </summary>
         public int Player_Swap_Count(Home_Away side)
         {
-            throw new NotImplementedException();
+            return Math.Min(side == Home_Away.Home ? home_team_swap_count : away_team_swap_count, 6);
         }
         public int Player_Swap_Ex_Count(Home_Away side)
         {
-            throw new NotImplementedException();
+            return Math.Max((side == Home_Away.Home ? home_team_swap_count : away_team_swap_count) - 6, 0);
         }
         public void Save_Setup_State()
         {

@@ -40,5 +40,4 @@ namespace TelviRa.Views.Reports
 
 namespace TelviRa.Views.Alerts
 {
-    public partial class CommentsList : ContentPage { public bool comment_updated; public CommentsList(bool a, bool b) { } }
 }

@@ -44,7 +44,7 @@ namespace TelviRa.Views
 							var modalPage = new CommentBox();
 							if (FixDoubleClick(modalPage))
 							{
-								modalPage.Add_New("Improper request for " + sf.mm.away_team.name, sf.mm.first_set.team_a, sf.mm.current_set_id, sf.mm.current_set.home_team_score, sf.mm.current_set.away_team_score, true, false);
+								modalPage.Add_New("Improper request for " + sf.mm.away_team.name, Home_Away.Away, sf.mm.current_set_id, sf.mm.current_set.home_team_score, sf.mm.current_set.away_team_score, true, false);
 								await Navigation.PushModalAsync(modalPage);
 							}
 							// Handler is attached even when the page was not pushed; in that case
@@ -81,7 +81,7 @@ namespace TelviRa.Views
 							var modalPage = new CommentBox();
 							if (FixDoubleClick(modalPage))
 							{
-								modalPage.Add_New("Improper request for " + sf.mm.home_team.name, sf.mm.first_set.team_a, sf.mm.current_set_id, sf.mm.current_set.home_team_score, sf.mm.current_set.away_team_score, true, false);
+								modalPage.Add_New("Improper request for " + sf.mm.home_team.name, Home_Away.Home, sf.mm.current_set_id, sf.mm.current_set.home_team_score, sf.mm.current_set.away_team_score, true, false);
 								await Navigation.PushModalAsync(modalPage);
 							}
 							modalPage.Disappearing += (object sender2, EventArgs e2) =>
@@ -489,7 +489,7 @@ namespace TelviRa.Views
 			{
 				pc = sm.card;
 			}
-			SanctionSelect SanctionSelectPage = new SanctionSelect(pc, show_top_sanctions, true);
+			SanctionSelect SanctionSelectPage = new SanctionSelect(pc, sf.mm.IsLite, show_top_sanctions);
 			if (FixDoubleClick(SanctionSelectPage))
 			{
 				SanctionSelectPage.Disappearing += (object sender2, EventArgs e2) =>

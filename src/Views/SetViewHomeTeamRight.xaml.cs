@@ -38,7 +38,7 @@ namespace TelviRa.Views
                             var modalPage = new TelviRa.Views.Alerts.CommentBox();
                             if (FixDoubleClick(modalPage))
                             {
-                                modalPage.Add_New("Improper request for " + sf.mm.away_team.name, sf.mm.first_set.team_a, sf.mm.current_set_id, sf.mm.current_set.home_team_score, sf.mm.current_set.away_team_score, true);
+                                modalPage.Add_New("Improper request for " + sf.mm.away_team.name, Model.Enums.enums.Home_Away.Away, sf.mm.current_set_id, sf.mm.current_set.home_team_score, sf.mm.current_set.away_team_score, true);
                                 await Navigation.PushModalAsync(modalPage);
                             }
 
@@ -75,7 +75,7 @@ namespace TelviRa.Views
                             var modalPage = new TelviRa.Views.Alerts.CommentBox();
                             if (FixDoubleClick(modalPage))
                             {
-                                modalPage.Add_New("Improper request for " + sf.mm.home_team.name, sf.mm.first_set.team_a, sf.mm.current_set_id, sf.mm.current_set.home_team_score, sf.mm.current_set.away_team_score, true);
+                                modalPage.Add_New("Improper request for " + sf.mm.home_team.name, Model.Enums.enums.Home_Away.Home, sf.mm.current_set_id, sf.mm.current_set.home_team_score, sf.mm.current_set.away_team_score, true);
                                 await Navigation.PushModalAsync(modalPage);
                             }
                             modalPage.Disappearing += (sender2, e2) =>
@@ -407,7 +407,7 @@ namespace TelviRa.Views
             TelviRa.Model.Enums.enums.enum_player_cards card = TelviRa.Model.Enums.enums.enum_player_cards.None;
             if (sanction != null)
                 card = sanction.card;
-            SanctionSelect SanctionSelectPage = new SanctionSelect(card, show_top_sanctions);
+            SanctionSelect SanctionSelectPage = new SanctionSelect(card, sf.mm.IsLite, show_top_sanctions);
             if (FixDoubleClick(SanctionSelectPage))
                 Navigation.PushModalAsync(SanctionSelectPage);
 

@@ -47,11 +47,11 @@ namespace TelviRa.Model.Interface
             {
                 if (player != "")
                 {
-                    return mm.Get_Home_Team_Sanction_History();
+                    return mm.Get_Away_Team_Player_Sanction_History(player);
                 }
                 else
                 {
-                    return mm.Get_Away_Team_Player_Sanction_History(player);
+                    return mm.Get_Away_Team_Sanction_History();
                 }
             }
         }
