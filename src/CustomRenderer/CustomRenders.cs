@@ -1,5 +1,6 @@
 using Android.Content;
 using Android.Graphics;
+using Rect = Android.Graphics.Rect;
 using Android.Graphics.Drawables;
 using Android.Util;
 using CustomRenderer;

@@ -474,6 +474,46 @@ namespace TelviRa.Model
             sm.Run(o == null ? Run_Type.Copy : Run_Type.Save, path, o, backup);
         }
 
+        public void Delete_Local(string match_no)
+        {
+            throw new NotImplementedException();
+        }
+
+        public System.Collections.ObjectModel.ObservableCollection<TelviRa.Model.Api.APIDownloadItemModel> Get_Remote_Match_List()
+        {
+            throw new NotImplementedException();
+        }
+
+        public System.Collections.ObjectModel.ObservableCollection<MatchModelFileInfo> Get_Local_Match_List_SDCard()
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool SDCardExists()
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task UnzipFileAsync(string zipFile, string destDir, string password)
+        {
+            throw new NotImplementedException();
+        }
+
+        public static Task<bool> UploadFile(string match_no, string file_type, string email, string password, string live_test)
+        {
+            throw new NotImplementedException();
+        }
+
+        public static void Zip(string zipPath, string directoryPath, bool b1, bool b2)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Sign(string path, bool b1, Action<System.Collections.ObjectModel.ObservableCollection<MatchModelFileInfo>> callback, bool b2)
+        {
+            throw new NotImplementedException();
+        }
+
         public enums.mode eGameMode { get; set; }
         public enums.Home_Away eCurrentTeam { get; set; }
         public enums.event_code eCurrentEvent { get; set; }

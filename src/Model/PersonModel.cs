@@ -3,6 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.ComponentModel;
+using System.Xml.Serialization;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using TelviRa.Model.Enums;
 using static TelviRa.Model.Enums.enums;
@@ -11,13 +14,23 @@ using Xamarin.Forms;
 
 namespace TelviRa.Model
 {
-    public class PersonModel
+    /// <summary>
+    /// What a player and an official share: who they are, their side, and the field errors of
+    /// their last Validate.
+    /// </summary>
+    public class PersonModel : INotifyPropertyChanged
     {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// A copy to edit (the edit page works on it and the original stays as it was).
+        /// </summary>
         public object Clone()
         {
-            throw new NotImplementedException();
+            return MemberwiseClone();
         }
-        public Hashtable errors { get; set; }
+        [XmlIgnore, JsonIgnore]
+        public Hashtable errors { get; set; } = new Hashtable();
         public string first_name { get; set; }
         public string id { get; set; }
         public string last_name { get; set; }
@@ -25,12 +38,12 @@ namespace TelviRa.Model
         public bool manually_added { get; set; }
         public void OnPropertyChanged(string name)
         {
-            throw new NotImplementedException();
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
         }
         public Home_Away side { get; set; }
         public virtual bool Validate()
         {
-            throw new NotImplementedException();
+            return true;
         }
     }
 }

@@ -11,7 +11,7 @@ using Xamarin.Forms;
 
 namespace TelviRa.Model
 {
-    public class PlayerModel
+    public class PlayerModel : PersonModel
     {
         public bool available { get; set; }
         public bool banned_First_Libero { get; set; }

@@ -520,7 +520,7 @@ namespace TelviRa.Views
             Navigation.PopModalAsync();
         }
 
-        private async Task ClearSelection_ClickedAsync(object sender, EventArgs e)
+        private async void ClearSelection_ClickedAsync(object sender, EventArgs e)
         {
             
             // The delay check stops repeated taps from stacking several confirmation dialogs.

@@ -4,6 +4,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Android.Util;
 using Android.Graphics;
+using Rect = Android.Graphics.Rect;
 using Android.Graphics.Drawables;
 using Android.Support.V4.Content;
 using Android.Views;

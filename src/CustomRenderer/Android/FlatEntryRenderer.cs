@@ -4,6 +4,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Android.Util;
 using Android.Graphics;
+using Rect = Android.Graphics.Rect;
 using Android.Graphics.Drawables;
 
 namespace CustomRenderer.Android

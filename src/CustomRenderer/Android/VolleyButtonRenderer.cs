@@ -6,6 +6,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Android.Util;
 using Android.Graphics;
+using Rect = Android.Graphics.Rect;
 using Android.Graphics.Drawables;
 using Android.Views;
 using TelviRa.Model.Enums;
