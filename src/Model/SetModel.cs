@@ -37,27 +37,18 @@ namespace TelviRa.Model
         }
         /// <summary>
         /// The side that can no longer field a legal team loses the set: the other team is given the
-        /// points it needs to win, the losing team keeps its own points, and the set ends.
+        /// points it lacks to win, and the won set is raised for the winner to be confirmed.
         /// </summary>
         public void Action_Other_Team_Wins(Home_Away side)
         {
-            MatchModel mm = Variables.gm.current_match;
-            int points = Variables.MAX_POINTS;
-            if (set_id == 4 || (set_id == 2 && mm != null && (mm.match_format == match_format.mini || mm.match_format == match_format.reserves)))
-            {
-                points = Variables.MAX_POINTS_5_SET;
-            }
             if (side == Home_Away.Home)
             {
-                away_team_score = Math.Max(Math.Max(points, home_team_score + Variables.MIN_POINT_DIFF), away_team_score);
-                winning_team = Home_Away.Away;
+                Action_Auto_Inc_Away_Team_Score();
             }
             else
             {
-                home_team_score = Math.Max(Math.Max(points, away_team_score + Variables.MIN_POINT_DIFF), home_team_score);
-                winning_team = Home_Away.Home;
+                Action_Auto_Inc_Home_Team_Score();
             }
-            Action_EndGame();
         }
         public void Action_Set_Confirmed()
         {

@@ -41,7 +41,7 @@ namespace TelviRa.Views
     /// listed player. Pass exceptional_swap by name, because the parameters after it are optional
     /// positional bools.
     /// </summary>
-    public PlayerBenchSelect(enums.Home_Away side, ObservableCollection<PlayerModel> bench_players, bool exceptional_swap = false, string Title = "", bool landscape = true, bool captain_select = false, bool redesignate = false, bool okToCancelAlert = false)
+    public PlayerBenchSelect(enums.Home_Away side, ObservableCollection<PlayerModel> bench_players, bool exceptional_swap = false, string Title = "", bool landscape = true, bool captain_select = false)
     {
       this.landscape = landscape;
       InitializeComponent();

@@ -34,6 +34,7 @@ namespace TelviRa.Model.Interface
                 set.Add_Away_Team_Player_Sanction(mm.current_set_id, p.id, "", card, set.home_team_score, set.away_team_score);
             }
             p.player_sanction = mm.Get_Top_Team_Player_Sanction(side, p.id, true);
+            p.match_ban = p.player_sanction.match_ban;
         }
         public void Action_Add_Team_Official_Sanction(Home_Away side, OfficialModel o, enum_player_cards card)
         {
@@ -78,7 +79,6 @@ namespace TelviRa.Model.Interface
             {
                 new_player.liberals = true;
                 new_player.First_Libero = libero.First_Libero;
-                libero.selected = false;
             }
             else if (swap_injury)
             {
@@ -138,7 +138,6 @@ namespace TelviRa.Model.Interface
             {
                 // The libero goes back to his libero slot and whoever he stood in for is free again.
                 old_player.position = old_player.old_position;
-                old_player.selected = false;
                 foreach (PlayerModel p in team.Where(n => n.libero_on_court))
                 {
                     p.libero_on_court = false;
@@ -152,7 +151,6 @@ namespace TelviRa.Model.Interface
             if (new_player.liberals)
             {
                 new_player.old_position = new_player.position;
-                new_player.selected = true;
             }
             new_player.position = pos + 1;
             new_player.libero_on_court = false;

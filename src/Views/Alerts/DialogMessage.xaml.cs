@@ -104,7 +104,7 @@ namespace TelviRa.Views.Alerts
 
 		public DialogMessage(string title, string message, bool message_only = true,
 			string icon = "ic_action_cloud_download.png", enums.time_out time_out_timer = enums.time_out.None,
-			bool landscape = true, bool okToCancelAlert = false)
+			bool landscape = true)
 		{
 
 			InitializeComponent();
