@@ -123,9 +123,9 @@ namespace TelviRa.Model
         /// Players of one team off the court, by use: bench_view every bench player, with
         /// can_be_swapped marking who may come in; Available those who may come in for a
         /// substitution in the set (no partner yet in the set, not injured, not banned);
-        /// bench_Exception and bench_Normal_With_Libero_select anyone off court who is not injured
-        /// or banned (the latter with the liberos not on court), for an injury or a re-designation.
-        /// A player with no partner in the set is cleared of swap_count_exceeded.
+        /// bench_Exception (injury) and bench_Normal_With_Libero_select (re-designation, the
+        /// liberos off court too) anyone not injured or banned, but the player a libero stands in
+        /// for. A player with no partner in the set is cleared of swap_count_exceeded.
         /// </summary>
         public ObservableCollection<PlayerModel> Get_BenchPlayers(Home_Away side, Bench_Select select, int set_id = -1)
         {
@@ -148,14 +148,14 @@ namespace TelviRa.Model
                     foreach (PlayerModel p in list)
                     {
                         PlayerModel partner = team.FirstOrDefault(n => n.id == p.player_swapped_with_id[set_id]);
-                        p.can_be_swapped = fit(p) && !p.swap_count_exceeded && !p.libero_on_court && (partner == null || partner.position > 0);
+                        p.can_be_swapped = fit(p) && !p.swap_count_exceeded && (partner == null || partner.position > 0);
                     }
                     break;
                 case Bench_Select.Available:
-                    list = team.Where(n => bench(n) && fit(n) && !n.libero_on_court && string.IsNullOrEmpty(n.player_swapped_with_id[set_id]));
+                    list = team.Where(n => bench(n) && fit(n) && string.IsNullOrEmpty(n.player_swapped_with_id[set_id]));
                     break;
                 case Bench_Select.bench_Normal_With_Libero_select:
-                    list = team.Where(n => (bench(n) || (n.liberals && !n.selected)) && fit(n) && !n.libero_on_court);
+                    list = team.Where(n => (bench(n) || (n.liberals && (n.position <= 0 || n.position > number_of_players))) && fit(n) && !n.libero_on_court);
                     break;
                 default:
                     list = team.Where(n => bench(n) && fit(n) && !n.libero_on_court);

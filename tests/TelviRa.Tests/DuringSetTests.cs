@@ -1,0 +1,140 @@
+using System.Linq;
+using TelviRa.Model;
+using TelviRa.Model.Interface;
+using Xunit;
+using static TelviRa.Model.Enums.enums;
+
+namespace TelviRa.Tests
+{
+    /// <summary>
+    /// During the set: substitutions, injuries, sanctions, improper requests, point deduction, notes.
+    /// </summary>
+    public class DuringSetTests
+    {
+        /// <summary>
+        /// A match in its first set: each team has players 1..12 (id H1.. / A1..), 1 to 6 on court.
+        /// </summary>
+        static SetFormInterfaceModel NewSet()
+        {
+            var mm = new MatchModel();
+            mm.match_information.File_Match_Number = "during-" + System.Guid.NewGuid().ToString("N");
+            mm.number_of_players = 6;
+            foreach (var side in new[] { Home_Away.Home, Home_Away.Away })
+                for (int i = 1; i <= 12; i++)
+                {
+                    var p = new PlayerModel { id = side.ToString()[0] + i.ToString(), shirt_number = i, available = true, side = side, position = i <= 6 ? i : 0 };
+                    p.start_position[0] = p.position;
+                    mm.Side(side).players.Add(p);
+                }
+            Variables.gm.current_match = mm;
+            return new SetFormInterfaceModel(mm);
+        }
+
+        static PlayerModel Player(SetFormInterfaceModel sf, string id) => sf.mm.get_team_players_from_id(id[0] == 'H' ? Home_Away.Home : Home_Away.Away, id);
+
+        [Fact]
+        public void Substitution_swaps_the_players_and_counts()
+        {
+            var sf = NewSet();
+            PlayerModel out3 = Player(sf, "H3"), in7 = Player(sf, "H7");
+            sf.Action_Swap_Team_Player(Home_Away.Home, out3.position - 1, in7, Swap_Type.Normal, false);
+
+            Assert.Equal(3, in7.position);
+            Assert.Equal(0, out3.position);
+            Assert.Equal(1, sf.mm.current_set.Player_Swap_Count(Home_Away.Home));
+            Assert.Equal(7, out3.player_swapped_with_shirt_no[0]);
+        }
+
+        [Fact]
+        public void Substitution_limit_and_return_substitution()
+        {
+            var sf = NewSet();
+            SetModel set = sf.mm.current_set;
+            // H1 -> H7 and back: the starter may only come back for his substitute, then neither again.
+            sf.Action_Swap_Team_Player(Home_Away.Home, 0, Player(sf, "H7"), Swap_Type.Normal, false);
+            Assert.DoesNotContain(Player(sf, "H1"), sf.Available_home_team_players);
+            Assert.True(sf.mm.Get_BenchPlayers(Home_Away.Home, Bench_Select.bench_view).Single(n => n.id == "H1").can_be_swapped);
+            sf.Action_Swap_Team_Player(Home_Away.Home, 0, Player(sf, "H1"), Swap_Type.Normal, false);
+            Assert.Equal(1, Player(sf, "H1").position);
+            Assert.True(Player(sf, "H1").swap_count_exceeded && Player(sf, "H7").swap_count_exceeded);
+            Assert.DoesNotContain(Player(sf, "H7"), sf.Available_home_team_players);
+
+            // Four more make six: the count stops there (the page refuses a seventh); an injury
+            // replacement beyond it is an exceptional one.
+            for (int i = 2; i <= 5; i++)
+                sf.Action_Swap_Team_Player(Home_Away.Home, i - 1, Player(sf, "H" + (i + 6)), Swap_Type.Normal, false);
+            Assert.Equal(6, set.Player_Swap_Count(Home_Away.Home));
+            sf.Action_Change_Libero_Redesignation(Home_Away.Home, 0, Player(sf, "H6"), Player(sf, "H12"), swap_injury: true, save_state: false);
+            Assert.True(Player(sf, "H6").injured);
+            Assert.Equal(6, Player(sf, "H12").position);
+            Assert.Equal(6, set.Player_Swap_Count(Home_Away.Home));
+            Assert.Equal(1, set.Player_Swap_Ex_Count(Home_Away.Home));
+            Assert.Equal(0, set.Player_Swap_Count(Home_Away.Away));
+        }
+
+        [Fact]
+        public void Penalty_gives_the_other_team_a_point()
+        {
+            var sf = NewSet();
+            sf.Action_Add_Team_Sanction(Home_Away.Home, enum_player_cards.Red, "Misconduct", false);
+            Assert.Equal(1, sf.mm.current_set.away_team_score);
+            Assert.Equal(enum_player_cards.Red, sf.Get_Top_Home_Team_Sanction().card);
+            Assert.Null(sf.Get_Top_Away_Team_Sanction());
+        }
+
+        [Fact]
+        public void Sanction_escalation()
+        {
+            var sf = NewSet();
+            PlayerModel p = Player(sf, "A2");
+            sf.Action_Add_Player_Sanction(Home_Away.Away, p, enum_player_cards.Yellow);
+            sf.Action_Add_Player_Sanction(Home_Away.Away, p, enum_player_cards.Red);
+            Assert.Equal(enum_player_cards.Red, p.player_sanction.card);
+
+            // The sanction dialog model offers only heavier cards, and reads the away team's history.
+            var sim = new SanctionInterfaceModel(sf.mm, p.id, Home_Away.Away);
+            sim.Update_Interface();
+            Assert.False(sim.interface_enable_yellow_card || sim.interface_enable_red_card);
+            Assert.True(sim.interface_enable_red_yellow_1_card);
+            Assert.Equal(2, sim.Get_Sanction_History().Count);
+            sf.Action_Add_Team_Sanction(Home_Away.Away, enum_player_cards.Yellow, "Time Delay", true);
+            Assert.Equal("Time Delay", new SanctionInterfaceModel(sf.mm, Home_Away.Away).Get_Sanction_History().Single().notes);
+
+            // Team sanctions, delays included, hold for the whole match; a player's over the match
+            // only when asked for the top one.
+            sf.mm.current_set_id = 1;
+            Assert.Equal(enum_player_cards.Yellow, sf.Get_Top_Away_Team_Sanction().card);
+            Assert.Equal(enum_player_cards.Red, sf.Get_Top_Team_Player_Sanction(Home_Away.Away, p.id, true).card);
+            Assert.Null(sf.Get_Top_Team_Player_Sanction(Home_Away.Away, p.id));
+            Assert.Equal(3, sf.mm.Count_Away_Team_Sanctions_For_Set(0));
+        }
+
+        [Fact]
+        public void Expulsion_forces_a_substitution_and_disqualification_bans_the_match()
+        {
+            var sf = NewSet();
+            PlayerModel p = Player(sf, "H4"), sub = sf.Available_home_team_players.First();
+            sf.Action_Add_Player_Sanction(Home_Away.Home, p, enum_player_cards.Red_Yellow_2);
+            sf.Action_Swap_Team_Player(Home_Away.Home, p.position - 1, sub, Swap_Type.Sanction, false);
+            Assert.Equal(4, sub.position);
+            Assert.True(p.player_sanction.set_ban);
+            Assert.DoesNotContain(p, sf.mm.Get_BenchPlayers(Home_Away.Home, Bench_Select.bench_Exception));
+            Assert.False(p.match_ban);
+
+            sf.Action_Add_Player_Sanction(Home_Away.Home, Player(sf, "H5"), enum_player_cards.Red_Yellow_3);
+            Assert.True(Player(sf, "H5").match_ban);
+        }
+
+        [Fact]
+        public void Point_deduction_lowers_the_score_with_its_comment()
+        {
+            var sf = NewSet();
+            SetModel set = sf.mm.current_set;
+            set.away_team_score = 5;
+            sf.Action_Team_Subtract_Score(Home_Away.Away, 2, "Away: Points Subtracted (2)");
+            Assert.Equal(3, set.away_team_score);
+            Assert.Equal("Away: Points Subtracted (2)", set.comments.Last().comment_ecaspe);
+            Assert.Equal("0:3", set.comments.Last().score);
+        }
+    }
+}
