@@ -297,5 +297,17 @@ namespace TelviRa.Views
         public TitleMenuOKCancelContentPage()
         {
         }
+
+        /// <summary>
+        /// The commands are plain properties that the pages set after InitializeComponent: once the
+        /// page is shown, the template's buttons are told to read them.
+        /// </summary>
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+            foreach (string name in new[] { nameof(OK_Command), nameof(Done_Command), nameof(Cancel_Command), nameof(Create_Command), nameof(Reset_Command),
+                nameof(Menu1_Command), nameof(Menu2_Command), nameof(Menu3_Command), nameof(Menu4_Command) })
+                OnPropertyChanged(name);
+        }
     }
 }
