@@ -13,6 +13,9 @@ using Xamarin.Forms.Platform.Android;
 using static Android.Graphics.Paint;
 using Color = Xamarin.Forms.Color;
 
+[assembly: ExportRenderer(typeof(CustomRenderer.FlatFrame), typeof(CustomRenderer.Android.FlatFrameRenderer))]
+[assembly: ExportRenderer(typeof(CustomRenderer.FlatLabel), typeof(CustomRenderer.Android.FlatLabelRenderer))]
+
 namespace CustomRenderer
 {
     class VolleyButton : Button

@@ -9,6 +9,7 @@ using Android.Graphics.Drawables;
 using Android.Support.V4.Content;
 using Android.Views;
 
+[assembly: ExportRenderer(typeof(CustomRenderer.FlatButton), typeof(CustomRenderer.Android.FlatButtonRenderer))]
 //https://developer.xamarin.com/guides/xamarin-forms/custom-renderer/button/
 namespace CustomRenderer.Android
 {

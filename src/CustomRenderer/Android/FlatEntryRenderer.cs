@@ -7,6 +7,7 @@ using Android.Graphics;
 using Rect = Android.Graphics.Rect;
 using Android.Graphics.Drawables;
 
+[assembly: ExportRenderer(typeof(CustomRenderer.FlatEntry), typeof(CustomRenderer.Android.FlatEntryRenderer))]
 namespace CustomRenderer.Android
 {
     /// <summary>

@@ -9,6 +9,7 @@ using Android.Graphics.Drawables;
 using Android.Support.V4.Content;
 using Android.Views;
 
+[assembly: ExportRenderer(typeof(CustomRenderer.FlatPicker), typeof(CustomRenderer.Android.FlatPickerRenderer))]
 namespace CustomRenderer.Android
 {
     /// <summary>

@@ -10,6 +10,7 @@ using Android.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(CustomRenderer.GradientContentPage), typeof(CustomRenderer.Android.GradientContentPageRenderer))]
 namespace CustomRenderer.Android
 {
     /// <summary>

@@ -11,6 +11,7 @@ using Android.Graphics.Drawables;
 using Android.Views;
 using TelviRa.Model.Enums;
 
+[assembly: ExportRenderer(typeof(CustomRenderer.VolleyButton), typeof(CustomRenderer.Android.VolleyButtonRenderer))]
 //https://developer.xamarin.com/guides/xamarin-forms/custom-renderer/button/
 namespace CustomRenderer.Android
 {
