@@ -65,9 +65,10 @@ namespace TelviRa.Tests
             return task.GetAwaiter().GetResult();
         }
 
-        /// <summary>Back to the main menu: closes popups and modal pages and answers pending dialogs with Cancel.</summary>
+        /// <summary>Back to the main menu (relaunched if the app has ended): closes popups and modal pages, answers pending dialogs with Cancel.</summary>
         public void Home()
         {
+            if (Activity?.LoadedApplication == null) Launch();
             foreach (var d in AndroidHost.PendingDialogs)
             {
                 d.Alert?.SetResult(false);
