@@ -37,7 +37,13 @@ bool ended = false;
 AndroidHost.AllActivitiesFinished += () => ended = true;
 AndroidHost.ActivityLaunched += a => Console.WriteLine($"[activity] {a.GetType().Name} started");
 AndroidHost.ActivityFinished += a => Console.WriteLine($"[activity] {a.GetType().Name} finished");
-AndroidHost.OrientationRequested += (a, o) => Console.WriteLine($"[orientation] {a.GetType().Name} requests {o}");
+var orientations = new Dictionary<Android.App.Activity, Android.Content.PM.ScreenOrientation>();
+AndroidHost.OrientationRequested += (a, o) =>
+{
+    if (orientations.TryGetValue(a, out var was) ? was == o : o == Android.Content.PM.ScreenOrientation.Unspecified) return;
+    orientations[a] = o;
+    Console.WriteLine($"[orientation] {a.GetType().Name} requests {o}");
+};
 
 Row menuRow = null;          // the row whose context actions are open (after `menu ROW`)
 object shown = null;         // what was last printed: page, dialog and context menu
@@ -97,7 +103,8 @@ void Show(bool draw)
     shown = Front();
     if (page == null) { Console.WriteLine($"== ({kind}: no page) =="); return; }
     names = PageText.Names(page);
-    foreach (var l in PageText.Render(page, kind, draw)) Console.WriteLine(l);
+    try { foreach (var l in PageText.Render(page, kind, draw)) Console.WriteLine(l); }
+    catch (Exception e) { Report(e); }
     if (menuRow != null)
         Console.WriteLine($"  ** menu of '{menuRow.Text}': " + string.Join("  ", menuRow.Cell.ContextActions.Select(m => "[" + m.Text + "]")));
     var dialog = AndroidHost.PendingDialogs.LastOrDefault();
