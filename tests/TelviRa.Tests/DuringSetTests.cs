@@ -1,6 +1,9 @@
 using System.Linq;
 using TelviRa.Model;
 using TelviRa.Model.Interface;
+using TelviRa.Views.Alerts;
+using TelviRa.Views.Dialog;
+using Xamarin.Forms;
 using Xunit;
 using static TelviRa.Model.Enums.enums;
 
@@ -9,15 +12,21 @@ namespace TelviRa.Tests
     /// <summary>
     /// During the set: substitutions, injuries, sanctions, improper requests, point deduction, notes.
     /// </summary>
+    [Collection("App")]
     public class DuringSetTests
     {
+        readonly AppFixture fx;
+        public DuringSetTests(AppFixture fx) { this.fx = fx; fx.Home(); }
+
+        static void Click(Element view, string name) => ((IButtonController)view.FindByName<Button>(name)).SendClicked();
+
         /// <summary>
         /// A match in its first set: each team has players 1..12 (id H1.. / A1..), 1 to 6 on court.
         /// </summary>
         static SetFormInterfaceModel NewSet()
         {
             var mm = new MatchModel();
-            mm.match_information.File_Match_Number = "during-" + System.Guid.NewGuid().ToString("N");
+            mm.match_information.Match_Number = "during-" + System.Guid.NewGuid().ToString("N");
             mm.number_of_players = 6;
             foreach (var side in new[] { Home_Away.Home, Home_Away.Away })
                 for (int i = 1; i <= 12; i++)
@@ -126,15 +135,44 @@ namespace TelviRa.Tests
         }
 
         [Fact]
-        public void Point_deduction_lowers_the_score_with_its_comment()
+        public void Point_deduction_lowers_the_score_and_the_dialog_refuses_more_than_the_score()
         {
             var sf = NewSet();
             SetModel set = sf.mm.current_set;
             set.away_team_score = 5;
+            var dialog = new PointEditDialog(sf.interface_away_team_points);
+            bool closed = false;
+            dialog.CloseButtonEventHandler += (s, e) => closed = true;
+            dialog.FindByName<Entry>("txtPoints").Text = "6";
+            Click(dialog, "CloseButton");
+            Assert.False(closed);
+            Assert.True(dialog.FindByName<Label>("lblErrors").IsVisible);
+
             sf.Action_Team_Subtract_Score(Home_Away.Away, 2, "Away: Points Subtracted (2)");
             Assert.Equal(3, set.away_team_score);
-            Assert.Equal("Away: Points Subtracted (2)", set.comments.Last().comment_ecaspe);
-            Assert.Equal("0:3", set.comments.Last().score);
+            Assert.Equal("Away: Points Subtracted (2)", set.comments.Single().comment_ecaspe);
+            Assert.Equal("0:3", set.comments.Single().score);
+        }
+
+        [Fact]
+        public void Notes_list_the_set_comments_and_add_one()
+        {
+            var sf = NewSet();
+            sf.mm.current_set.comments.Add(new Comment("Away: Points Subtracted (2)", Home_Away.Away, 0, 0, 3, true));
+            var notes = new CommentsList(false, true);
+            Assert.Contains(notes.FindByName<StackLayout>("CommentView").Children, v => ((Label)v).Text == "Away: Points Subtracted (2)");
+
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(notes));
+            Click(notes, "cmdAdd");
+            fx.Pump();
+            var box = (CommentBox)fx.Page;
+            box.comment.comment_ecaspe = "Ball changed";
+            Click(box, "cmdOK");
+            fx.Pump();
+            Assert.Same(notes, fx.Page);
+            Assert.True(notes.comment_updated);
+            Assert.Equal("Ball changed", sf.mm.current_set.comments.Last().comment_ecaspe);
+            Assert.Equal(4, notes.FindByName<StackLayout>("CommentView").Children.Count);
         }
     }
 }
