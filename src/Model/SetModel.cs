@@ -165,12 +165,10 @@ namespace TelviRa.Model
             throw new NotImplementedException();
         }
         public Home_Away left_side_team { get; set; }
-        /// <summary>
-        /// Substitutions within the limit of six per set; the swap count also holds the injury
-        /// replacements, so any beyond six are the exceptional ones (Player_Swap_Ex_Count).
-        /// </summary>
         public int Player_Swap_Count(Home_Away side)
         {
+            // Substitutions within the limit of six per set; the swap count also holds the injury
+            // replacements, so any beyond six are the exceptional ones (Player_Swap_Ex_Count).
             return Math.Min(side == Home_Away.Home ? home_team_swap_count : away_team_swap_count, 6);
         }
         public int Player_Swap_Ex_Count(Home_Away side)

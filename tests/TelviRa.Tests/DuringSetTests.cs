@@ -1,9 +1,11 @@
 using System.Linq;
 using TelviRa.Model;
 using TelviRa.Model.Interface;
+using TelviRa.Views;
 using TelviRa.Views.Alerts;
 using TelviRa.Views.Dialog;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 using static TelviRa.Model.Enums.enums;
 
@@ -132,6 +134,29 @@ namespace TelviRa.Tests
 
             sf.Action_Add_Player_Sanction(Home_Away.Home, Player(sf, "H5"), enum_player_cards.Red_Yellow_3);
             Assert.True(Player(sf, "H5").match_ban);
+        }
+
+        [Fact]
+        public void Improper_request_once_per_team_per_set()
+        {
+            var sf = NewSet();
+            sf.mm.current_set.game_started = true;
+            var page = new SetViewHomeTeamLeft();
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(page));
+            Click(page, "away_team_improper_request");
+            fx.Pump();
+            AndroidHost.PendingDialogs.Single().Alert.SetResult(true);
+            fx.Pump();
+            Click(fx.Page, "cmdOK");
+            fx.Pump();
+            Assert.True(sf.mm.current_set.away_team_improper_request);
+            Assert.Equal(Home_Away.Away, sf.mm.current_set.comments.Single().side);
+
+            System.Threading.Thread.Sleep(Variables.BUTTON_WAIT);
+            Click(page, "away_team_improper_request");
+            fx.Pump();
+            Assert.Equal("Improper Request Already Added", AndroidHost.PendingDialogs.Single().Alert.Message);
+            Assert.False(sf.mm.set_model[1].away_team_improper_request);
         }
 
         [Fact]
