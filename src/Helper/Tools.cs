@@ -76,7 +76,7 @@ namespace TelviRa.Helper
                         System.Globalization.NumberStyles.HexNumber)).ToString();
                 });
         }
-        internal static void SaveStreamToFile(string fileFullPath, Stream stream, bool backup)
+        internal static void SaveStreamToFile(string fileFullPath, Stream stream, bool backup = false)
         {
             if (stream.Length == 0) return;
             using (FileStream f1 = File.Create(fileFullPath,  (int)stream.Length))

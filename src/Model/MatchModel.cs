@@ -52,8 +52,16 @@ namespace TelviRa.Model
         public bool away_team_captain_sig_validated { get; set; }
         public string away_team_coach_sig { get; set; }
         public bool away_team_coach_sig_validated { get; set; }
-        public bool away_team_has_coach { get; set; }
-        public ObservableCollection<PlayerModel> away_team_libero_players { get; set; }
+        /// <summary>
+        /// The away team has an available official in the Coach role, who then signs the roster.
+        /// </summary>
+        [XmlIgnore, JsonIgnore]
+        public bool away_team_has_coach { get { return away_team.AvailableCoachCount > 0; } }
+        /// <summary>
+        /// The available liberos of the away team, in roster order.
+        /// </summary>
+        [XmlIgnore, JsonIgnore]
+        public ObservableCollection<PlayerModel> away_team_libero_players { get { return new ObservableCollection<PlayerModel>(away_team.players.Where(n => n.liberals && n.available)); } }
         [XmlIgnore, JsonIgnore]
         public ObservableCollection<PlayerModel> away_team_players { get { return away_team.players; } }
         public ObservableCollection<PlayerModel> away_team_players_Available { get; set; }
@@ -78,13 +86,30 @@ namespace TelviRa.Model
                 set_model[i] = new SetModel { set_id = i };
             current_set_id = 0;
         }
+        /// <summary>
+        /// Takes every player of the team off the line-up (liberos included).
+        /// </summary>
         public void Clear_All_Team_Player_Pos(Home_Away side)
         {
-            throw new NotImplementedException();
+            foreach (PlayerModel p in Side(side).players)
+            {
+                p.position = 0;
+                p.selected = false;
+            }
         }
+        /// <summary>
+        /// Drops the pre-match signatures of both captains and coaches.
+        /// </summary>
         public void Clear_Match_Signoff()
         {
-            throw new NotImplementedException();
+            home_team_captain_sig = "";
+            home_team_captain_sig_validated = false;
+            home_team_coach_sig = "";
+            home_team_coach_sig_validated = false;
+            away_team_captain_sig = "";
+            away_team_captain_sig_validated = false;
+            away_team_coach_sig = "";
+            away_team_coach_sig_validated = false;
         }
         public string cloud_build_version { get; set; }
         public ObservableCollection<Comment> comments { get; set; } = new ObservableCollection<Comment>();
@@ -125,11 +150,14 @@ namespace TelviRa.Model
         }
         public PlayerModel get_team_players_from_id(Home_Away side, string id)
         {
-            throw new NotImplementedException();
+            return Side(side).players.FirstOrDefault(n => n.id == id);
         }
+        /// <summary>
+        /// The player of the team at pos (court 1..number_of_players, then the libero slots), or null.
+        /// </summary>
         public PlayerModel Get_Team_Players_From_Pos(Home_Away side, int pos)
         {
-            throw new NotImplementedException();
+            return Side(side).players.FirstOrDefault(n => n.position == pos);
         }
         public SanctionModel Get_Top_Away_Team_Sanction()
         {
@@ -152,8 +180,10 @@ namespace TelviRa.Model
         public bool home_team_captain_sig_validated { get; set; }
         public string home_team_coach_sig { get; set; }
         public bool home_team_coach_sig_validated { get; set; }
-        public bool home_team_has_coach { get; set; }
-        public ObservableCollection<PlayerModel> home_team_libero_players { get; set; }
+        [XmlIgnore, JsonIgnore]
+        public bool home_team_has_coach { get { return home_team.AvailableCoachCount > 0; } }
+        [XmlIgnore, JsonIgnore]
+        public ObservableCollection<PlayerModel> home_team_libero_players { get { return new ObservableCollection<PlayerModel>(home_team.players.Where(n => n.liberals && n.available)); } }
         [XmlIgnore, JsonIgnore]
         public ObservableCollection<PlayerModel> home_team_players { get { return home_team.players; } }
         public ObservableCollection<PlayerModel> home_team_players_Available { get; set; }
@@ -161,18 +191,31 @@ namespace TelviRa.Model
         public TelviRa.Model.Match.MatchFormat instance_match { get; set; }
         public bool Is_Captain_On_Court(Home_Away side)
         {
-            throw new NotImplementedException();
+            return Side(side).players.Any(n => n.captain && On_Court(n));
+        }
+        private bool On_Court(PlayerModel p)
+        {
+            return p.position > 0 && p.position <= number_of_players;
         }
         public bool? Is_Classic_App { get; set; }
         public bool Is_Field_Captain_On_Court(Home_Away side)
         {
-            throw new NotImplementedException();
+            return Side(side).players.Any(n => n.field_captain && On_Court(n));
         }
         public bool IsLite { get; set; }
         public int lite_no_matches { get; set; }
+        /// <summary>
+        /// The current set as Save_Setup_State stored it at that counter in state_path.
+        /// </summary>
         public SetModel Load_Setup_Set(string state_path, int counter)
         {
-            throw new NotImplementedException();
+            string file = Path.Combine(state_path, "setup_" + current_set_id + "_" + counter + ".xml");
+            if (!File.Exists(file))
+                return current_set;
+            using (StreamReader sr = new StreamReader(file))
+            {
+                return (SetModel)new XmlSerializer(typeof(SetModel)).Deserialize(sr);
+            }
         }
         public bool match_3_set_match { get; set; }
         public bool match_away_team_officials_setup_complete { get; set; }
@@ -192,35 +235,60 @@ namespace TelviRa.Model
         public string match_no { get { return match_information.Match_Number; } set { match_information.Match_Number = value; } }
         public bool match_officials_setup_complete { get; set; }
         public bool match_setup_complete { get; set; }
+        /// <summary>
+        /// The pre-match sign-off is complete: both captains signed, and each team's coach if it has one.
+        /// </summary>
         public bool Match_SignedOff()
         {
-            throw new NotImplementedException();
+            return home_team_captain_sig_validated && away_team_captain_sig_validated
+                && (!home_team_has_coach || home_team_coach_sig_validated)
+                && (!away_team_has_coach || away_team_coach_sig_validated);
         }
         public bool match_signoff_complete { get; set; }
         public bool match_stared { get; set; }
         public bool match_uploaded { get; set; }
-        public int number_of_players { get; set; }
+        public int number_of_players { get; set; } = 6;
         public string object_id { get; set; }
         public ObservableCollection<OfficialModel> officials { get; set; } = new ObservableCollection<OfficialModel>();
         public bool Players_on_Court_Full(Home_Away side)
         {
-            throw new NotImplementedException();
+            return Side(side).players.Count(n => On_Court(n)) == number_of_players;
         }
+        /// <summary>
+        /// Takes players banned for the set or the match out of the line-up.
+        /// </summary>
         public void Remove_Banned_Players_Current_Set(Home_Away side)
         {
-            throw new NotImplementedException();
+            foreach (PlayerModel p in Side(side).players.Where(n => n.position > 0 && (n.set_ban || n.match_ban)))
+            {
+                p.position = 0;
+                p.selected = false;
+            }
         }
+        /// <summary>
+        /// With the captain on court no field captain is needed: the field captain mark is dropped.
+        /// </summary>
         public void Remove_Duplicate_Captains_On_Court(Home_Away side)
         {
-            throw new NotImplementedException();
+            if (Is_Captain_On_Court(side))
+                foreach (PlayerModel p in Side(side).players)
+                    p.field_captain = false;
         }
+        /// <summary>
+        /// Court players move one position back (I to II ... the last to I); liberos stay.
+        /// </summary>
         public void Rotate_Players_AntiClockwise(Home_Away side)
         {
-            throw new NotImplementedException();
+            foreach (PlayerModel p in Side(side).players.Where(n => On_Court(n)).ToList())
+                p.position = p.position == number_of_players ? 1 : p.position + 1;
         }
+        /// <summary>
+        /// Court players rotate as on a side-out (II to I, I to the last position); liberos stay.
+        /// </summary>
         public void Rotate_Players_Clockwise(Home_Away side)
         {
-            throw new NotImplementedException();
+            foreach (PlayerModel p in Side(side).players.Where(n => On_Court(n)).ToList())
+                p.position = p.position == 1 ? number_of_players : p.position - 1;
         }
         /// <summary>
         /// Writes the match as XML to path, by default the match file in its folder
@@ -245,12 +313,23 @@ namespace TelviRa.Model
         public string series { get { return match_information.series; } set { match_information.series = value; } }
         public void Set_Field_Captain(Home_Away side, PlayerModel p)
         {
-            throw new NotImplementedException();
+            foreach (PlayerModel n in Side(side).players)
+                n.field_captain = false;
+            p.field_captain = true;
         }
         public SetModel[] set_model { get; set; }
+        /// <summary>
+        /// Puts p at pos; whoever held pos goes back to the bench.
+        /// </summary>
         public void Set_Team_Player_Pos(Home_Away side, PlayerModel p, int pos)
         {
-            throw new NotImplementedException();
+            foreach (PlayerModel n in Side(side).players.Where(n => n.position == pos))
+            {
+                n.position = 0;
+                n.selected = false;
+            }
+            p.position = pos;
+            p.selected = true;
         }
         public TeamModel Side(Home_Away side)
         {

@@ -452,7 +452,7 @@ namespace TelviRa.Views
                         ms.Set_Away_Team_Players_Confirmed();
                     }
                     
-                    if (Navigation.ModalStack.Count != 0 || Navigation.ModalStack[Navigation.ModalStack.Count - 1].GetType() == this.GetType())
+                    if (Navigation.ModalStack.Count != 0 && Navigation.ModalStack[Navigation.ModalStack.Count - 1].GetType() == this.GetType())
                     {
                         Device.BeginInvokeOnMainThread(() =>
                         {
@@ -520,7 +520,7 @@ namespace TelviRa.Views
             Navigation.PopModalAsync();
         }
 
-        private async Task ClearSelection_ClickedAsync(object sender, EventArgs e)
+        private async void ClearSelection_ClickedAsync(object sender, EventArgs e)
         {
             
             // The delay check stops repeated taps from stacking several confirmation dialogs.

@@ -1,6 +1,7 @@
+using Xamarin.Forms;
+
 namespace TelviRa.Views {
 	// Generated from: Views/Reports/Roster.xaml
-	[global::Xamarin.Forms.Xaml.XamlFilePath("Views/Reports/Roster.xaml")]
 	[global::Xamarin.Forms.Xaml.XamlCompilation(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
 	public partial class Roster : global::Xamarin.Forms.ContentPage {
 		/// <summary>

@@ -7,6 +7,43 @@ namespace TelviRa.Views
 {
     public partial class Roster : ContentPage
     {
+        TelviRa.Model.MatchModel mm;
+        enums.Sort_By sort_By = enums.Sort_By.ID;
+        bool AscId = true;
+        bool AscLic = true;
+        bool AscName = true;
+        DateTime button_delay;
+
+        /// <summary>
+        /// The roster of the current match; with signoff the captains' and coaches' signature
+        /// buttons of both teams are shown (the pre-match sign-off), otherwise it is only shown.
+        /// </summary>
+        public Roster(bool signoff)
+        {
+            InitializeComponent();
+            LayoutHome.IsVisible = signoff;
+            LayoutAway.IsVisible = signoff;
+            UpdateInterface();
+        }
+
+        private bool Button_Press_Delay()
+        {
+            if (button_delay.AddMilliseconds(Variables.BUTTON_WAIT) < DateTime.Now)
+            {
+                button_delay = DateTime.Now;
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// The licence shown after the name of the player at index.
+        /// </summary>
+        private string GetLicence(System.Collections.ObjectModel.ObservableCollection<TelviRa.Model.PlayerModel> team, int index)
+        {
+            return team[index].license;
+        }
+
         /// <summary>
         /// Only the visible team's signature states are refreshed; coach button visibility is set
         /// for both teams regardless of which layout is shown.

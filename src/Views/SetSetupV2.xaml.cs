@@ -645,6 +645,17 @@ namespace TelviRa.Views
 
             templateView.Content = mainLayout;
             Content = templateView;
+
+            // Draw_Team finds the position buttons by name, as on a page built from XAML.
+            var scope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, scope);
+            VolleyButton[] homePos = { HomePos1, HomePos2, HomePos3, HomePos4, HomePos5, HomePos6 };
+            VolleyButton[] awayPos = { AwayPos1, AwayPos2, AwayPos3, AwayPos4, AwayPos5, AwayPos6 };
+            for (int i = 0; i < 6; i++)
+            {
+                scope.RegisterName("HomePos" + (i + 1), homePos[i]);
+                scope.RegisterName("AwayPos" + (i + 1), awayPos[i]);
+            }
         }
 
         private object FindResource(string key)

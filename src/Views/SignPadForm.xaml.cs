@@ -116,7 +116,7 @@ namespace TelviRa.Views {
         /// Saves or clears the signature for the current role, then closes the modal page. Quick
         /// repeat taps are ignored by the debounce.
         /// </summary>
-        private async Task cmdOK_ClickedAsync(object sender, EventArgs e) {
+        private async void cmdOK_ClickedAsync(object sender, EventArgs e) {
             if (Button_Press_Delay()) {
                 string basepath = Variables.gm.GetBasePath(Variables.gm.current_match.match_information.File_Match_Number);
                 string filename = "";

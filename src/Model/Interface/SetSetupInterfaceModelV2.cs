@@ -271,7 +271,7 @@ namespace TelviRa.Model.Interface
                 // when the property is read again.
                 return new ObservableCollection<PlayerModel>(
                     from n in mm.home_team.players
-                    where n.available = n.selected
+                    where n.available == n.selected
                     select n);
             }
         }
@@ -282,7 +282,7 @@ namespace TelviRa.Model.Interface
             {
                 return new ObservableCollection<PlayerModel>(
                     from n in mm.away_team.players
-                    where n.available = true
+                    where n.available == true
                     select n);
             }
         }
