@@ -647,7 +647,7 @@ namespace TelviRa.Views
             Content = templateView;
 
             // Draw_Team finds the position buttons by name, as on a page built from XAML.
-            var scope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.INameScope scope = new Xamarin.Forms.Internals.NameScope();
             Xamarin.Forms.Internals.NameScope.SetNameScope(this, scope);
             VolleyButton[] homePos = { HomePos1, HomePos2, HomePos3, HomePos4, HomePos5, HomePos6 };
             VolleyButton[] awayPos = { AwayPos1, AwayPos2, AwayPos3, AwayPos4, AwayPos5, AwayPos6 };
