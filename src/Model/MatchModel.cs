@@ -52,16 +52,8 @@ namespace TelviRa.Model
         public bool away_team_captain_sig_validated { get; set; }
         public string away_team_coach_sig { get; set; }
         public bool away_team_coach_sig_validated { get; set; }
-        /// <summary>
-        /// The away team has an available official in the Coach role, who then signs the roster.
-        /// </summary>
-        [XmlIgnore, JsonIgnore]
-        public bool away_team_has_coach { get { return away_team.AvailableCoachCount > 0; } }
-        /// <summary>
-        /// The available liberos of the away team, in roster order.
-        /// </summary>
-        [XmlIgnore, JsonIgnore]
-        public ObservableCollection<PlayerModel> away_team_libero_players { get { return new ObservableCollection<PlayerModel>(away_team.players.Where(n => n.liberals && n.available)); } }
+        public bool away_team_has_coach { get; set; }
+        public ObservableCollection<PlayerModel> away_team_libero_players { get; set; }
         [XmlIgnore, JsonIgnore]
         public ObservableCollection<PlayerModel> away_team_players { get { return away_team.players; } }
         public ObservableCollection<PlayerModel> away_team_players_Available { get; set; }
@@ -180,10 +172,8 @@ namespace TelviRa.Model
         public bool home_team_captain_sig_validated { get; set; }
         public string home_team_coach_sig { get; set; }
         public bool home_team_coach_sig_validated { get; set; }
-        [XmlIgnore, JsonIgnore]
-        public bool home_team_has_coach { get { return home_team.AvailableCoachCount > 0; } }
-        [XmlIgnore, JsonIgnore]
-        public ObservableCollection<PlayerModel> home_team_libero_players { get { return new ObservableCollection<PlayerModel>(home_team.players.Where(n => n.liberals && n.available)); } }
+        public bool home_team_has_coach { get; set; }
+        public ObservableCollection<PlayerModel> home_team_libero_players { get; set; }
         [XmlIgnore, JsonIgnore]
         public ObservableCollection<PlayerModel> home_team_players { get { return home_team.players; } }
         public ObservableCollection<PlayerModel> home_team_players_Available { get; set; }
