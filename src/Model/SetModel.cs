@@ -183,7 +183,7 @@ namespace TelviRa.Model
         }
         /// <summary>
         /// Stores this set as the next set-up step (setup_{set_id}_{setup_counter}.xml in state_path,
-        /// the current match's folder unless set) for Load_Setup_Set.
+        /// by default the folder "state" in the current match's folder) for Load_Setup_Set.
         /// </summary>
         public void Save_Setup_State()
         {
