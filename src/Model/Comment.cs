@@ -11,6 +11,12 @@ namespace TelviRa.Model
 {
     public class Comment
     {
+        /// <summary>
+        /// For the XML and JSON serialisers of the saved match.
+        /// </summary>
+        public Comment()
+        {
+        }
         public Comment(string message, Home_Away side, int set, int home_score, int away_score, bool b1 = false, bool b2 = false, bool b3 = false)
         {
         }

@@ -8,12 +8,31 @@ using TelviRa.Model.Enums;
 using static TelviRa.Model.Enums.enums;
 using TelviRa.Validation;
 using Xamarin.Forms;
+using System.Xml.Serialization;
+using Newtonsoft.Json;
 
 namespace TelviRa.Model
 {
-    public class PlayerModel
+    /// <summary>
+    /// A player of a team: squad flags set in the match set-up, the court state of the current set,
+    /// and per-set records indexed by set id (five sets at most).
+    /// </summary>
+    public class PlayerModel : PersonModel
     {
-        public bool available { get; set; }
+        private bool _available;
+        /// <summary>
+        /// Picked for the match squad; raises a change so the set-up lists follow, as
+        /// OfficialModel.available does.
+        /// </summary>
+        public bool available
+        {
+            get { return _available; }
+            set
+            {
+                _available = value;
+                OnPropertyChanged("available");
+            }
+        }
         public bool banned_First_Libero { get; set; }
         public bool can_be_swapped { get; set; }
         public bool captain { get; set; }
@@ -41,10 +60,11 @@ namespace TelviRa.Model
         }
         public bool match_ban { get; set; }
         public int old_position { get; set; }
+        [XmlIgnore, JsonIgnore]
         public ImageSource picture_img { get; set; }
         public SanctionModel player_sanction { get; set; }
-        public string[] player_swapped_with_id { get; set; }
-        public int[] player_swapped_with_shirt_no { get; set; }
+        public string[] player_swapped_with_id { get; set; } = new string[5];
+        public int[] player_swapped_with_shirt_no { get; set; } = new int[5];
         public int position { get; set; }
         public bool released { get; set; }
         public string role { get; set; }
@@ -53,8 +73,20 @@ namespace TelviRa.Model
         public bool serving { get; set; }
         public bool set_ban { get; set; }
         public int shirt_number { get; set; }
-        public int[] start_position { get; set; }
+        public int[] start_position { get; set; } = new int[5];
         public bool swap_count_exceeded { get; set; }
-        public TeamModel team { get; set; }
+        /// <summary>
+        /// The team of the player's side in the current match; not saved, as the team holds its
+        /// players.
+        /// </summary>
+        [XmlIgnore, JsonIgnore]
+        public TeamModel team { get { return Variables.gm.current_match?.Side(side); } }
+        /// <summary>
+        /// The player's line in the player lists (PlayerSelect).
+        /// </summary>
+        public string player_info
+        {
+            get { return shirt_number + " " + last_name + " " + first_name; }
+        }
     }
 }

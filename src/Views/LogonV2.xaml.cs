@@ -50,6 +50,15 @@ namespace TelviRa.Views
             }
         }
 
+        private void cmdRequestAccount_Clicked(object sender, EventArgs e)
+        {
+            var page = new RequestAccount();
+            if (Button_Press_Delay() && FixDoubleClick(page))
+            {
+                Navigation.PushModalAsync(page);
+            }
+        }
+
         private void ShowActivity()
         {
             Activity_Visible = true;
