@@ -174,16 +174,15 @@ namespace TelviRa.Views
 
         private void cboClubList_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // Throws if the selection is cleared, because SelectedItem is cast and dereferenced
-            // without a null check.
+            // A cleared selection (its list replaced) clears the lists below it.
             Model.Api.v2.Model.Match.club_list_item cli = (Model.Api.v2.Model.Match.club_list_item)cboClubList.SelectedItem;
-            mlim.remote_series_list = cli.series;
+            mlim.remote_series_list = cli?.series;
         }
 
         private void cboSeriesList_SelectedIndexChanged(object sender, EventArgs e)
         {
             Model.Api.v2.Model.Match.series_list_item sli = (Model.Api.v2.Model.Match.series_list_item)cboSeriesList.SelectedItem;
-            mlim.remote_match_list = sli.matches;
+            mlim.remote_match_list = sli?.matches;
         }
 
         private async void cboMatchList_SelectedIndexChangedAsync(object sender, EventArgs e)
