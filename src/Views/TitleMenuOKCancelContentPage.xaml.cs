@@ -300,11 +300,24 @@ namespace TelviRa.Views
 
         /// <summary>
         /// The commands are plain properties that the pages set after InitializeComponent: once the
-        /// page is shown, the template's buttons are told to read them.
+        /// page is shown, the template's buttons are told to read them. A tab of a TabbedPage gets
+        /// its parent inside InitializeComponent, before its commands are set: it hands them on when
+        /// it appears.
         /// </summary>
         protected override void OnParentSet()
         {
             base.OnParentSet();
+            Hand_On_Commands();
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            Hand_On_Commands();
+        }
+
+        void Hand_On_Commands()
+        {
             foreach (string name in new[] { nameof(OK_Command), nameof(Done_Command), nameof(Cancel_Command), nameof(Create_Command), nameof(Reset_Command),
                 nameof(Menu1_Command), nameof(Menu2_Command), nameof(Menu3_Command), nameof(Menu4_Command) })
                 OnPropertyChanged(name);
