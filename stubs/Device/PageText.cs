@@ -118,7 +118,7 @@ static class PageText
             Button b => "[" + (!string.IsNullOrEmpty(b.Text) ? Flat(b.Text) : name != null ? "#" + name : " ") + "]",
             Entry en => "{" + Field(en.Placeholder) + ": " + (en.IsPassword ? new string('*', en.Text?.Length ?? 0) : en.Text) + "}",
             Editor ed => "{" + Field(ed.Placeholder) + ": " + Flat(ed.Text) + "}",
-            Picker p => "{" + Field(p.Title) + ": " + p.SelectedItem + "} of (" + Items(p) + ")",
+            Picker p => "{" + Field(p.Title) + ": " + (p.SelectedIndex >= 0 && p.SelectedIndex < p.Items.Count ? p.Items[p.SelectedIndex] : "") + "} of (" + Items(p) + ")",
             DatePicker d => "{" + (name ?? "date") + ": " + d.Date.ToString("yyyy-MM-dd") + "}",
             Switch s => "{" + (name ?? "switch") + ": " + (s.IsToggled ? "on" : "off") + "}",
             SignaturePadView sp => "{" + (name ?? "signature") + ": " + (sp.IsBlank ? "blank" : "strokes " + sp.Strokes.Count()) + "}",

@@ -208,7 +208,11 @@ void Execute(string line)
         case "tab":
         {
             var tabs = elements.OfType<MultiPage<Page>>().FirstOrDefault() ?? throw Missing("tabbed page", "");
-            tabs.CurrentPage = PageText.Match(tabs.Children, c => new[] { c.Title }, rest) ?? throw Missing("tab", rest);
+            var tab = PageText.Match(tabs.Children, c => new[] { c.Title }, rest) ?? throw Missing("tab", rest);
+            // As Android's tab bar does: the tab left disappears, the tab chosen appears.
+            tabs.CurrentPage?.SendDisappearing();
+            tabs.CurrentPage = tab;
+            tab.SendAppearing();
             break;
         }
         default: Console.WriteLine("[device] unknown command\n" + Help); break;
