@@ -150,9 +150,11 @@ namespace TelviRa.Model
             current_match.sports_hall = sports_hall;
             current_match.event_code = event_code;
             current_match.home_team = new TeamModel { name = home_team, side = enums.Home_Away.Home };
+            current_match.match_information.home_team = home_team;
             current_match.home_allowed_players = home_allowed_players;
             current_match.home_allowed_officials = home_allowed_officials;
             current_match.away_team = new TeamModel { name = away_team, side = enums.Home_Away.Away };
+            current_match.match_information.away_team = away_team;
             current_match.away_allowed_players = away_allowed_players;
             current_match.away_allowed_officials = away_allowed_officials;
             current_match.allowed_officials = officials;
