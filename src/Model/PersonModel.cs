@@ -23,11 +23,20 @@ namespace TelviRa.Model
         public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>
-        /// A copy to edit (the edit page works on it and the original stays as it was).
+        /// A copy to edit (the edit page works on it and the original stays as it was): validating
+        /// it or raising its changes leaves the original's errors and listeners untouched.
         /// </summary>
         public object Clone()
         {
-            return MemberwiseClone();
+            PersonModel copy = (PersonModel)MemberwiseClone();
+            copy.PropertyChanged = null;
+            copy.errors = new Hashtable();
+            foreach (DictionaryEntry e in errors)
+            {
+                Error err = e.Value as Error;
+                copy.errors.Add(e.Key, err == null ? e.Value : new Error(err.has_error, err.message));
+            }
+            return copy;
         }
         [XmlIgnore, JsonIgnore]
         public Hashtable errors { get; set; } = new Hashtable();
