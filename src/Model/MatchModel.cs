@@ -39,10 +39,18 @@ namespace TelviRa.Model
         public ObservableCollection<Comment> all_comments { get; set; }
         public string apiversion { get; set; }
         public string app_build_version { get; set; }
-        public int AvailableLinesmanCount { get; set; }
-        public int AvailableObserverCount { get; set; }
-        public int AvailableOfficialCount { get; set; }
-        public int AvailableRefereeCount { get; set; }
+        /// <summary>
+        /// Selected match officials in all, and per role as the role picker names them
+        /// (Linesman 1-4, Referee 1-3, Observer).
+        /// </summary>
+        [XmlIgnore, JsonIgnore]
+        public int AvailableLinesmanCount { get { return officials.Where(n => n.available == true && n.role.Contains("Linesman")).Count(); } }
+        [XmlIgnore, JsonIgnore]
+        public int AvailableObserverCount { get { return officials.Where(n => n.available == true && n.role.Contains("Observer")).Count(); } }
+        [XmlIgnore, JsonIgnore]
+        public int AvailableOfficialCount { get { return officials.Where(n => n.available == true).Count(); } }
+        [XmlIgnore, JsonIgnore]
+        public int AvailableRefereeCount { get { return officials.Where(n => n.available == true && n.role.Contains("Referee")).Count(); } }
         public int away_allowed_officials { get; set; }
         public int away_allowed_players { get; set; }
         public bool away_blocked_lib { get; set; }
@@ -52,11 +60,18 @@ namespace TelviRa.Model
         public bool away_team_captain_sig_validated { get; set; }
         public string away_team_coach_sig { get; set; }
         public bool away_team_coach_sig_validated { get; set; }
-        public bool away_team_has_coach { get; set; }
-        public ObservableCollection<PlayerModel> away_team_libero_players { get; set; }
+        [XmlIgnore, JsonIgnore]
+        public bool away_team_has_coach { get { return away_team.AvailableCoachCount > 0; } }
+        /// <summary>
+        /// The team's liberos, in roster order; like Available_team_players, a libero counts
+        /// whether or not it is marked available.
+        /// </summary>
+        [XmlIgnore, JsonIgnore]
+        public ObservableCollection<PlayerModel> away_team_libero_players { get { return new ObservableCollection<PlayerModel>(away_team.players.Where(n => n.liberals == true)); } }
         [XmlIgnore, JsonIgnore]
         public ObservableCollection<PlayerModel> away_team_players { get { return away_team.players; } }
-        public ObservableCollection<PlayerModel> away_team_players_Available { get; set; }
+        [XmlIgnore, JsonIgnore]
+        public ObservableCollection<PlayerModel> away_team_players_Available { get { return away_team.Available_team_players; } }
         public int away_team_wins { get; set; }
         public BannerFile banner_file_name { get; set; }
         public string base_path { get; set; }
@@ -152,11 +167,18 @@ namespace TelviRa.Model
         public bool home_team_captain_sig_validated { get; set; }
         public string home_team_coach_sig { get; set; }
         public bool home_team_coach_sig_validated { get; set; }
-        public bool home_team_has_coach { get; set; }
-        public ObservableCollection<PlayerModel> home_team_libero_players { get; set; }
+        [XmlIgnore, JsonIgnore]
+        public bool home_team_has_coach { get { return home_team.AvailableCoachCount > 0; } }
+        /// <summary>
+        /// The team's liberos, in roster order; like Available_team_players, a libero counts
+        /// whether or not it is marked available.
+        /// </summary>
+        [XmlIgnore, JsonIgnore]
+        public ObservableCollection<PlayerModel> home_team_libero_players { get { return new ObservableCollection<PlayerModel>(home_team.players.Where(n => n.liberals == true)); } }
         [XmlIgnore, JsonIgnore]
         public ObservableCollection<PlayerModel> home_team_players { get { return home_team.players; } }
-        public ObservableCollection<PlayerModel> home_team_players_Available { get; set; }
+        [XmlIgnore, JsonIgnore]
+        public ObservableCollection<PlayerModel> home_team_players_Available { get { return home_team.Available_team_players; } }
         public int home_team_wins { get; set; }
         public TelviRa.Model.Match.MatchFormat instance_match { get; set; }
         public bool Is_Captain_On_Court(Home_Away side)
@@ -260,9 +282,46 @@ namespace TelviRa.Model
         public string sports_hall { get { return match_information.Location_Name; } set { match_information.Location_Name = value; } }
         public bool Uploaded { get; set; }
         public string uploadedby { get; set; }
+        /// <summary>
+        /// The match officials' rules, as TeamModel.ValidateOfficials does for a team's staff: all
+        /// skipped for lite matches. A match needs a referee; at most the roles the picker offers
+        /// (three referees, four linesmen, one observer), and every selected official a role.
+        /// </summary>
         public ValidationResults ValidateOfficials()
         {
-            throw new NotImplementedException();
+            ValidationResults results = new ValidationResults();
+            if (IsLite)
+                return results;
+
+            if (AvailableRefereeCount < 1)
+            {
+                results.errors.Add(new ValidationItem("Not enough referees selected", "ic_action_delete.png", "ic_action_tick.png", "MatchSetup", "officials"));
+                results.has_errors = true;
+            }
+            if (AvailableRefereeCount > 3)
+            {
+                results.errors.Add(new ValidationItem("Too many referees selected", "ic_action_delete.png", "ic_action_tick.png", "MatchSetup", "officials"));
+                results.has_errors = true;
+            }
+            if (AvailableLinesmanCount > 4)
+            {
+                results.errors.Add(new ValidationItem("Too many linesmen selected", "ic_action_delete.png", "ic_action_tick.png", "MatchSetup", "officials"));
+                results.has_errors = true;
+            }
+            if (AvailableObserverCount > 1)
+            {
+                results.errors.Add(new ValidationItem("Too many observers selected", "ic_action_delete.png", "ic_action_tick.png", "MatchSetup", "officials"));
+                results.has_errors = true;
+            }
+            foreach (OfficialModel o in officials)
+            {
+                if (o.role == "" && o.available == true)
+                {
+                    results.errors.Add(new ValidationItem("Missing Role for Official " + o.official_info, "ic_action_delete.png", "ic_action_tick.png", "MatchSetup", "officials"));
+                    results.has_errors = true;
+                }
+            }
+            return results;
         }
     }
 }

@@ -11,7 +11,7 @@ using Xamarin.Forms;
 
 namespace TelviRa.Model
 {
-    public class PlayerModel
+    public class PlayerModel : PersonModel
     {
         public bool available { get; set; }
         public bool banned_First_Libero { get; set; }
@@ -41,7 +41,15 @@ namespace TelviRa.Model
         }
         public bool match_ban { get; set; }
         public int old_position { get; set; }
+        [System.Xml.Serialization.XmlIgnore, Newtonsoft.Json.JsonIgnore]
         public ImageSource picture_img { get; set; }
+        /// <summary>
+        /// The player's line in the player lists: shirt number, last name, first name, license.
+        /// </summary>
+        public string player_info
+        {
+            get { return shirt_number + " " + last_name + " " + first_name + " (" + license + ")"; }
+        }
         public SanctionModel player_sanction { get; set; }
         public string[] player_swapped_with_id { get; set; }
         public int[] player_swapped_with_shirt_no { get; set; }
@@ -56,5 +64,65 @@ namespace TelviRa.Model
         public int[] start_position { get; set; }
         public bool swap_count_exceeded { get; set; }
         public TeamModel team { get; set; }
+
+        /// <summary>
+        /// Error entries under the names AddPlayer binds; made on the first Validate, as a player
+        /// read back from a saved match has none.
+        /// </summary>
+        void Config()
+        {
+            Hashtable h = new Hashtable();
+
+            h.Add("first_name", new Error(false, ""));
+            h.Add("last_name", new Error(false, ""));
+            h.Add("shirt_number", new Error(false, ""));
+
+            errors = h;
+        }
+
+        /// <summary>
+        /// Checks all three fields before returning, as OfficialModel does, so every message is
+        /// refreshed in one pass.
+        /// </summary>
+        public override bool Validate()
+        {
+            bool v_pass = true;
+            if (errors == null || !errors.ContainsKey("shirt_number"))
+                Config();
+
+            if (shirt_number < 1)
+            {
+                ((Error)errors["shirt_number"]).message = "Missing Shirt Number";
+                v_pass = false;
+            }
+            else
+            {
+                ((Error)errors["shirt_number"]).message = "";
+            }
+
+            if (string.IsNullOrWhiteSpace(first_name))
+            {
+                ((Error)errors["first_name"]).message = "Missing First Name";
+                v_pass = false;
+            }
+            else
+            {
+                ((Error)errors["first_name"]).message = "";
+            }
+
+            if (string.IsNullOrWhiteSpace(last_name))
+            {
+                ((Error)errors["last_name"]).message = "Missing Last Name";
+                v_pass = false;
+            }
+            else
+            {
+                ((Error)errors["last_name"]).message = "";
+            }
+
+            OnPropertyChanged("errors");
+
+            return v_pass;
+        }
     }
 }

@@ -362,7 +362,7 @@ namespace TelviRa.Views
                 {
                     // The save path is keyed by the current match number, so both the complete and
                     // the not-complete paths write to the same file.
-                    String path = Variables.gm.SavePath(Variables.gm.current_match.match_information.Match_Number);
+                    String path = Variables.gm.SavePath(Variables.gm.current_match.match_information.File_Match_Number);
                     if (this.home_away == enums.Home_Away.Home)
                     {
                         ms.Action_Home_Official_Setup_Complete();
@@ -392,7 +392,7 @@ namespace TelviRa.Views
                     {
                         if (modalPage.dialog_result == false)
                         {
-                            String path = Variables.gm.SavePath(Variables.gm.current_match.match_information.Match_Number);
+                            String path = Variables.gm.SavePath(Variables.gm.current_match.match_information.File_Match_Number);
                             if (this.home_away == enums.Home_Away.Home)
                             {
                                 ms.Action_Home_Official_Setup_Not_Complete();
@@ -433,11 +433,12 @@ namespace TelviRa.Views
                             String error = "";
                             bool has_errors = false;
                            
-                            // Messages from both teams are joined with CRLF, with no separator
-                            // before the first one. For example, "A" then "B" gives "A\r\nB".
-                            // has_errors becomes true for any item, so the label shows whenever
-                            // either list is non-empty.
-                            foreach (ValidationItem item in res.home_team)
+                            // The messages (ValidateOfficials writes them to res.errors) and any
+                            // per-team ones are joined with CRLF, with no separator before the
+                            // first one. For example, "A" then "B" gives "A\r\nB". has_errors
+                            // becomes true for any item, so the label shows whenever a list is
+                            // non-empty.
+                            foreach (ValidationItem item in res.errors)
                             {
                                 if (item.section == "home_team_sig")
                                 {

@@ -14,8 +14,6 @@ namespace TelviRa.Views
     public partial class SetViewHomeTeamRight : ContentPage { public SetViewHomeTeamRight() { } }
     public partial class FullResults : ContentPage { public FullResults() { } }
     public partial class Sanctions : ContentPage { public Sanctions() { } }
-    public partial class MatchSetupTeamPlayer : ContentPage { public MatchSetupTeamPlayer(Home_Away side) { } }
-    public partial class MatchSetupAlert : Rg.Plugins.Popup.Pages.PopupPage { public bool dialog_result; public MatchSetupAlert(ValidationResults res, Home_Away side) { } }
     public partial class SignOffPad : ContentPage
     {
         public PlayerModel Player_Result; public OfficialModel Official_Result;
