@@ -3,6 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.ComponentModel;
+using System.Xml.Serialization;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using TelviRa.Model.Enums;
 using static TelviRa.Model.Enums.enums;
@@ -11,33 +14,31 @@ using Xamarin.Forms;
 
 namespace TelviRa.Model
 {
-    public class PersonModel : System.ComponentModel.INotifyPropertyChanged
+    /// <summary>
+    /// What a player and an official share: who they are, their side, and the field errors of
+    /// their last Validate.
+    /// </summary>
+    public class PersonModel : INotifyPropertyChanged
     {
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        public event PropertyChangedEventHandler PropertyChanged;
+
         /// <summary>
-        /// A shallow copy, without the listeners of the original: an edit page can work on it and
-        /// leave the listed person untouched.
+        /// A copy to edit (the edit page works on it and the original stays as it was).
         /// </summary>
         public object Clone()
         {
-            PersonModel copy = (PersonModel)MemberwiseClone();
-            copy.PropertyChanged = null;
-            return copy;
+            return MemberwiseClone();
         }
-        /// <summary>
-        /// Validation.Error per field name, as the edit pages bind them (errors[first_name] ...);
-        /// rebuilt by each model, so not saved with the match.
-        /// </summary>
-        [System.Xml.Serialization.XmlIgnore, Newtonsoft.Json.JsonIgnore]
-        public Hashtable errors { get; set; }
+        [XmlIgnore, JsonIgnore]
+        public Hashtable errors { get; set; } = new Hashtable();
         public string first_name { get; set; }
         public string id { get; set; }
         public string last_name { get; set; }
         public string license { get; set; }
         public bool manually_added { get; set; }
-        protected void OnPropertyChanged(string name)
+        public void OnPropertyChanged(string name)
         {
-            PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(name));
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
         }
         public Home_Away side { get; set; }
         public virtual bool Validate()
