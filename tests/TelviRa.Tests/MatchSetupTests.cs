@@ -1,14 +1,102 @@
+using System.IO;
 using System.Linq;
 using TelviRa;
 using TelviRa.Model;
 using TelviRa.Validation;
+using TelviRa.Views;
+using Xamarin.Forms;
 using Xunit;
 using static TelviRa.Model.Enums.enums;
 
 namespace TelviRa.Tests
 {
+    [Collection("App")]
     public class MatchSetupTests
     {
+        readonly AppFixture fx;
+        public MatchSetupTests(AppFixture fx) { this.fx = fx; fx.Home(); }
+
+        void Tap(Page page, string name) { page.FindByName<Button>(name).SendClicked(); fx.Pump(); }
+        void Back() { fx.Activity.OnBackPressed(); fx.Pump(); }
+
+        [Fact]
+        public void Setup_menu_pages_complete_each_part_and_save_the_match()
+        {
+            var mm = Variables.gm.current_match = new MatchModel();
+            mm.match_no = "12/34";
+            foreach (var team in new[] { mm.home_team, mm.away_team })
+                for (int i = 1; i <= 7; i++)
+                    team.players.Add(new PlayerModel { first_name = "F", last_name = "L" + i, shirt_number = i, captain = i == 1 });
+            foreach (var role in new[] { "Coach", "Score Keeper 1", "Field Deputy" })
+                mm.home_team.officials.Add(new OfficialModel("", role, "F", role));
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(new MatchSetupMenu()));
+            var menu = (MatchSetupMenu)fx.Page;
+
+            // home players: two captains are refused (Correct keeps the page, with the errors), one passes
+            Tap(menu, "cmdHomePlayers");
+            var players = (MatchSetupTeamPlayer)fx.Page;
+            players.Menu1_Command.Execute(null); // select all
+            mm.home_team.players[1].captain = true;
+            Back();
+            Assert.Contains("Too many captains selected", ((MatchSetupAlert)fx.Page).FindByName<ListView>("ViewErrors").ItemsSource.Cast<ValidationItem>().Select(n => n.message));
+            Tap(fx.Page, "cmdCorrect");
+            Assert.Same(players, fx.Page);
+            Assert.Equal("Too many captains selected", players.FindByName<Label>("lblTeam_error").Text);
+            Assert.False(mm.match_home_team_setup_complete);
+            mm.home_team.players[1].captain = false;
+            Back();
+            Assert.Same(menu, fx.Page);
+            Assert.True(mm.match_home_team_setup_complete);
+            Assert.Equal(Color.White, menu.FindByName<Button>("cmdHomePlayers").TextColor);
+
+            // away players: none selected, Leave: the part stays incomplete
+            Tap(menu, "cmdAwayPlayers");
+            Back();
+            Tap(fx.Page, "cmdLeave");
+            Assert.Same(menu, fx.Page);
+            Assert.False(mm.match_away_team_setup_complete);
+            Tap(menu, "cmdAwayPlayers");
+            ((MatchSetupTeamPlayer)fx.Page).Menu1_Command.Execute(null);
+            Back();
+            Assert.True(mm.match_away_team_setup_complete);
+
+            // home staff: the officials' errors reach the page's label
+            Tap(menu, "cmdHomeOfficials");
+            var staff = fx.Page;
+            Back();
+            Tap(fx.Page, "cmdCorrect");
+            Assert.Equal("Missing Field Deputy\r\nMissing Score Keeper", staff.FindByName<Label>("lblTeam_error").Text);
+            ((MatchSetupOfficialsV2)staff).Menu1_Command.Execute(null);
+            Back();
+            Assert.True(mm.match_home_team_officials_setup_complete);
+            Tap(menu, "cmdAwayOfficials");
+            Back();
+
+            // match officials: an official without a name is refused by AddOfficial, then added
+            Tap(menu, "cmdOfficials");
+            var officials = (MatchSetupOfficialsV2)fx.Page;
+            officials.Menu3_Command.Execute(null);
+            var add = (AddOfficial)fx.Page;
+            add.offical.role = "Referee 1";
+            add.OK_Command.Execute(null);
+            Assert.Same(add, fx.Page);
+            add.offical.first_name = add.offical.last_name = "Ref";
+            System.Threading.Thread.Sleep(Variables.BUTTON_WAIT);
+            add.OK_Command.Execute(null);
+            fx.Pump();
+            Assert.Same(officials, fx.Page);
+            mm.officials.Single().available = true;
+            Back();
+            Assert.True(mm.match_officials_setup_complete);
+
+            // Done: match_setup_complete worked out and saved in the match's one folder
+            menu.Done_Command.Execute(null);
+            fx.Pump();
+            string folder = Variables.gm.GetBasePath("12-34");
+            Assert.True(GameManager.QuickLoad(Path.Combine(folder, "12-34.xml")).match_setup_complete);
+            Assert.False(Directory.Exists(Variables.gm.GetBasePath("12")));
+        }
+
         static string[] Messages(ValidationResults res) => res.errors.Select(n => n.message).ToArray();
 
         // A team of n available players with shirts 1..n, the first one captain.
