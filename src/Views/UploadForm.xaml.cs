@@ -323,7 +323,7 @@ namespace TelviRa.Views
             }
         }
 
-        private async Task cmdBackup_ClickedAsync(object sender, EventArgs e)
+        private async void cmdBackup_ClickedAsync(object sender, EventArgs e)
         {
             if (Button_Press_Delay())
             {
@@ -331,7 +331,7 @@ namespace TelviRa.Views
             }
 
         }
-        private async Task cmdUpLoadMatch_ClickedAsync(object sender, EventArgs e)
+        private async void cmdUpLoadMatch_ClickedAsync(object sender, EventArgs e)
         {
             if (Button_Press_Delay())
             {
@@ -339,7 +339,7 @@ namespace TelviRa.Views
             }
         }
 
-        private async Task cmdSendDebug_ClickedAsync(object sender, EventArgs e)
+        private async void cmdSendDebug_ClickedAsync(object sender, EventArgs e)
         {
             if (Button_Press_Delay())
             {

@@ -322,7 +322,7 @@ namespace TelviRa.Views
            
         }
 
-        private async Task Item_Download_ClickedAsync(object sender, EventArgs e)
+        private async void Item_Download_ClickedAsync(object sender, EventArgs e)
         {
             if (Button_Press_Delay())
             {
@@ -415,7 +415,7 @@ namespace TelviRa.Views
         }
 
         //SD Card
-        private async Task Item_Restore_ClickedAsync(object sender, EventArgs e)
+        private async void Item_Restore_ClickedAsync(object sender, EventArgs e)
         {
             if (Button_Press_Delay())
             {

@@ -125,7 +125,7 @@ namespace TelviRa.Model.Interface
             match_info = mm.match_information;
             OnPropertyChanged("match_info");
         }
-        public void Get_Local_Match_Data(Interface_Update callback)
+        public void Get_Local_Match_Data(Interface_Update callback = null)
         {
             // Stays true until the file-list callback runs. The callback is kept so that handler
             // can invoke it.
