@@ -1,58 +1,77 @@
+// Starts the federation server replacement (stubs/Server) on a free loopback port for the tests that
+// talk to it, and stops it when they are done. Use with [Collection("Server")] tests or add
+// ICollectionFixture<ServerFixture> to a collection; Point() aims the app's hosts at it.
 using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Net.Http;
 using System.Net.Sockets;
-using System.Threading;
+using System.Threading.Tasks;
+using Plugin.Settings;
 
 namespace TelviRa.Tests
 {
-    /// <summary>
-    /// Starts the server replacement (stubs/Server, built beside the tests) on a free loopback port with
-    /// a temp data folder, waits until it answers, and stops it on dispose. Url is its root, e.g.
-    /// http://127.0.0.1:PORT; the app reaches it with api_v2_url = Url/v2/ and api_url = Url/admin/.
-    /// </summary>
-    public class ServerFixture : IDisposable
+    public sealed class ServerFixture : IDisposable
     {
-        public string Url { get; }
-        public string DataDir { get; } = Path.Combine(Path.GetTempPath(), "telvira-server-" + Guid.NewGuid().ToString("N"));
         readonly Process process;
+
+        /// <summary>http://127.0.0.1:PORT</summary>
+        public string Url { get; }
+        /// <summary>Where the server keeps the registrations and uploads it receives.</summary>
+        public string DataFolder { get; }
 
         public ServerFixture()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
             Url = "http://127.0.0.1:" + port;
-
-            // tests/TelviRa.Tests/bin/<Configuration>/<tfm>/ -> stubs/Server/bin/<Configuration>/<tfm>/
-            var bin = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
-            string dll = Path.GetFullPath(Path.Combine(bin.FullName, "../../../../../stubs/Server/bin", bin.Parent.Name, bin.Name, "TelviRa.Server.dll"));
-            var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
-            foreach (var a in new[] { dll, "--urls", Url, "--data", DataDir })
-                start.ArgumentList.Add(a);
-            process = Process.Start(start);
-            process.OutputDataReceived += (s, e) => { };
+            DataFolder = Path.Combine(Path.GetTempPath(), "telvira-server-" + Guid.NewGuid().ToString("N"));
+            string root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "TelviRa.slnx")))
+                root = Path.GetDirectoryName(root);
+            var info = new ProcessStartInfo("dotnet")
+            {
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+            };
+            foreach (string a in new[] { "run", "--project", Path.Combine(root, "stubs", "Server"), "--", "--urls", Url, "--data", DataFolder })
+                info.ArgumentList.Add(a);
+            var listening = new TaskCompletionSource<bool>();
+            process = new Process { StartInfo = info };
+            process.OutputDataReceived += (s, e) => { if (e.Data != null && e.Data.Contains("Now listening on")) listening.TrySetResult(true); };
             process.ErrorDataReceived += (s, e) => { };
+            process.Exited += (s, e) => listening.TrySetResult(false);
+            process.EnableRaisingEvents = true;
+            process.Start();
             process.BeginOutputReadLine();
             process.BeginErrorReadLine();
-
-            using var client = new HttpClient();
-            for (var until = DateTime.Now.AddSeconds(30); ; Thread.Sleep(200))
+            if (!listening.Task.Wait(TimeSpan.FromMinutes(3)) || !listening.Task.Result)
             {
-                try { client.GetAsync(Url + "/v2/uploads").Result.Dispose(); return; }
-                catch (Exception) when (DateTime.Now < until && !process.HasExited) { }
+                Dispose();
+                throw new InvalidOperationException("stubs/Server did not start on " + Url);
             }
+        }
+
+        /// <summary>Points the app's v2 and v1 hosts (CrossSettings api_v2_url / api_url) at this server.</summary>
+        public void Point()
+        {
+            CrossSettings.Current.AddOrUpdateValue("api_v2_url", Url + "/v2/");
+            CrossSettings.Current.AddOrUpdateValue("api_url", Url + "/admin/");
         }
 
         public void Dispose()
         {
-            if (!process.HasExited)
-                process.Kill(true);
-            process.Dispose();
-            try { Directory.Delete(DataDir, true); } catch (IOException) { }
+            try
+            {
+                if (!process.HasExited)
+                    process.Kill(true);
+                process.WaitForExit(10000);
+            }
+            catch (InvalidOperationException) { }
+            try { Directory.Delete(DataFolder, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
         }
     }
 }
