@@ -321,102 +321,6 @@ namespace TelviRa.Model
         }
 
         /// <summary>
-        /// Zips the match folder and sends it with the given user, through the v2 API or, with the
-        /// new interface off, the v1 admin API; a "match" upload is marked uploaded only once the
-        /// server accepts it. Errors of the call reach the caller.
-        /// </summary>
-        public static async Task<bool> UploadFile(string match_no, string file_type, string email, string password, string live_test)
-        {
-            string file_no = match_no.Replace("/", "-");
-            string zippath = Path.Combine(Variables.gm.GetBasePath("", true), "upload_" + file_no + ".zip");
-            Zip(zippath, Variables.gm.GetBasePath(file_no), false, false);
-
-            bool uploaded;
-            if (Variables.use_new_download_interface)
-            {
-                var result = await new APIMatchData(Variables.api_v2_url, email, password).UploadMatch(zippath, file_type, match_no, live_test);
-                uploaded = result != null && result.result == "Success";
-            }
-            else
-            {
-                var result = await new VolleyDataSoapCall().UploadFile("context=upload", zippath, file_type, match_no, email, password);
-                uploaded = result == "OK";
-            }
-
-            if (uploaded && file_type == "match")
-            {
-                MatchModel match = Variables.gm.Return_Match_Object(match_no);
-                match.match_uploaded = true;
-                match.Save("", true);
-            }
-            return uploaded;
-        }
-
-        /// <summary>
-        /// Zips the files of a folder (with recurse its subfolders too); with use_password the zip is
-        /// locked with Variables.zip_password, as the backup zips are.
-        /// </summary>
-        public static void Zip(string zipPath, string directoryPath, bool recurse, bool use_password)
-        {
-            new ICSharpCode.SharpZipLib.Zip.FastZip { Password = use_password ? Variables.zip_password : null }.CreateZip(zipPath, directoryPath, recurse, null);
-        }
-
-        /// <summary>
-        /// Unpacks a zip into destDir on a worker task; an empty password opens an unlocked zip.
-        /// </summary>
-        public Task UnzipFileAsync(string zipFile, string destDir, string password)
-        {
-            return Task.Run(() => new ICSharpCode.SharpZipLib.Zip.FastZip { Password = string.IsNullOrEmpty(password) ? null : password }.ExtractZip(zipFile, destDir, null));
-        }
-
-        /// <summary>
-        /// Deletes the folder of a local match, except while the match is started and complete but
-        /// not uploaded.
-        /// </summary>
-        public void Delete_Local(string match_no)
-        {
-            MatchModel match = Return_Match_Object(match_no);
-            if (match != null && match.match_completed && match.match_stared && !match.match_uploaded)
-                return;
-            string path = GetBasePath(match_no.Replace("/", "-"));
-            if (Directory.Exists(path))
-                Directory.Delete(path, true);
-        }
-
-        /// <summary>
-        /// The logged-on user's uploads on the server; empty when they cannot be read.
-        /// </summary>
-        public System.Collections.ObjectModel.ObservableCollection<TelviRa.Model.Api.APIDownloadItemModel> Get_Remote_Match_List()
-        {
-            return Task.Run(() => new TelviRa.Model.Api.APIDataReader().Get_Downloads()).Result;
-        }
-
-        /// <summary>
-        /// The backup_&lt;match no&gt;.zip files in the backup folder (Variables.BackupPath) and its
-        /// subfolders.
-        /// </summary>
-        public System.Collections.ObjectModel.ObservableCollection<MatchModelFileInfo> Get_Local_Match_List_SDCard()
-        {
-            var list = new System.Collections.ObjectModel.ObservableCollection<MatchModelFileInfo>();
-            if (!SDCardExists())
-                return list;
-            foreach (string file in Directory.GetFiles(Variables.BackupPath, "backup_*.zip", SearchOption.AllDirectories))
-            {
-                string name = Path.GetFileName(file);
-                list.Add(new MatchModelFileInfo { file = name, path = file, match_no = Path.GetFileNameWithoutExtension(name).Replace("backup_", "") });
-            }
-            return list;
-        }
-
-        /// <summary>
-        /// True when the backup folder (the SD card) is there.
-        /// </summary>
-        public bool SDCardExists()
-        {
-            return Directory.Exists(Variables.BackupPath);
-        }
-
-        /// <summary>
         /// Defaults to "v1" and classic mode; a loaded match overrides either only where its stored
         /// value is non-null.
         /// </summary>
@@ -570,39 +474,100 @@ namespace TelviRa.Model
             sm.Run(o == null ? Run_Type.Copy : Run_Type.Save, path, o, backup);
         }
 
+        /// <summary>
+        /// Deletes the folder of a local match, except while the match is started and complete but
+        /// not uploaded.
+        /// </summary>
         public void Delete_Local(string match_no)
         {
-            throw new NotImplementedException();
+            MatchModel match = Return_Match_Object(match_no);
+            if (match != null && match.match_completed && match.match_stared && !match.match_uploaded)
+                return;
+            string path = GetBasePath(match_no.Replace("/", "-"));
+            if (Directory.Exists(path))
+                Directory.Delete(path, true);
         }
 
+        /// <summary>
+        /// The logged-on user's uploads on the server; empty when they cannot be read.
+        /// </summary>
         public System.Collections.ObjectModel.ObservableCollection<TelviRa.Model.Api.APIDownloadItemModel> Get_Remote_Match_List()
         {
-            throw new NotImplementedException();
+            return Task.Run(() => new TelviRa.Model.Api.APIDataReader().Get_Downloads()).Result;
         }
 
+        /// <summary>
+        /// The backup_&lt;match no&gt;.zip files in the backup folder (Variables.BackupPath) and its
+        /// subfolders.
+        /// </summary>
         public System.Collections.ObjectModel.ObservableCollection<MatchModelFileInfo> Get_Local_Match_List_SDCard()
         {
-            throw new NotImplementedException();
+            var list = new System.Collections.ObjectModel.ObservableCollection<MatchModelFileInfo>();
+            if (!SDCardExists())
+                return list;
+            foreach (string file in Directory.GetFiles(Variables.BackupPath, "backup_*.zip", SearchOption.AllDirectories))
+            {
+                string name = Path.GetFileName(file);
+                list.Add(new MatchModelFileInfo { file = name, path = file, match_no = Path.GetFileNameWithoutExtension(name).Replace("backup_", "") });
+            }
+            return list;
         }
 
+        /// <summary>
+        /// True when the backup folder (the SD card) is there.
+        /// </summary>
         public bool SDCardExists()
         {
-            throw new NotImplementedException();
+            return Directory.Exists(Variables.BackupPath);
         }
 
+        /// <summary>
+        /// Unpacks a zip into destDir on a worker task; an empty password opens an unlocked zip.
+        /// </summary>
         public Task UnzipFileAsync(string zipFile, string destDir, string password)
         {
-            throw new NotImplementedException();
+            return Task.Run(() => new ICSharpCode.SharpZipLib.Zip.FastZip { Password = string.IsNullOrEmpty(password) ? null : password }.ExtractZip(zipFile, destDir, null));
         }
 
-        public static Task<bool> UploadFile(string match_no, string file_type, string email, string password, string live_test)
+        /// <summary>
+        /// Zips the match folder and sends it with the given user, through the v2 API or, with the
+        /// new interface off, the v1 admin API; a "match" upload is marked uploaded only once the
+        /// server accepts it. Errors of the call reach the caller.
+        /// </summary>
+        public static async Task<bool> UploadFile(string match_no, string file_type, string email, string password, string live_test)
         {
-            throw new NotImplementedException();
+            string file_no = match_no.Replace("/", "-");
+            string zippath = Path.Combine(Variables.gm.GetBasePath("", true), "upload_" + file_no + ".zip");
+            Zip(zippath, Variables.gm.GetBasePath(file_no), false, false);
+
+            bool uploaded;
+            if (Variables.use_new_download_interface)
+            {
+                var result = await new APIMatchData(Variables.api_v2_url, email, password).UploadMatch(zippath, file_type, match_no, live_test);
+                uploaded = result != null && result.result == "Success";
+            }
+            else
+            {
+                var result = await new VolleyDataSoapCall().UploadFile("context=upload", zippath, file_type, match_no, email, password);
+                uploaded = result == "OK";
+            }
+
+            if (uploaded && file_type == "match")
+            {
+                MatchModel match = Variables.gm.Return_Match_Object(match_no);
+                match.match_uploaded = true;
+                match.Save("", true);
+            }
+            return uploaded;
         }
 
-        public static void Zip(string zipPath, string directoryPath, bool b1, bool b2)
+        /// <summary>
+        /// Zips the files of a folder (with recurse its subfolders too); with use_password the zip is
+        /// locked with Variables.zip_password, as the backup zips are.
+        /// </summary>
+        public static void Zip(string zipPath, string directoryPath, bool recurse, bool use_password)
         {
-            throw new NotImplementedException();
+            new ICSharpCode.SharpZipLib.Zip.FastZip { Password = use_password ? Variables.zip_password : null }.CreateZip(zipPath, directoryPath, recurse, null);
         }
 
         public void Sign(string path, bool b1, Action<System.Collections.ObjectModel.ObservableCollection<MatchModelFileInfo>> callback, bool b2)
