@@ -1,6 +1,6 @@
-// Starts the federation server replacement (stubs/Server) on a free loopback port for the tests that
-// talk to it, and stops it when they are done. Use with [Collection("Server")] tests or add
-// ICollectionFixture<ServerFixture> to a collection; Point() aims the app's hosts at it.
+// Starts the federation server replacement (stubs/Server) once per test run on a free loopback port,
+// for the tests that talk to it; it is stopped when the test process ends. Take ServerFixture as a
+// class fixture (beside [Collection("App")]) or a collection fixture; Point() aims the app's hosts at it.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -11,8 +11,9 @@ using Plugin.Settings;
 
 namespace TelviRa.Tests
 {
-    public sealed class ServerFixture : IDisposable
+    public sealed class ServerFixture
     {
+        static readonly Lazy<ServerFixture> shared = new Lazy<ServerFixture>(() => new ServerFixture(true));
         readonly Process process;
 
         /// <summary>http://127.0.0.1:PORT</summary>
@@ -22,35 +23,37 @@ namespace TelviRa.Tests
 
         public ServerFixture()
         {
+            process = shared.Value.process;
+            Url = shared.Value.Url;
+            DataFolder = shared.Value.DataFolder;
+        }
+
+        ServerFixture(bool start)
+        {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
             int port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
             Url = "http://127.0.0.1:" + port;
-            DataFolder = Path.Combine(Path.GetTempPath(), "telvira-server-" + Guid.NewGuid().ToString("N"));
+            DataFolder = Directory.CreateTempSubdirectory("telvira-server-").FullName;
             string root = AppContext.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "TelviRa.slnx")))
                 root = Path.GetDirectoryName(root);
-            var info = new ProcessStartInfo("dotnet")
-            {
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                UseShellExecute = false,
-            };
+            var info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
             foreach (string a in new[] { "run", "--project", Path.Combine(root, "stubs", "Server"), "--", "--urls", Url, "--data", DataFolder })
                 info.ArgumentList.Add(a);
             var listening = new TaskCompletionSource<bool>();
-            process = new Process { StartInfo = info };
+            process = new Process { StartInfo = info, EnableRaisingEvents = true };
             process.OutputDataReceived += (s, e) => { if (e.Data != null && e.Data.Contains("Now listening on")) listening.TrySetResult(true); };
             process.ErrorDataReceived += (s, e) => { };
             process.Exited += (s, e) => listening.TrySetResult(false);
-            process.EnableRaisingEvents = true;
             process.Start();
             process.BeginOutputReadLine();
             process.BeginErrorReadLine();
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => Stop();
             if (!listening.Task.Wait(TimeSpan.FromMinutes(3)) || !listening.Task.Result)
             {
-                Dispose();
+                Stop();
                 throw new InvalidOperationException("stubs/Server did not start on " + Url);
             }
         }
@@ -62,16 +65,16 @@ namespace TelviRa.Tests
             CrossSettings.Current.AddOrUpdateValue("api_url", Url + "/admin/");
         }
 
-        public void Dispose()
+        void Stop()
         {
             try
             {
                 if (!process.HasExited)
                     process.Kill(true);
                 process.WaitForExit(10000);
+                Directory.Delete(DataFolder, true);
             }
-            catch (InvalidOperationException) { }
-            try { Directory.Delete(DataFolder, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+            catch (Exception) { }
         }
     }
 }

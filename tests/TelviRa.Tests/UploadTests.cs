@@ -32,6 +32,7 @@ namespace TelviRa.Tests
         {
             PCLStorage.FileSystem.RootPath = null;
             CrossSettings.FilePath = null;
+            Directory.Delete(data, true);
         }
 
         static MatchModel Saved(string no, bool started, bool complete, bool signoff = false)
