@@ -2,82 +2,85 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using Plugin.Settings;
-using TelviRa;
 using TelviRa.Model;
 using TelviRa.Model.Api;
 using TelviRa.Model.Interface;
+using TelviRa.Views;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace TelviRa.Tests
 {
     /// <summary>
-    /// Upload, restore and delete of local matches (issue 11): UploadManager's view model, GameManager and
-    /// the API readers against the server replacement.
+    /// Issue 11: upload a match (UploadForm), list, download and restore it, delete local matches and
+    /// restore a backup zip (UploadManager's view model), against stubs/Server.
     /// </summary>
-    public class UploadTests : IClassFixture<ServerFixture>, IDisposable
+    [Collection("App")]
+    public class UploadTests : IClassFixture<ServerFixture>
     {
-        readonly ServerFixture server;
-        readonly string data = Directory.CreateTempSubdirectory("telvira-upload-").FullName;
+        readonly AppFixture app;
 
-        public UploadTests(ServerFixture server)
+        public UploadTests(AppFixture app, ServerFixture server)
         {
-            this.server = server;
-            PCLStorage.FileSystem.RootPath = Path.Combine(data, "files");
-            CrossSettings.FilePath = Path.Combine(data, "settings.json");
+            this.app = app;
+            app.Home();
             server.Point();
+            Variables.BUTTON_WAIT = 0;
         }
 
-        public void Dispose()
+        static void Saved(string no, bool started, bool complete, bool signoff = false)
         {
-            PCLStorage.FileSystem.RootPath = null;
-            CrossSettings.FilePath = null;
-            Directory.Delete(data, true);
-        }
-
-        static MatchModel Saved(string no, bool started, bool complete, bool signoff = false)
-        {
-            var m = new MatchModel { match_no = no, match_stared = started, match_completed = complete, match_signoff_complete = signoff };
-            m.Save();
-            return m;
+            new MatchModel { match_no = no, match_stared = started, match_completed = complete, match_signoff_complete = signoff }.Save();
         }
 
         static MatchModelFileInfo Listed(UploadInterfaceModel upm, string no)
         {
             upm.Get_Local_Match_Data();
-            SpinWait.SpinUntil(() => !upm.is_busy1, 5000);
+            SpinWait.SpinUntil(() => !upm.is_busy1, 10000);
             return upm.local_files.SingleOrDefault(f => f.match_no == no);
         }
 
+        /// <summary>Presses Upload Match on the match's UploadForm and answers the alert it ends with.</summary>
+        string Upload(string no, string pin)
+        {
+            (Variables.signed_in, Variables.email, Variables.password) = (true, "clubsec", pin);
+            var page = new UploadForm(no);
+            app.Run(() => app.App.MainPage.Navigation.PushModalAsync(page));
+            page.FindByName<Button>("cmdUpLoadMatch").SendClicked();
+            Assert.True(AppFixture.Loop.RunUntil(() => AndroidHost.PendingDialogs.Count > 0, TimeSpan.FromSeconds(20)));
+            var d = AndroidHost.PendingDialogs[0];
+            d.Alert.SetResult(true);
+            app.Pump();
+            return d.Title + ": " + d.Alert.Message;
+        }
+
         [Fact]
-        public void SignedOffMatchIsUploadedListedDownloadedAndRestored()
+        public void Signed_off_match_is_uploaded_listed_downloaded_and_restored()
         {
             Saved("HPA-901", true, true, signoff: true);
             var upm = new UploadInterfaceModel(Variables.gm.current_match);
 
             // A wrong PIN: the server refuses and the match stays not uploaded.
-            Assert.ThrowsAny<Exception>(() => GameManager.UploadFile("HPA-901", "match", "clubsec", "0000", "Live").GetAwaiter().GetResult());
+            Assert.StartsWith("Fail: ", Upload("HPA-901", "0000"));
             Assert.False(Listed(upm, "HPA-901").match_uploaded);
-
-            Assert.True(GameManager.UploadFile("HPA-901", "match", "clubsec", "1234", "Live").Result);
+            app.Home();
+            Assert.Equal("OK: Upload Complete", Upload("HPA-901", "1234"));
             Assert.True(Listed(upm, "HPA-901").match_uploaded);
 
             // Uploaded, it may go; then it comes back from the server.
             upm.Delete("HPA-901");
             Assert.Null(Listed(upm, "HPA-901"));
-            Variables.email = "clubsec";
-            Variables.password = "1234";
             upm.Get_Remote_Match_Data();
             var item = upm.remote_files.Single(f => f.match_no == "HPA-901");
             Assert.Equal("match", item.uploadtype);
-
-            string zip = new APIDataReader().Get_Download(item.id, item.match_no).Result;
+            string zip = app.Run(() => new APIDataReader().Get_Download(item.id, item.match_no));
             Variables.gm.UnzipFileAsync(zip, Variables.gm.GetBasePath(item.match_no, true), "").Wait();
             Assert.True(Listed(upm, "HPA-901").match_signoff);
         }
 
         [Fact]
-        public void CompleteMatchIsKeptUntilUploadedAndBackupsAreRestoredWithThePassword()
+        public void Complete_match_is_kept_until_uploaded_and_backups_open_with_the_zip_password()
         {
             Saved("HPA-902", true, true);
             Saved("HPA-903", true, false);
@@ -87,8 +90,8 @@ namespace TelviRa.Tests
             Assert.NotNull(Listed(upm, "HPA-902"));
             Assert.Null(Listed(upm, "HPA-903"));
 
-            // A backup zip in the backup folder is listed and opens with Variables.zip_password.
-            Variables.BackupPath = Path.Combine(data, "sdcard");
+            // A backup zip in the backup folder is listed and opens with Variables.zip_password only.
+            Variables.BackupPath = Directory.CreateTempSubdirectory("telvira-sdcard-").FullName;
             string backup = Path.Combine(Variables.BackupPath, "Live", "backup_HPA-902.zip");
             Directory.CreateDirectory(Path.GetDirectoryName(backup));
             GameManager.Zip(backup, Variables.gm.GetBasePath("HPA-902"), false, true);
