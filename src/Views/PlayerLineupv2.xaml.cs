@@ -452,7 +452,7 @@ namespace TelviRa.Views
                         ms.Set_Away_Team_Players_Confirmed();
                     }
                     
-                    if (Navigation.ModalStack.Count != 0 || Navigation.ModalStack[Navigation.ModalStack.Count - 1].GetType() == this.GetType())
+                    if (Navigation.ModalStack.Count != 0 && Navigation.ModalStack[Navigation.ModalStack.Count - 1].GetType() == this.GetType())
                     {
                         Device.BeginInvokeOnMainThread(() =>
                         {
