@@ -95,11 +95,16 @@ static class PageText
     /// <summary>The first of candidates whose key equals text (exactly, then ignoring case), else contains it.</summary>
     public static T Match<T>(IEnumerable<T> candidates, Func<T, IEnumerable<string>> keys, string text)
     {
+        // "TEXT#N" takes the Nth match (e.g. the switch of the 3rd list row).
+        int nth = 1, hash = text.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(text.Substring(hash + 1), out int n) && n > 0) { nth = n; text = text.Substring(0, hash); }
         var list = candidates.ToList();
         var tests = new Func<string, bool>[] { k => k == text, k => string.Equals(k, text, StringComparison.OrdinalIgnoreCase), k => k.Contains(text, StringComparison.OrdinalIgnoreCase) };
         foreach (var test in tests)
-            foreach (var c in list)
-                if (keys(c).Any(k => !string.IsNullOrEmpty(k) && test(k))) return c;
+        {
+            var hits = list.Where(c => keys(c).Any(k => !string.IsNullOrEmpty(k) && test(k))).ToList();
+            if (hits.Count >= nth) return hits[nth - 1];
+        }
         return default;
     }
 

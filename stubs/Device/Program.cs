@@ -17,7 +17,7 @@ using Xamarin.Forms.Platform.Android;
 
 const string Help = @"commands: tap TEXT | type FIELD TEXT | pick FIELD ITEM | date FIELD yyyy-MM-dd | select ROW | menu ROW (then tap ACTION)
           draw FIELD x,y x,y ... | tab NAME | back | wait SECONDS | show (with what renderers drew) | quit
-          (FIELD: x:Name, placeholder or title; ""quoted"" when it has spaces)";
+          (FIELD: x:Name, placeholder or title; ""quoted"" when it has spaces; TEXT#N or FIELD#N: the Nth match)";
 
 var sets = new List<string>();
 for (int i = 0; i < args.Length; i++)
