@@ -35,7 +35,7 @@ namespace TelviRa
             lblMatch.Text = has_match ? mm.match_no + " " + mm.home_team.name + " - " + mm.away_team.name : "No match loaded";
             cmdLogon.Text = Variables.signed_in ? "Logged on: " + Variables.email : "Log On";
             cmdMatchSetup.IsEnabled = has_match;
-            cmdSetSetup.IsEnabled = has_match && mm.match_setup_complete && !mm.IsLite;
+            cmdSetSetup.IsEnabled = has_match && mm.match_setup_complete;
             cmdScoreSet.IsEnabled = has_match && mm.current_set != null && mm.current_set.setup_state == set_setup_state.Done && !mm.IsLite;
             cmdLiteSets.IsEnabled = has_match && mm.IsLite;
             cmdLiteSet.IsEnabled = has_match && mm.IsLite && mm.match_setup_complete;
