@@ -91,5 +91,65 @@ namespace TelviRa.Model
         {
             get { return shirt_number + " " + last_name + " " + first_name; }
         }
+
+        /// <summary>
+        /// Error entries under the names AddPlayer binds; made on the first Validate, as a player
+        /// read back from a saved match has none.
+        /// </summary>
+        void Config()
+        {
+            Hashtable h = new Hashtable();
+
+            h.Add("first_name", new Error(false, ""));
+            h.Add("last_name", new Error(false, ""));
+            h.Add("shirt_number", new Error(false, ""));
+
+            errors = h;
+        }
+
+        /// <summary>
+        /// Checks all three fields before returning, as OfficialModel does, so every message is
+        /// refreshed in one pass.
+        /// </summary>
+        public override bool Validate()
+        {
+            bool v_pass = true;
+            if (errors == null || !errors.ContainsKey("shirt_number"))
+                Config();
+
+            if (shirt_number < 1)
+            {
+                ((Error)errors["shirt_number"]).message = "Missing Shirt Number";
+                v_pass = false;
+            }
+            else
+            {
+                ((Error)errors["shirt_number"]).message = "";
+            }
+
+            if (string.IsNullOrWhiteSpace(first_name))
+            {
+                ((Error)errors["first_name"]).message = "Missing First Name";
+                v_pass = false;
+            }
+            else
+            {
+                ((Error)errors["first_name"]).message = "";
+            }
+
+            if (string.IsNullOrWhiteSpace(last_name))
+            {
+                ((Error)errors["last_name"]).message = "Missing Last Name";
+                v_pass = false;
+            }
+            else
+            {
+                ((Error)errors["last_name"]).message = "";
+            }
+
+            OnPropertyChanged("errors");
+
+            return v_pass;
+        }
     }
 }
