@@ -60,9 +60,13 @@ namespace TelviRa.Model
         public int away_team_wins { get; set; }
         public BannerFile banner_file_name { get; set; }
         public string base_path { get; set; }
+        /// <summary>
+        /// Refreshes each team's libero line (home/away_team_libero_players) from its players.
+        /// </summary>
         public void Calc_Players_Playing(bool refresh_data = false, bool active_side = false)
         {
-            throw new NotImplementedException();
+            home_team_libero_players = new ObservableCollection<PlayerModel>(home_team.players.Where(n => n.liberals));
+            away_team_libero_players = new ObservableCollection<PlayerModel>(away_team.players.Where(n => n.liberals));
         }
         public bool Can_Sign_Off()
         {
@@ -82,9 +86,20 @@ namespace TelviRa.Model
         {
             throw new NotImplementedException();
         }
+        /// <summary>
+        /// Drops the pre-match sign-off: the captains' and coaches' signatures (as SignPadForm
+        /// clears one).
+        /// </summary>
         public void Clear_Match_Signoff()
         {
-            throw new NotImplementedException();
+            home_team_captain_sig = "";
+            home_team_captain_sig_validated = false;
+            home_team_coach_sig = "";
+            home_team_coach_sig_validated = false;
+            away_team_captain_sig = "";
+            away_team_captain_sig_validated = false;
+            away_team_coach_sig = "";
+            away_team_coach_sig_validated = false;
         }
         public string cloud_build_version { get; set; }
         public ObservableCollection<Comment> comments { get; set; } = new ObservableCollection<Comment>();

@@ -18,22 +18,78 @@ namespace TelviRa.Model
         /// </summary>
         public int set_id { get; set; }
 
+        /// <summary>
+        /// The away team is given the points it lacks to win the set (the home team cannot go on),
+        /// and the won set is raised for the winner to be confirmed.
+        /// </summary>
         public void Action_Auto_Inc_Away_Team_Score()
         {
-            throw new NotImplementedException();
+            while (away_team_score <= home_team_score || !Check_IF_End_Game())
+                Action_Inc_Team_Score(Home_Away.Away, false);
+            winning_team = Home_Away.Away;
+            set_won?.Invoke(this);
         }
         public void Action_Auto_Inc_Home_Team_Score()
         {
-            throw new NotImplementedException();
+            while (home_team_score <= away_team_score || !Check_IF_End_Game())
+                Action_Inc_Team_Score(Home_Away.Home, false);
+            winning_team = Home_Away.Home;
+            set_won?.Invoke(this);
         }
         public int action_counter { get; set; }
+        /// <summary>
+        /// Closes the set once its winner is confirmed: winner, end time and the set won to the
+        /// winner's tally. The match is completed when a team has won 3 sets (2 in a 3-set match).
+        /// set_ended is raised while this set is still the current one; then, unless the match is
+        /// completed, the next set becomes current, and the match is saved.
+        /// </summary>
         public void Action_EndGame()
         {
-            throw new NotImplementedException();
+            MatchModel m = Variables.gm.current_match;
+            set_complete = true;
+            winning_team = home_team_score > away_team_score ? Home_Away.Home : Home_Away.Away;
+            game_end_time = DateTime.Now;
+            if (winning_team == Home_Away.Home)
+                m.home_team_wins++;
+            else
+                m.away_team_wins++;
+            int sets_to_win = m.match_3_set_match ? 2 : 3;
+            m.match_completed = m.home_team_wins >= sets_to_win || m.away_team_wins >= sets_to_win;
+            set_ended?.Invoke(this);
+            if (!m.match_completed && m.current_set_id < m.set_model.Length - 1)
+                m.current_set_id++;
+            m.Save();
         }
-        public void Action_Inc_Team_Score(Home_Away side, bool b)
+        public delegate void Set_EventHandler(object sender);
+        /// <summary>
+        /// Raised when the score wins the set (winning_team set): the winner is to be confirmed.
+        /// </summary>
+        public event Set_EventHandler set_won;
+        /// <summary>
+        /// Raised by Action_EndGame when the set is closed.
+        /// </summary>
+        public event Set_EventHandler set_ended;
+        /// <summary>
+        /// A point for side. When the other team was serving (side-out) side wins the serve back
+        /// and its players rotate one place clockwise. With check_end a point that wins the set sets
+        /// winning_team and raises set_won.
+        /// </summary>
+        public void Action_Inc_Team_Score(Home_Away side, bool check_end)
         {
-            throw new NotImplementedException();
+            if (side == Home_Away.Home)
+                home_team_score++;
+            else
+                away_team_score++;
+            if (team_current_serve != side)
+            {
+                team_current_serve = side;
+                Variables.gm.current_match.Rotate_Players_Clockwise(side);
+            }
+            if (check_end && Check_IF_End_Game())
+            {
+                winning_team = home_team_score > away_team_score ? Home_Away.Home : Home_Away.Away;
+                set_won?.Invoke(this);
+            }
         }
         public void Action_Other_Team_Wins(Home_Away side)
         {
@@ -43,9 +99,37 @@ namespace TelviRa.Model
         {
             throw new NotImplementedException();
         }
+        /// <summary>
+        /// Takes the set back to before its start so that its set-up can be stepped back (the set
+        /// pages walk setup_state back from Confirm): score, serve, time-outs, delays, improper
+        /// requests, notes and undo history are cleared and the players go back to the set's start
+        /// positions.
+        /// </summary>
         public void Action_Undo_Set()
         {
-            throw new NotImplementedException();
+            MatchModel m = Variables.gm.current_match;
+            foreach (PlayerModel p in m.home_team.players.Concat(m.away_team.players))
+            {
+                if (!p.liberals)
+                    p.position = p.start_position[set_id];
+            }
+            home_team_score = 0;
+            away_team_score = 0;
+            team_current_serve = team_start_serve;
+            home_team_timeouts = 0;
+            away_team_timeouts = 0;
+            home_team_time_waste = 0;
+            away_team_time_waste = 0;
+            home_team_improper_request = false;
+            away_team_improper_request = false;
+            comments.Clear();
+            undo_list.Clear();
+            action_counter = 0;
+            game_started = false;
+            set_complete = false;
+            winning_team = Home_Away.None;
+            setup_state = set_setup_state.Confirm;
+            m.Save();
         }
         public void Add_Away_Team_Player_Sanction(int set, string player_id, string note, enum_player_cards card, int home_score, int away_score)
         {
@@ -98,11 +182,16 @@ namespace TelviRa.Model
         {
             throw new NotImplementedException();
         }
+        /// <summary>
+        /// True when the score ends the set: a team has MAX_POINTS (MAX_POINTS_5_SET in the
+        /// deciding set: the 5th, or the 3rd of a 3-set match) with a lead of MIN_POINT_DIFF.
+        /// </summary>
         public bool Check_IF_End_Game()
         {
-            throw new NotImplementedException();
+            int max_points = set_id == (Variables.gm.current_match.match_3_set_match ? 2 : 4) ? Variables.MAX_POINTS_5_SET : Variables.MAX_POINTS;
+            return Math.Max(home_team_score, away_team_score) >= max_points && Math.Abs(home_team_score - away_team_score) >= Variables.MIN_POINT_DIFF;
         }
-        public ObservableCollection<Comment> comments { get; set; }
+        public ObservableCollection<Comment> comments { get; set; } = new ObservableCollection<Comment>();
         public int current_action_injured_At_Position { get; set; }
         public Injured_From current_action_injured_From { get; set; }
         public string current_action_injured_Id { get; set; }
@@ -151,9 +240,28 @@ namespace TelviRa.Model
         {
             throw new NotImplementedException();
         }
+        /// <summary>
+        /// Records an action of the set: an undo_list entry (its id is the action counter) and a
+        /// snapshot of the whole match after the action (State_File), which the undo goes back to;
+        /// then the match is saved.
+        /// </summary>
         public void Save_State(action action, Home_Away side = Home_Away.None, string ext1 = "", string ext2 = "", bool save_to_server = false)
         {
-            throw new NotImplementedException();
+            MatchModel m = Variables.gm.current_match;
+            if (string.IsNullOrEmpty(state_path))
+                state_path = Variables.gm.GetBasePath(m.match_information.File_Match_Number, true);
+            action_counter++;
+            undo_list.Add(new UndoItem { id = action_counter.ToString(), name = action.ToString(), home_score = home_team_score, away_score = away_team_score, side = side });
+            m.Save(State_File(action_counter.ToString()), false);
+            m.Save();
+        }
+        /// <summary>
+        /// The snapshot of the match saved with the undo_list entry undo_id:
+        /// state_&lt;set&gt;_&lt;id&gt;.xml in state_path (the match folder).
+        /// </summary>
+        public string State_File(string undo_id)
+        {
+            return System.IO.Path.Combine(state_path, "state_" + set_id + "_" + undo_id + ".xml");
         }
         public void Set_Away_Team_Receive()
         {
@@ -206,8 +314,8 @@ namespace TelviRa.Model
         public Home_Away team_choose_side { get; set; }
         public Home_Away team_current_serve { get; set; }
         public Home_Away team_start_serve { get; set; }
-        public ObservableCollection<UndoItem> undo_list { get; set; }
-        public Home_Away winning_team { get; set; }
+        public ObservableCollection<UndoItem> undo_list { get; set; } = new ObservableCollection<UndoItem>();
+        public Home_Away winning_team { get; set; } = Home_Away.None;
         public Home_Away won_toss { get; set; }
     }
 }

@@ -21,12 +21,6 @@ namespace TelviRa.Views
         public PlayerModel Player_Result; public OfficialModel Official_Result;
         public SignOffPad(PlayerModel p) { } public SignOffPad(OfficialModel o) { }
     }
-    public class PopupDialog<T> : Rg.Plugins.Popup.Pages.PopupPage
-    {
-        public TaskCompletionSource<T> PageClosedTaskCompletionSource = new TaskCompletionSource<T>();
-        public Task<T> PageClosedTask { get { return PageClosedTaskCompletionSource.Task; } }
-        public PopupDialog(View content) { Content = content; }
-    }
     public partial class FullPlayerSelect : Rg.Plugins.Popup.Pages.PopupPage { public Task<object> PopupResult; public FullPlayerSelect(string current) { } }
     public partial class FullOfficialSelect : Rg.Plugins.Popup.Pages.PopupPage { public Task<object> PopupResult; public FullOfficialSelect(string current) { } }
     public class MessageDialog { public Task ShowMessage(string title, string message) { return Application.Current.MainPage.DisplayAlert(title, message, "OK"); } }

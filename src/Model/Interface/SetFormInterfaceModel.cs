@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using TelviRa.Model.Enums;
@@ -9,13 +10,73 @@ using static TelviRa.Model.Enums.enums;
 
 namespace TelviRa.Model.Interface
 {
-    public class SetFormInterfaceModel
+    /// <summary>
+    /// The scoring of a set as the set pages (SetViewHomeTeamLeft/Right) and LiteSet show it: the
+    /// actions on the current set of mm, the interface_* values they show and the events they
+    /// answer (set won / finished, time-outs, change of ends, match complete, refresh).
+    /// </summary>
+    public class SetFormInterfaceModel : INotifyPropertyChanged
     {
         public delegate void Game_Finished_EventHandler(object sender);
         public delegate void Game_Finished_Prompt_EventHandler(object sender);
+        public delegate void Set_Form_EventHandler(object sender);
+        public delegate void Set_Form_Bool_EventHandler(object sender, bool b);
+
+        public event PropertyChangedEventHandler PropertyChanged;
+        /// <summary>
+        /// The screen is to be refreshed from the interface_* values.
+        /// </summary>
+        public event Set_Form_EventHandler action_update_interface_event;
+        /// <summary>
+        /// A team asked a time-out; true when it is not allowed (the team had its two).
+        /// </summary>
+        public event Set_Form_Bool_EventHandler home_team_timeout;
+        public event Set_Form_Bool_EventHandler away_team_timeout;
+        /// <summary>
+        /// A technical time-out is due (Variables.Compulsorary_TO).
+        /// </summary>
+        public event Set_Form_EventHandler compulsory_timeout;
+        /// <summary>
+        /// The teams change ends (deciding set): left_side_team has changed.
+        /// </summary>
+        public event Set_Form_EventHandler swap_side;
+        /// <summary>
+        /// The set just finished completed the match; true asks to confirm the end of the match.
+        /// </summary>
+        public event Set_Form_Bool_EventHandler match_complete_event;
 
         public SetFormInterfaceModel(MatchModel mm)
         {
+            this.mm = mm;
+            Bind_Set();
+            Update_Interface();
+        }
+        /// <summary>
+        /// Listens to the current set for its won and finished events (again after an undo, which
+        /// loads another copy of the match).
+        /// </summary>
+        private void Bind_Set()
+        {
+            mm.current_set.set_won -= Set_Won;
+            mm.current_set.set_won += Set_Won;
+            mm.current_set.set_ended -= Set_Ended;
+            mm.current_set.set_ended += Set_Ended;
+        }
+        private void Set_Won(object sender)
+        {
+            Update_Interface();
+            game_finished_prompt?.Invoke(this);
+        }
+        private void Set_Ended(object sender)
+        {
+            Update_Interface();
+            game_finished?.Invoke(this);
+            if (mm.match_completed)
+                match_complete_event?.Invoke(this, true);
+        }
+        private void OnPropertyChanged(string name)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
         }
         public void Action_Add_Player_Sanction(Home_Away side, PlayerModel p, enum_player_cards card)
         {
@@ -41,41 +102,128 @@ namespace TelviRa.Model.Interface
         {
             throw new NotImplementedException();
         }
+        /// <summary>
+        /// Starts the current set once: its start time and the first undo_list entry (the state the
+        /// set starts from).
+        /// </summary>
         public void Action_Start_Game()
         {
-            throw new NotImplementedException();
+            SetModel s = mm.current_set;
+            if (!s.game_started)
+            {
+                s.game_started = true;
+                s.game_started_time = DateTime.Now;
+                s.Save_State(action.Game_Start, s.team_current_serve);
+            }
+            Update_Interface();
+            action_update_interface_event?.Invoke(this);
         }
+        /// <summary>
+        /// The teams change ends: the other team is on the left.
+        /// </summary>
         public void Action_Swap_Side()
         {
-            throw new NotImplementedException();
+            mm.current_set.left_side_team = mm.current_set.left_side_team == Home_Away.Home ? Home_Away.Away : Home_Away.Home;
+            Update_Interface();
         }
         public void Action_Swap_Team_Player(Home_Away side, int pos, PlayerModel new_player, Swap_Type swap_type, bool is_libero)
         {
             throw new NotImplementedException();
         }
-        public void Action_Team_Scored(Home_Away side, bool b)
+        /// <summary>
+        /// A point for side (SetModel.Action_Inc_Team_Score: serve, rotation, set won), saved as a
+        /// Score action when save_state. In the deciding set the ends change when the first team
+        /// reaches SWAP_POINTS_5_SET (swap_side instead of the refresh, as the page is replaced);
+        /// with Compulsorary_TO a technical time-out falls in the other sets when the first team
+        /// reaches 8 and 16.
+        /// </summary>
+        public void Action_Team_Scored(Home_Away side, bool save_state)
         {
-            throw new NotImplementedException();
+            SetModel s = mm.current_set;
+            s.Action_Inc_Team_Score(side, true);
+            int scored = side == Home_Away.Home ? s.home_team_score : s.away_team_score;
+            int other = side == Home_Away.Home ? s.away_team_score : s.home_team_score;
+            bool deciding_set = mm.current_set_id == (mm.match_3_set_match ? 2 : 4);
+            bool swap = deciding_set && scored == Variables.SWAP_POINTS_5_SET && other < scored;
+            if (swap)
+                Action_Swap_Side();
+            if (save_state)
+                s.Save_State(action.Score, side);
+            if (Variables.Compulsorary_TO && !deciding_set && (scored == 8 || scored == 16) && other < scored)
+            {
+                s.Save_State(action.Technical_Timeout);
+                compulsory_timeout?.Invoke(this);
+            }
+            Update_Interface();
+            if (swap)
+                swap_side?.Invoke(this);
+            else
+                action_update_interface_event?.Invoke(this);
+        }
+        /// <summary>
+        /// A time-out asked by side. A team has two in a set: a third is refused (the time-out
+        /// event with not allowed); an allowed one is counted and saved.
+        /// </summary>
+        public void Action_Team_Timeout(Home_Away side)
+        {
+            SetModel s = mm.current_set;
+            bool not_allowed = (side == Home_Away.Home ? s.home_team_timeouts : s.away_team_timeouts) >= 2;
+            if (!not_allowed)
+            {
+                if (side == Home_Away.Home)
+                    s.home_team_timeouts++;
+                else
+                    s.away_team_timeouts++;
+                s.Save_State(action.Timeout, side);
+                Update_Interface();
+                action_update_interface_event?.Invoke(this);
+            }
+            if (side == Home_Away.Home)
+                home_team_timeout?.Invoke(this, not_allowed);
+            else
+                away_team_timeout?.Invoke(this, not_allowed);
         }
         public void Action_Team_Subtract_Score(Home_Away side, int points, string note, bool b = false)
         {
             throw new NotImplementedException();
         }
+        /// <summary>
+        /// Undoes the last action of the set.
+        /// </summary>
         public void Action_Undo()
         {
-            throw new NotImplementedException();
+            ObservableCollection<UndoItem> list = mm.current_set.undo_list;
+            if (list.Count > 0)
+                Action_Undo(list[list.Count - 1].id);
         }
+        /// <summary>
+        /// Undoes the action undo_id and those after it: the match goes back to the snapshot saved
+        /// with the entry before it. The set's first entry (its start) is not undone here; the
+        /// reset of the set does that.
+        /// </summary>
         public void Action_Undo(string undo_id)
         {
-            throw new NotImplementedException();
+            ObservableCollection<UndoItem> list = mm.current_set.undo_list;
+            int i = list.IndexOf(list.FirstOrDefault(n => n.id == undo_id));
+            if (i < 1)
+                return;
+            MatchModel m = GameManager.QuickLoad(mm.current_set.State_File(list[i - 1].id));
+            if (m == null)
+                return;
+            Variables.gm.current_match = m;
+            mm = m;
+            mm.Save();
+            Bind_Set();
+            Update_Interface();
+            action_update_interface_event?.Invoke(this);
         }
         public void AddEH_Game_Finish_EventHandler(Game_Finished_EventHandler h)
         {
-            throw new NotImplementedException();
+            game_finished += h;
         }
         public void AddEH_Game_Finished_Promp_EventHandler(Game_Finished_Prompt_EventHandler h)
         {
-            throw new NotImplementedException();
+            game_finished_prompt += h;
         }
         public IEnumerable<PlayerModel> Available_away_team_players { get; set; }
         public IEnumerable<PlayerModel> Available_home_team_players { get; set; }
@@ -99,16 +247,26 @@ namespace TelviRa.Model.Interface
         }
         public string interface_away_team_name { get; set; }
         public ObservableCollection<PlayerModel> interface_away_team_player_libro { get; set; }
-        public PlayerModel[] interface_away_team_players { get; set; }
-        public int interface_away_team_points { get; set; }
+        /// <summary>
+        /// The players at positions 1 to 8 (7 and 8: the liberos), by index 0 to 7.
+        /// </summary>
+        public PlayerModel[] interface_away_team_players { get; set; } = new PlayerModel[8];
+        /// <summary>
+        /// The score; LiteSet types it.
+        /// </summary>
+        public int interface_away_team_points { get { return mm.current_set.away_team_score; } set { mm.current_set.away_team_score = value; } }
         public string interface_away_team_time_out { get; set; }
         public string interface_away_team_time_waste { get; set; }
         public string interface_home_team_name { get; set; }
         public ObservableCollection<PlayerModel> interface_home_team_player_libro { get; set; }
-        public PlayerModel[] interface_home_team_players { get; set; }
-        public int interface_home_team_points { get; set; }
+        public PlayerModel[] interface_home_team_players { get; set; } = new PlayerModel[8];
+        public int interface_home_team_points { get { return mm.current_set.home_team_score; } set { mm.current_set.home_team_score = value; } }
         public string interface_home_team_time_out { get; set; }
         public string interface_home_team_time_waste { get; set; }
+        public string interface_match_no { get; set; }
+        public string interface_current_set { get; set; }
+        public string interface_win_summary { get; set; }
+        public string interface_serve { get; set; }
         public bool Is_Captain_On_Court(Home_Away side)
         {
             throw new NotImplementedException();
@@ -116,15 +274,36 @@ namespace TelviRa.Model.Interface
         public MatchModel mm { get; set; }
         public void Save_State(action action, Home_Away side, string ext1 = "", string ext2 = "", bool b = false)
         {
-            throw new NotImplementedException();
+            mm.current_set.Save_State(action, side, ext1, ext2, b);
         }
         public void Set_Field_Captain(Home_Away side, PlayerModel p)
         {
             throw new NotImplementedException();
         }
+        /// <summary>
+        /// Fills the interface_* values from the current set and tells the bindings.
+        /// </summary>
         public void Update_Interface()
         {
-            throw new NotImplementedException();
+            SetModel s = mm.current_set;
+            interface_match_no = mm.match_no;
+            interface_current_set = "Set " + (mm.current_set_id + 1);
+            interface_win_summary = mm.home_team_wins + " - " + mm.away_team_wins;
+            interface_home_team_name = mm.home_team.name;
+            interface_away_team_name = mm.away_team.name;
+            interface_serve = "Serve: " + (s.team_current_serve == Home_Away.Home ? mm.home_team.name : mm.away_team.name);
+            interface_home_team_time_out = "T/O " + s.home_team_timeouts;
+            interface_away_team_time_out = "T/O " + s.away_team_timeouts;
+            interface_home_team_time_waste = "Delay " + s.home_team_time_waste;
+            interface_away_team_time_waste = "Delay " + s.away_team_time_waste;
+            for (int i = 0; i < interface_home_team_players.Length; i++)
+            {
+                interface_home_team_players[i] = mm.Get_Team_Players_From_Pos(Home_Away.Home, i + 1);
+                interface_away_team_players[i] = mm.Get_Team_Players_From_Pos(Home_Away.Away, i + 1);
+            }
+            interface_home_team_player_libro = new ObservableCollection<PlayerModel> { interface_home_team_players[6], interface_home_team_players[7] };
+            interface_away_team_player_libro = new ObservableCollection<PlayerModel> { interface_away_team_players[6], interface_away_team_players[7] };
+            OnPropertyChanged(null);
         }
     }
 }
