@@ -10,8 +10,6 @@ namespace TelviRa.Views
 {
     public partial class DownloadManager3 : TabbedPage { public DownloadManager3() { } }
     public partial class Roster : ContentPage { public Roster(bool signoff) { } }
-    public partial class SetViewHomeTeamLeft : ContentPage { public SetViewHomeTeamLeft() { } }
-    public partial class SetViewHomeTeamRight : ContentPage { public SetViewHomeTeamRight() { } }
     public partial class FullResults : ContentPage { public FullResults() { } }
     public partial class Sanctions : ContentPage { public Sanctions() { } }
     public partial class MatchSetupTeamPlayer : ContentPage { public MatchSetupTeamPlayer(Home_Away side) { } }

@@ -1,16 +1,103 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Linq;
-using TelviRa.Model.Interface;
+using System.Threading.Tasks;
+using Microsoft.AppCenter.Crashes;
+using Rg.Plugins.Popup.Services;
+using TelviRa.Helper;
+using TelviRa.Model;
 using TelviRa.Model.Enums;
+using static TelviRa.Config;
+using TelviRa.Model.Interface;
 using TelviRa.Views.Alerts;
+using TelviRa.Views.Dialog;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using TelviRa.Model;
+using CustomRenderer;
 
 namespace TelviRa.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SetViewHomeTeamRight : ContentPage
-	{
+    {
+        private SetFormInterfaceModel sf;
+        private DateTime button_delay;
+        /// <summary>
+        /// Set when the change of ends replaces this page by the other one.
+        /// </summary>
+        private bool is_set5;
+
+        /// <summary>
+        /// Scores the current set of the current match; a set not started yet is started from the
+        /// StartMatchDialog popup.
+        /// </summary>
+        public SetViewHomeTeamRight()
+        {
+            InitializeComponent();
+            sf = new SetFormInterfaceModel(Variables.gm.current_match);
+            BindingContext = sf;
+            sf.action_update_interface_event += Sf_action_update_interface_event;
+            sf.home_team_timeout += Sf_home_team_timeout;
+            sf.away_team_timeout += Sf_away_team_timeout;
+            sf.compulsory_timeout += Sf_compulsory_timeout;
+            sf.swap_side += Sf_swap_side;
+            sf.match_complete_event += Sf_match_complete_event;
+            sf.AddEH_Game_Finish_EventHandler(Sf_game_finished);
+            sf.AddEH_Game_Finished_Promp_EventHandler(Sf_game_finished_Prompt);
+            Sf_action_update_interface_event(null);
+            if (!sf.mm.current_set.game_started)
+            {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await ShowStartMatchDialog("Start Set " + (sf.mm.current_set_id + 1));
+                });
+            }
+        }
+
+        /// <summary>
+        /// Detaches the page from sf before it is left.
+        /// </summary>
+        private void Clean()
+        {
+            sf.action_update_interface_event -= Sf_action_update_interface_event;
+            sf.home_team_timeout -= Sf_home_team_timeout;
+            sf.away_team_timeout -= Sf_away_team_timeout;
+            sf.compulsory_timeout -= Sf_compulsory_timeout;
+            sf.swap_side -= Sf_swap_side;
+            sf.match_complete_event -= Sf_match_complete_event;
+            sf.game_finished -= Sf_game_finished;
+            sf.game_finished_prompt -= Sf_game_finished_Prompt;
+        }
+
+        private void Cmd_home_team_score_Clicked(object sender, EventArgs e)
+        {
+            if (Button_Press_Delay())
+            {
+                sf.Action_Team_Scored(enums.Home_Away.Home, true);
+            }
+        }
+        private void Cmd_away_team_score_Clicked(object sender, EventArgs e)
+        {
+            if (Button_Press_Delay())
+            {
+                sf.Action_Team_Scored(enums.Home_Away.Away, true);
+            }
+        }
+        private void Cmd_home_team_to_Clicked(object sender, EventArgs e)
+        {
+            if (Button_Press_Delay())
+            {
+                sf.Action_Team_Timeout(enums.Home_Away.Home);
+            }
+        }
+        private void Cmd_away_team_to_Clicked(object sender, EventArgs e)
+        {
+            if (Button_Press_Delay())
+            {
+                sf.Action_Team_Timeout(enums.Home_Away.Away);
+            }
+        }
+
         private void Cmd_home_tw_sanction_Clicked(object sender, EventArgs e)
         {
             if(Button_Press_Delay())
@@ -615,5 +702,1397 @@ namespace TelviRa.Views
                 }
             };
         }
-	}
+
+
+        /// <summary>
+        /// Entry point for a substitution or a sanctioned removal. It does nothing unless the team
+        /// is still under the substitution limit. A player coming back is taken from
+        /// player_swapped_with_id for the current set. Otherwise the official picks from the bench,
+        /// and when no bench player is left the flow goes straight to the checks, which report the
+        /// failure.
+        /// </summary>
+        private void Player_Swap(enums.Home_Away side, PlayerModel selected_player, enums.enum_player_cards sanction, enums.Swap_Type swap_type, bool add_player_sanction = false, bool save_state = true)
+        {
+            // Check_Swap_Exceeded returns false once the team has 6 substitutions. In that case it
+            // has already shown either the limit dialog or the other-team-wins prompt, so nothing
+            // more happens here.
+            if (Check_Swap_Exceeded(side, selected_player, sanction))
+            {
+
+                // This stays null when the selected player is a libero or has no partner for this
+                // set, and a null value sends the flow to the bench picker below.
+                PlayerModel original_selected = null;
+
+                //Player swapping back onto playing court
+                if (selected_player.liberals == false)
+                {
+                    //Get currently shown player on interface if side and position
+                    original_selected = sf.mm.Get_BenchPlayers(side, enums.Bench_Select.bench_view).Cast<PlayerModel>().Where(n => n.id == selected_player.player_swapped_with_id[sf.mm.current_set_id]).FirstOrDefault();
+
+                    // This lookup overwrites the bench_view result just above, so only the full
+                    // team lookup decides the returning partner.
+                    original_selected = sf.mm.get_team_players_from_id(side, selected_player.player_swapped_with_id[sf.mm.current_set_id]);
+
+                    // A partner that is a libero, or that currently has a libero standing in,
+                    // can't come back through a normal swap.
+                    if (original_selected != null)
+                    {
+                        //Check again just in case
+                        if (original_selected.liberals || original_selected.libero_on_court)
+                        {
+                            Display_Player_Cannot_Be_Swapped();
+                            return;
+                        }
+                        
+                    }
+                }
+
+                PlayerBenchSelect PlayerSelectPage = null;
+                // Reaching this point means there is no fixed partner to return, so the
+                // replacement must be chosen from the available bench for the current set, ordered
+                // by shirt number.
+                if (original_selected == null)
+                {
+                    if (side == enums.Home_Away.Home)
+                    {
+                        ObservableCollection<PlayerModel> pml = new ObservableCollection<PlayerModel>(sf.mm.Get_BenchPlayers(enums.Home_Away.Home, enums.Bench_Select.Available, sf.mm.current_set_id).Cast<PlayerModel>().OrderBy(n => n.shirt_number));
+                        //Libero can only come in to place of back row
+                        if (Variables.liberos_active == true & sanction == enums.enum_player_cards.None)
+                        {
+                            // Positions 1, 5 and 6 are the back row. Liberos are only offered for
+                            // these, and only for a normal swap with no sanction.
+                            if (selected_player.position == 1 || selected_player.position == 5 || selected_player.position == 6)
+                            {
+                                // Each libero slot is filled only when that libero exists, so the
+                                // list can have zero, one or two liberos added.
+                                if (((Collection<PlayerModel>)sf.interface_home_team_player_libro)[0] != null)
+                                {
+                                    pml.Add(((Collection<PlayerModel>)sf.interface_home_team_player_libro)[0]);
+                                }
+
+                                if (((Collection<PlayerModel>)sf.interface_home_team_player_libro)[1] != null)
+                                {
+                                    pml.Add(((Collection<PlayerModel>)sf.interface_home_team_player_libro)[1]);
+                                }
+                            }
+                        }
+
+                        // The picker is created only when there is at least one candidate.
+                        // Otherwise PlayerSelectPage stays null and the no-player path below is
+                        // used.
+                        if (((Collection<PlayerModel>)pml).Count > 0)
+                        {
+                            PlayerSelectPage = new PlayerBenchSelect(enums.Home_Away.Home, pml, false, "");
+                        }
+                        
+                    }
+                    else
+                    {
+                        ObservableCollection<PlayerModel> pma = new ObservableCollection<PlayerModel>(sf.mm.Get_BenchPlayers(enums.Home_Away.Away, enums.Bench_Select.Available, sf.mm.current_set_id).Cast<PlayerModel>().OrderBy(n => n.shirt_number));
+
+                        // This is the same back-row libero rule as for the home side, applied to
+                        // the away liberos.
+                        if (Variables.liberos_active == true & sanction == enums.enum_player_cards.None)
+                        {
+                            if (selected_player.position == 1 || selected_player.position == 5 || selected_player.position == 6)
+                            {
+                                if (((Collection<PlayerModel>)sf.interface_away_team_player_libro)[0] != null)
+                                {
+                                    pma.Add(((Collection<PlayerModel>)sf.interface_away_team_player_libro)[0]);
+                                }
+
+                                if (((Collection<PlayerModel>)sf.interface_away_team_player_libro)[1] != null)
+                                {
+                                    pma.Add(((Collection<PlayerModel>)sf.interface_away_team_player_libro)[1]);
+                                }
+                            }
+                        }
+
+                        if (((Collection<PlayerModel>)pma).Count > 0)
+                        {
+                            PlayerSelectPage = new PlayerBenchSelect(enums.Home_Away.Away, pma, false, "");
+                        }
+                        
+                    }
+
+                    //No more players to swap in skip player selection screen
+                    if (PlayerSelectPage == null) {
+                        // Passing a null new player makes the checks show either "cannot swap" or,
+                        // for a sanction, the other-team-wins prompt.
+                        Player_Swap_checks(side, selected_player, null, sanction, swap_type, add_player_sanction: add_player_sanction, save_state: save_state);
+                        return;
+                    }
+                    
+                    // The swap only goes ahead once the picker closes with a selection. Closing it
+                    // without a choice leaves the lineup as it was.
+                    PlayerSelectPage.Disappearing += (sender2, e2) =>
+                    {
+                        PlayerModel SelectedPlayer = PlayerSelectPage.selected_player;
+                        if (SelectedPlayer != null)
+                        {
+                            original_selected = SelectedPlayer;
+                            Player_Swap_checks(side, selected_player, original_selected, sanction, swap_type, add_player_sanction: add_player_sanction, save_state: save_state);
+                        }
+                        PlayerSelectPage = null;
+                    };
+
+                    // FixDoubleClick guards against pushing the same page twice after a repeated
+                    // tap.
+                    if (FixDoubleClick(PlayerSelectPage) == true)
+                    {
+                        Navigation.PushModalAsync(PlayerSelectPage);
+                    }
+                }
+                else
+                {
+
+                    Player_Swap_checks(side, selected_player, original_selected, sanction, swap_type, add_player_sanction: add_player_sanction, save_state: save_state);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The action is saved only after the team has a captain on court. If none is on court, the
+        /// official first picks a field captain from the non-libero players in a position, and only
+        /// then is the action saved and the interface refreshed. Pass enums.action.None to skip
+        /// saving.
+        /// </summary>
+        private void Check_Captain_On_Court(enums.Home_Away side, enums.action action_message, string ext1,string ext2)
+        {
+
+            PlayerBenchSelect PlayerSelectPage = null;
+            // The selection list is built only after the "No Captain on Court" dialog closes, so
+            // it reflects the lineup as it is after the swap.
+            if (sf.Is_Captain_On_Court(side) == false)
+            {
+                DialogMessage modalPage = new DialogMessage("No Captain on Court", "No Captain on Court", true);
+
+                modalPage.Disappearing += (sender2, e2) =>
+                {
+                    ObservableCollection<PlayerModel> pma;
+                    if (side == enums.Home_Away.Home)
+                    {
+                        pma = new ObservableCollection<PlayerModel>(sf.mm.home_team_players.Cast<PlayerModel>().Where(n => n.position > 0 && n.liberals == false));
+                    }
+                    else
+                    {
+                        pma = new ObservableCollection<PlayerModel>(sf.mm.away_team_players.Cast<PlayerModel>().Where(n => n.position > 0 && n.liberals == false));
+                    }
+
+                    PlayerSelectPage = new PlayerBenchSelect(side, pma, false, "Select Field Captain", true, true);
+
+                    // The picker was just created, so this check is always true.
+                    if (PlayerSelectPage != null)
+                    {
+                        PlayerSelectPage.Disappearing += (sender3, e3) =>
+                        {
+                            PlayerModel SelectedPlayer = PlayerSelectPage.selected_player;
+                            if (SelectedPlayer != null)
+                            {
+                                PlayerModel FieldCaptain = SelectedPlayer;
+                                sf.Set_Field_Captain(side, FieldCaptain);
+
+                                if (action_message != enums.action.None)
+                                {
+                                    // The action is logged only after a captain has been chosen.
+                                    // Cancelling the picker means the action is not saved.
+                                    sf.mm.current_set.Save_State(action_message, side,ext1,ext2, save_to_server: true);
+                                }
+
+                                Sf_action_update_interface_event(null);
+                            }
+                            PlayerSelectPage = null;
+                        };
+                        Navigation.PushModalAsync(PlayerSelectPage);
+                        Sf_action_update_interface_event(null);
+
+                    }
+                    else
+                    {
+                        Sf_action_update_interface_event(null);
+                    }
+                };
+
+                Navigation.PushModalAsync(modalPage);
+
+            }
+            else
+            {
+
+                // A captain is already on court, so the action is saved right away.
+                if (action_message != enums.action.None)
+                {
+                    sf.mm.current_set.Save_State(action_message, side, ext1, ext2, save_to_server: true);
+                }
+
+                Sf_action_update_interface_event(null);
+
+            }
+        }
+
+        /// <summary>
+        /// Checks that the incoming player is allowed, then swaps them into original_player's court
+        /// slot (position - 1, counting from zero). When save_state is set it logs the swap through
+        /// the captain check, and it warns at 5 or 6 team substitutions.
+        /// </summary>
+        private void Player_Swap_checks(enums.Home_Away side, PlayerModel original_player, PlayerModel new_player, enums.enum_player_cards sanction, enums.Swap_Type swap_type, bool add_player_sanction = false, bool save_state = true)
+        {
+            // There is no replacement. A normal swap is refused, while a sanctioned removal with
+            // no replacement means the other team would win.
+            if (new_player == null)
+            {
+
+                if (sanction == enums.enum_player_cards.None)
+                {
+                    Display_Player_Cannot_Be_Swapped();
+                }
+                else
+                {
+                    Display_Other_Team_Will_Win(side, original_player, sanction);
+                }
+                return;
+            }
+            else
+            {
+                //Player is injured cannot swap  
+                if (new_player.injured == true)
+                {
+                    Display_Player_Cannot_Be_Swapped();
+                    return;
+                }
+
+                //Player total sanction check player might be banned for current set
+                bool set_banned = false;
+                if (new_player.player_sanction != null)
+                {
+                    set_banned = new_player.player_sanction.set_ban;
+                }
+
+                // A player who has exceeded their swap count, or who is banned for this set, can't
+                // come in. This gives the same two outcomes as having no replacement.
+                if (new_player.swap_count_exceeded | set_banned == true)
+                {
+                    if (sanction == enums.enum_player_cards.None)
+                    {
+                        Display_Player_Cannot_Be_Swapped();
+                    }
+                    else
+                    {
+                        Display_Other_Team_Will_Win(side, original_player, sanction);
+                    }
+                    return;
+                }
+            }
+
+            // This value is captured before the swap changes the lineup, but it is not used
+            // afterwards.
+            int ori_position = original_player.position;
+
+            if (sanction == enums.enum_player_cards.None)
+            {
+
+                //Normal swap
+                sf.Action_Swap_Team_Player(side, original_player.position - 1, new_player, swap_type, original_player.liberals);
+
+            }
+            else
+            {
+
+                //Add player sanction if needed
+                if (add_player_sanction == true)
+                {
+                    // The sanction is recorded before the swap, so it applies to the player who is
+                    // leaving.
+                    sf.Action_Add_Player_Sanction(side, original_player, sanction);
+                }
+
+                //Libero left the court, disable libero swap
+                if (original_player.liberals == true)
+                {
+
+                    if (side == enums.Home_Away.Home)
+                    {
+                        // Once a sanctioned libero has left, libero swaps stay off for this team
+                        // for the rest of the set.
+                        sf.mm.current_set.home_team_libero_can_swap = false;
+                    }
+                    else
+                    {
+                        sf.mm.current_set.away_team_libero_can_swap = false;
+                    }
+                }
+
+                //Swap player
+                sf.Action_Swap_Team_Player(side, original_player.position - 1, new_player, swap_type, original_player.liberals);
+            }
+
+            //Log Swap
+            if (save_state == true)
+            {
+                // A normal swap logs both player ids. A sanctioned swap logs the outgoing player
+                // id and the card.
+                if (sanction == enums.enum_player_cards.None)
+                {
+                    Check_Captain_On_Court(side, enums.action.Player_Swap, original_player.id.ToString(), new_player.id.ToString());
+                }
+                else
+                {
+                    Check_Captain_On_Court(side, enums.action.Player_Sanction, original_player.id.ToString(), sanction.ToString());
+                }
+
+                Sf_action_update_interface_event(null);
+            }
+
+            int team_swap_count = sf.mm.current_set.Player_Swap_Count(side);
+
+            // The 5th and 6th substitutions bring a warning. Beyond 6, Check_Swap_Exceeded stops
+            // any further swap.
+            if ((team_swap_count == 5) || (team_swap_count == 6))
+            {
+
+                DialogMessage modalPage;
+
+                if (side == enums.Home_Away.Home)
+                {
+                    modalPage = new DialogMessage("Player Substitution Information", "Substitution Count " + team_swap_count + " for team " + sf.interface_home_team_name, true);
+                }
+                else
+                {
+                    modalPage = new DialogMessage("Player Substitution Information", "Substitution Count " + team_swap_count + " for team " + sf.interface_away_team_name, true);
+                }
+
+                if (FixDoubleClick(modalPage) == true)
+                {
+                    Navigation.PushModalAsync(modalPage);
+                }
+
+            }
+        }
+
+
+        /// <summary>
+        /// Returns true while the team has fewer than 6 substitutions in the current set. At 6 or
+        /// more it returns false after showing a dialog. For a card above Yellow the
+        /// other-team-wins prompt is shown, and for Yellow or lower the plain limit message is
+        /// shown.
+        /// </summary>
+        private bool Check_Swap_Exceeded(enums.Home_Away side, PlayerModel selected_player, enums.enum_player_cards sanction)
+        {
+            if (sf.mm.current_set.Player_Swap_Count(side) >= 6)
+            {
+                if (sanction > enums.enum_player_cards.Yellow)
+                {
+                    Display_Other_Team_Will_Win(side, selected_player, sanction);
+
+                    return false;
+                }
+                else
+                {
+
+                    DialogMessage modalPage = new DialogMessage("Player Substitution", "Player Substitution Exceeded", true);
+
+                    if (FixDoubleClick(modalPage) == true)
+                    {
+                        Navigation.PushModalAsync(modalPage);
+                    }
+
+                    return false;
+                }
+            }
+            else
+            {
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// The win goes to the side opposite `side`. The sanction and the win are applied only if
+        /// the official confirms. The state is saved only when save is true, and no caller here
+        /// passes true.
+        /// </summary>
+        private void Display_Other_Team_Will_Win(enums.Home_Away side, PlayerModel original_player, enums.enum_player_cards sanction, bool save = false)
+        {
+
+            String teamMoreSwaps = "";
+
+            if (side == enums.Home_Away.Home)
+            {
+                teamMoreSwaps = "Away";
+            }
+            else
+            {
+                teamMoreSwaps = "Home";
+            }
+
+            DialogMessage modalPage = new DialogMessage("Win", "The " + teamMoreSwaps + " Team Will Win, Are You Sure?");
+
+            if (FixDoubleClick(modalPage) == true)
+            {
+                modalPage.Disappearing += (sender3, e3) =>
+                {
+
+                    // dialog_result is true only on confirmation, so cancelling changes nothing.
+                    if (modalPage.dialog_result == true)
+                    {
+                        sf.Action_Add_Player_Sanction(side, original_player, sanction);
+
+                        sf.mm.current_set.Action_Other_Team_Wins(side);
+
+                        if (save == true)
+                        {
+                            sf.mm.current_set.Save_State(enums.action.Player_Sanction, side, sf.mm.current_set.home_team_score.ToString(), sf.mm.current_set.away_team_score.ToString(), save_to_server: true);
+                        }
+                    }
+                };
+
+                Navigation.PushModalAsync(modalPage);
+            }
+
+
+        }
+
+        private void Display_Player_Cannot_Be_Swapped()
+        {
+            DialogMessage modalPage = new DialogMessage("Swap Player", "Cannot Swap Player", true);
+
+            if (FixDoubleClick(modalPage) == true)
+            {
+                Navigation.PushModalAsync(modalPage);
+            }
+        }
+
+        private void Display_Player_Cannot_Redesignate()
+        {
+
+            DialogMessage modalPage = new DialogMessage("Redesignate Player", "Cannot Redesignate Libero", true);
+
+            if (FixDoubleClick(modalPage) == true)
+            {
+                Navigation.PushModalAsync(modalPage);
+            }
+
+        }
+
+        //Injury =No player to swap in
+        private void Player_Swap_injury(enums.Home_Away side, PlayerModel selected_player, bool isLibero, bool save_state = true, bool redesignate = false)
+        {
+
+            // This gives the libero slot from a position number above 6. For example, position 7
+            // gives slot 1.
+            int LibroPos = selected_player.position - 6;
+
+            PlayerBenchSelect PlayerSelectPage = null;
+
+            ObservableCollection<PlayerModel> players;
+
+            // An injured libero who is not being redesignated stays marked on the field, and the
+            // libero exception swap is enabled only if they were the first libero. A comment is
+            // added to the scoresheet, and no bench picker is shown.
+            if (selected_player.liberals == true & redesignate == false)
+            {
+
+                //libero injury
+                selected_player.injured_First_Libero = selected_player.First_Libero;
+
+                selected_player.injured = true;
+
+                //Swap out libero player keep him on the field to get him back later
+                selected_player.libero_keep_on_field = true;
+
+                //Allow libero exception swap
+                if (side == enums.Home_Away.Home)
+                {
+                    sf.mm.current_set.home_team_libero_can_swap = selected_player.First_Libero;
+                }
+                else
+                {
+                    sf.mm.current_set.away_team_libero_can_swap = selected_player.First_Libero;
+                }
+
+                if (side == enums.Home_Away.Home)
+                {
+                    sf.mm.current_set.comments.Add(new Comment("Exception swap for Home Team " + sf.mm.home_team.name + "\r\n Libero player" + selected_player.shirt_number + " Injured and not replaced", side, sf.mm.current_set_id, sf.mm.current_set.home_team_score, sf.mm.current_set.away_team_score, true, false, false));
+                }
+                else
+                {
+                    sf.mm.current_set.comments.Add(new Comment("Exception swap for Visitor Team " + sf.mm.away_team.name + "\r\n Libero player" + selected_player.shirt_number + " Injured and not replaced ", side, sf.mm.current_set_id, sf.mm.current_set.home_team_score, sf.mm.current_set.away_team_score, true, false, false));
+                }
+
+                if (save_state == true)
+                {
+                    Check_Captain_On_Court(side, enums.action.Player_Injury, selected_player.id.ToString(), "");
+
+                    Sf_action_update_interface_event(null);
+                }
+
+                // Players are recounted without reloading the liberos or the database, so the
+                // injury flags set above are kept.
+                sf.mm.Calc_Players_Playing(false, false);
+
+                return;
+            }
+            else if (selected_player.liberals == true & redesignate == true)
+            {
+
+                //libero injury
+                selected_player.injured_First_Libero = selected_player.First_Libero;
+
+                selected_player.injured = true;
+
+                selected_player.libero_keep_on_field = true;
+
+                //Allow libero exception swap
+                if (side == enums.Home_Away.Home)
+                {
+                    sf.mm.current_set.home_team_libero_can_swap = selected_player.First_Libero;
+                }
+                else
+                {
+                    sf.mm.current_set.away_team_libero_can_swap = selected_player.First_Libero;
+                }
+
+                if (save_state == true)
+                {
+                    Check_Captain_On_Court(side, enums.action.Player_Injury, selected_player.id.ToString(), "");
+
+                    Sf_action_update_interface_event(null);
+                }
+
+                sf.mm.Calc_Players_Playing(false, false);
+
+                // For a redesignation, the bench list includes candidates who can be chosen as the
+                // new libero.
+                players = sf.mm.Get_BenchPlayers(side, enums.Bench_Select.bench_Normal_With_Libero_select);
+            }
+            else
+            {
+
+                players = sf.mm.Get_BenchPlayers(side, enums.Bench_Select.bench_Exception, sf.mm.current_set_id);
+
+                // This overwrites the set-filtered list just above, so the exception bench used
+                // here is not limited to the current set.
+                players = sf.mm.Get_BenchPlayers(side, enums.Bench_Select.bench_Exception);
+            }
+
+            // An empty list blocks a libero redesignation. For a court player, it means the other
+            // team wins unless the official cancels.
+            if (players.Count == 0)
+            {
+                string teamMoreSwaps = "";
+
+                if (side == enums.Home_Away.Home)
+                {
+                    teamMoreSwaps = "Away";
+                }
+                else
+                {
+                    teamMoreSwaps = "Home";
+                }
+
+                if (selected_player.liberals == true)
+                {
+                    Display_Player_Cannot_Redesignate();
+                }
+                else
+                {
+
+                    DialogMessage modalPage = new DialogMessage("Win", "The " + teamMoreSwaps + " Team Will Win, Are You Sure?");
+
+                    if (FixDoubleClick(modalPage) == true)
+                    {
+                        modalPage.Disappearing += (sender3, e3) =>
+                        {
+
+                            if (modalPage.dialog_result == true)
+                            {
+                                // When confirmed, this goes on to the player sanction flow rather
+                                // than ending the set directly.
+                                sf.Display_Player_Sanction(side, selected_player);
+                            }
+                        };
+
+                        Navigation.PushModalAsync(modalPage);
+                    }
+                }
+
+            }
+            else
+            {
+
+                // Both branches create the same page.
+                if (side == enums.Home_Away.Home)
+                {
+                    PlayerSelectPage = new PlayerBenchSelect(side, players, true);
+                }
+                else
+                {
+
+                    PlayerSelectPage = new PlayerBenchSelect(side, players, true);
+
+                }
+
+                if (FixDoubleClick(PlayerSelectPage) == true)
+                {
+
+
+                    PlayerSelectPage.Disappearing += (sender3, e3) =>
+                    {
+                        PlayerModel SelectedPlayer = PlayerSelectPage.selected_player;
+
+                        if (SelectedPlayer != null)
+                        {
+                            // The chosen player takes over the libero slot at LibroPos, replacing
+                            // the injured player.
+                            sf.Action_Change_Libero_Redesignation(side, LibroPos, selected_player, SelectedPlayer, swap_injury: true, save_state: save_state);
+                        }
+
+                        PlayerSelectPage = null;
+                    };
+
+                    Navigation.PushModalAsync(PlayerSelectPage);
+                }
+
+            }
+
+
+        }
+
+        /// <summary>
+        /// An improper request is recorded at most once per team per set. A repeat only refreshes
+        /// the interface and adds no new saved state.
+        /// </summary>
+        private void Add_Improper_Reaquest(enums.Home_Away side)
+        {
+            if (side == enums.Home_Away.Home)
+            {
+                if (sf.mm.current_set.home_team_improper_request == false)
+                {
+                    sf.mm.current_set.home_team_improper_request = true;
+
+                    // The score at the moment of the request is saved along with it.
+                    sf.mm.current_set.Save_State(enums.action.Improper_Req, side, sf.mm.current_set.home_team_score.ToString(), sf.mm.current_set.away_team_score.ToString(), save_to_server: true);
+                }
+            }
+            else if (side == enums.Home_Away.Away)
+            {
+                if (sf.mm.current_set.away_team_improper_request == false)
+                {
+                    sf.mm.current_set.away_team_improper_request = true;
+
+                    sf.mm.current_set.Save_State(enums.action.Improper_Req, side, sf.mm.current_set.home_team_score.ToString(), sf.mm.current_set.away_team_score.ToString(), save_to_server: true);
+                }
+            }
+
+            Sf_action_update_interface_event(null);
+        }
+
+        /// <summary>
+        /// Shows the time-out popup and waits until its close button sets the result, and only then
+        /// removes the popup. Closing it also disables the buttons.
+        /// </summary>
+        async System.Threading.Tasks.Task<string> LaunchTimeOut(string tite, enums.time_out time_out)
+        {
+            var inputView = new TimeOutDialog(tite, "Ok", time_out);
+
+            var popup = new PopupDialog<string>(inputView);
+
+            inputView.CloseButtonEventHandler += (sender, obj) =>
+            {
+                // SetResult throws if it is called a second time, so a second close event on the
+                // same popup would fail.
+                popup.PageClosedTaskCompletionSource.SetResult("OK");
+                Disable_Buttons();
+            };
+            await PopupNavigation.Instance.PushAsync(popup);
+
+            var result = await popup.PageClosedTask;
+            await PopupNavigation.Instance.PopAsync();
+            return result;
+        }
+
+        /// <summary>
+        /// The match starts only when the popup's close button is pressed, at the same moment the
+        /// result is completed.
+        /// </summary>
+        async System.Threading.Tasks.Task<string> ShowStartMatchDialog(string tite) {
+            var inputView = new StartMatchDialog(tite, "Ok");
+
+            var popup = new PopupDialog<string>(inputView);
+
+            inputView.CloseButtonEventHandler += (sender, obj) =>
+            {
+                popup.PageClosedTaskCompletionSource.SetResult("OK");
+                sf.Action_Start_Game();
+            };
+
+            await PopupNavigation.Instance.PushAsync(popup);
+
+            var result = await popup.PageClosedTask;
+            await PopupNavigation.Instance.PopAsync();
+            return result;
+
+        }
+
+        /// <summary>
+        /// Offers a point deduction of up to MaxPoint. Both cancel and close finish the popup with
+        /// "OK", so the return value doesn't tell them apart. Points are subtracted only after a
+        /// separate confirmation dialog.
+        /// </summary>
+        async System.Threading.Tasks.Task<string> ShowEditScore(enums.Home_Away side, int MaxPoint)
+        {
+            var inputView = new PointEditDialog(MaxPoint);
+
+            var popup = new PopupDialog<string>(inputView);
+            inputView.CancelButtonEventHandler += (sender, obj) =>
+            {
+                popup.PageClosedTaskCompletionSource.SetResult("OK");
+            };
+
+            inputView.CloseButtonEventHandler += (sender, obj) =>
+            {
+                // The popup is completed before confirmation, so it is already gone when the
+                // confirmation is answered. Declining there does not reopen the editor.
+                popup.PageClosedTaskCompletionSource.SetResult("OK");
+
+                DialogMessage modalPage = new DialogMessage("Deduct points", "Are you sure you want to deduct " + inputView.Points + " point(s)?");
+
+                if (FixDoubleClick(modalPage) == true)
+                {
+                    modalPage.Disappearing += (sender3, e3) =>
+                    {
+
+                        if (modalPage.dialog_result == true)
+                        {
+                            if (side == enums.Home_Away.Home)
+                            {
+                                // Points is converted with Tools.ToInt. The comment text starts
+                                // with the team name and the count, followed by the official's
+                                // comment on a new line.
+                                sf.Action_Team_Subtract_Score(side, Tools.ToInt(inputView.Points), sf.mm.home_team.name + ": Points Subtracted (" + inputView.Points + ")\r\n" + inputView.Comment, true);
+                            }
+                            else
+                            {
+                                sf.Action_Team_Subtract_Score(side, Tools.ToInt(inputView.Points), sf.mm.away_team.name + ": Points Subtracted (" + inputView.Points + ")\r\n" + inputView.Comment, true);
+                            }
+                        }
+                    };
+
+                    Navigation.PushModalAsync(modalPage);
+                }
+            };
+            await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(popup);
+
+            var result = await popup.PageClosedTask;
+            await PopupNavigation.Instance.PopAsync();
+            return result;
+        }
+
+        private void Sf_action_update_interface_event(object sender)
+        {
+            // Everything below touches UI elements, so it is marshalled to the main thread. The
+            // event that calls this may be raised from any thread.
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                // The sf.interface_* values read below are refreshed first, so the buttons show
+                // current values.
+                sf.Update_Interface();
+
+                // This assumes a home_team_player_N button exists in the XAML for every N up to
+                // number_of_players. FindByName returns null for a missing name, and then the
+                // Player assignment throws.
+                for (int xx = 0; xx < sf.mm.number_of_players; xx++)
+                {
+                    VolleyButton p = this.FindByName<VolleyButton>("home_team_player_" + (xx + 1));
+                    p.Player = sf.interface_home_team_players[xx];
+                    p.IsVisible = true;
+                }
+
+                for (int xx = 0; xx < sf.mm.number_of_players; xx++)
+                {
+                    VolleyButton p = this.FindByName<VolleyButton>("away_team_player_" + (xx + 1));
+                    p.Player = sf.interface_away_team_players[xx];
+                    p.IsVisible = true;
+                }
+
+                // Slots 6 and 7 of the interface player arrays hold the two liberos. Each array
+                // must therefore have at least 8 entries even when a team has fewer liberos. An
+                // empty slot is null and skipped, which leaves that libero button as it was.
+                for (int xx = 0; xx < 2; xx++)
+                {
+                    PlayerModel p = sf.interface_home_team_players[xx + 6];
+                    // check if not null
+                    if (p != null)
+                    {
+                        // duplicated but quick fix
+                        p.side = TelviRa.Model.Enums.enums.Home_Away.Home;
+
+                        VolleyButton btn = this.FindByName<VolleyButton>("home_team_libro_" + (xx + 1));
+                        btn.AutoDisable = true;
+                        // The libero is marked dirty before it is assigned to the button, so the
+                        // button redraws from the side value just set.
+                        p.MakeDirty();
+                        btn.Player = p;
+                        // A libero marked selected is hidden from the libero area.
+                        btn.IsVisible = !p.selected;
+                    }
+                }
+
+                for (int xx = 0; xx < 2; xx++)
+                {
+                    PlayerModel p = sf.interface_away_team_players[xx + 6];
+                    // check if not null
+                    if (p != null)
+                    {
+                        // duplicated but quick fix
+                        p.side = TelviRa.Model.Enums.enums.Home_Away.Away;
+                        p.MakeDirty();
+
+                        VolleyButton btn = this.FindByName<VolleyButton>("away_team_libro_" + (xx + 1));
+                        btn.AutoDisable = true;
+                        btn.Player = p;
+                        btn.IsVisible = !p.selected;
+                    }
+                }
+
+                home_team_to.Text = sf.interface_home_team_time_out;
+                away_team_to.Text = sf.interface_away_team_time_out;
+                cmdAwayTWSanction.Text = sf.interface_away_team_time_waste;
+                cmdHomeTWSanction.Text = sf.interface_home_team_time_waste;
+
+
+                // The sanction is reset to None first. A team with no sanction left then clears a
+                // card shown by an earlier refresh.
+                cmdHometeam.Sanction = enums.enum_player_cards.None;
+                SanctionModel sanction = sf.Get_Top_Home_Team_Sanction();
+
+                if (sanction != null)
+                {
+                    cmdHometeam.Sanction = sanction.card;
+                }
+
+                cmdAwayTeam.Sanction = enums.enum_player_cards.None;
+
+                sanction = sf.Get_Top_Away_Team_Sanction();
+
+                if (sanction != null)
+                {
+                    cmdAwayTeam.Sanction = (enums.enum_player_cards)sanction.card;
+                }
+
+                // Bench buttons are filled in shirt-number order. Buttons beyond the bench count
+                // are not hidden here, so buttons made visible by an earlier, longer bench stay as
+                // they were.
+                ObservableCollection<PlayerModel> bench_models_home = new ObservableCollection<PlayerModel>(
+                sf.mm.Get_BenchPlayers(enums.Home_Away.Home, enums.Bench_Select.bench_view).OrderBy(p => p.shirt_number));
+               
+                // This needs a home_team_bench_N button for every bench player, or FindByName
+                // returns null.
+                for (int xx = 0; xx < bench_models_home.Count; xx++)
+                {
+                    VolleyButton p = this.FindByName<VolleyButton>("home_team_bench_" + (xx + 1));
+                    p.Player = bench_models_home[xx];
+                    p.IsVisible = true;
+                }
+
+                ObservableCollection<PlayerModel> bench_models_away = new ObservableCollection<PlayerModel>(
+                sf.mm.Get_BenchPlayers(enums.Home_Away.Away, enums.Bench_Select.bench_view).OrderBy(p => p.shirt_number));
+
+                for (int xx = 0; xx < bench_models_away.Count; xx++)
+                {
+                    VolleyButton p = this.FindByName<VolleyButton>("away_team_bench_" + (xx + 1));
+                    p.Player = bench_models_away[xx];
+                    p.IsVisible = true;
+                }
+
+                // Keeps at most the last five undo entries, oldest first, so they map onto the
+                // undo_1..undo_5 buttons. Example: 8 entries skip 3 and show entries 3 to 7; 3
+                // entries skip Math.Max(0, -2) = 0 and show all three.
+                UndoItem[] item_to_undo = sf.mm.current_set.undo_list.Skip(Math.Max(0, sf.mm.current_set.undo_list.Count() - 5)).ToArray();
+                var count_undo = item_to_undo.Count();
+                // A single undo entry shows the "Setup Set" button. Any other count, including
+                // zero, hides it.
+                if (count_undo.Equals(1))
+                {
+                    reset_Set.Text = "Setup Set";
+                    reset_Set.IsVisible = true;
+                }
+                else
+                {
+                    reset_Set.Text = "";
+                    reset_Set.IsVisible = false;
+                }
+
+                // Always walks all five undo buttons, so slots past count_undo are blanked and
+                // hidden and no stale text stays from an earlier, longer list.
+                for (int pp = 0; pp < 5; pp++) {
+
+                    VolleyButton btn = this.FindByName<VolleyButton>("undo_" + (pp + 1));
+                    if (pp < count_undo)
+                    {
+
+                        btn.Text = item_to_undo[pp].name + " " + GetScore(item_to_undo[pp]);
+                        btn.IsVisible = true;
+                        btn.HorizontalTextAlignment = GetUndoAlign(item_to_undo[pp].side);
+                        btn.BorderColor = GetUndoColor(item_to_undo[pp].side);
+                        btn.TextColor = GetUndoColor(item_to_undo[pp].side);
+
+                        // Only the newest visible entry, the last element of item_to_undo, gets
+                        // the light blue background. All the others are reset to white.
+                        if (count_undo.Equals(pp+1))
+                        {
+                            btn.BackgroundColor = Color.LightBlue;
+                        }
+                        else
+                        {
+                            btn.BackgroundColor = Color.White;
+                        }
+                    } else {
+                        btn.Text = "";
+                        btn.IsVisible = false;
+                        btn.HorizontalTextAlignment = TextAlignment.Center;
+                        btn.BorderColor = Color.Black;
+                        btn.TextColor = Color.Black;
+                    }
+                }
+
+                if (sf.mm. current_set.home_team_improper_request) {
+                    home_team_improper_request.Image = "imp_req_red.png";
+                } else {
+                    home_team_improper_request.Image = "imp_req_black.png";
+                }
+
+                if (sf.mm.current_set.away_team_improper_request) {
+                    away_team_improper_request.Image = "imp_req_blue.png";
+                } else {
+                    away_team_improper_request.Image = "imp_req_black.png";
+                }
+
+                // Swap Court
+                switch (GetType().ToString())
+                {
+                    case "TelviRa.Views.SetViewHomeTeamLeft":
+                        if (sf.mm.current_set.left_side_team == enums.Home_Away.Away)
+                        {
+                            sf.Action_Swap_Side();
+                        }
+                        break;
+                    // On this page the home team belongs on the right. If the model says home is
+                    // on the left, the sides are swapped to bring model and page back in line.
+                    case "TelviRa.Views.SetViewHomeTeamRight":
+
+                        if (sf.mm.current_set.left_side_team == enums.Home_Away.Home)
+                        {
+                            sf.Action_Swap_Side();
+                        }
+                        break;
+                }
+
+            }); // BeginInvokeOnMainThread
+        }
+
+        private void Sf_away_team_timeout(object sender, bool not_allowed)
+        {
+            if (not_allowed)
+            {
+                Disable_Buttons();
+                DialogMessage modalPage = new DialogMessage("Timeout", "Away Team Timeout Not Allowed", true, "ic_action_cloud_download.png", enums.time_out.None, true);
+                // FixDoubleClick guards the push. When it returns false, no dialog is shown and
+                // Enable_Buttons is never called, so the buttons stay disabled from the line
+                // above.
+                if (FixDoubleClick(modalPage))
+                {
+                    modalPage.Disappearing += (sender2, e2) =>
+                    {
+                        Enable_Buttons();
+                    };
+                    Navigation.PushModalAsync(modalPage);
+                }
+            }
+            else
+            {
+                Disable_Buttons();
+                // The timeout dialog is awaited on the main thread. Re-enabling the buttons after
+                // Disable_Buttons is left to LaunchTimeOut.
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await LaunchTimeOut(sf.mm.away_team.name + " Timeout", enums.time_out.TO_30);
+                });
+            }
+        }
+
+        private void Sf_compulsory_timeout(object sender)
+        {
+            Disable_Buttons();
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                await LaunchTimeOut("Technical Timeout", enums.time_out.TTO_60);
+            });
+        }
+
+        private void Sf_game_finished_Prompt(object sender)
+        {
+            Disable_Buttons();
+
+            DialogMessage modalPage = null;
+            if (sf.mm.current_set.winning_team == enums.Home_Away.Home)
+            {
+                modalPage = new DialogMessage("Winner", "Confirm the winner to be " + sf.interface_home_team_name, false, "ic_action_cloud_download.png", enums.time_out.None, true);
+            }
+            else
+            {
+                modalPage = new DialogMessage("Set complete", "Confirm the winner to be " + sf.interface_away_team_name, false, "ic_action_cloud_download.png", enums.time_out.None, true);
+            }
+
+            // Detecting when returning to this page
+
+            if (FixDoubleClick(modalPage))
+            {
+                modalPage.Disappearing += (sender2, e2) =>
+                {
+                    // The set is ended only when the dialog confirms. If the user declines, the
+                    // buttons stay disabled after Disable_Buttons.
+                    if (modalPage.dialog_result == true)
+                    {
+                        sf.mm.current_set.Action_EndGame();
+                    }
+
+                };
+
+                Navigation.PushModalAsync(modalPage);
+            }
+        }
+
+        private void Sf_game_finished(object sender)
+        {
+            Disable_Buttons();
+            // Player participation is recalculated before the winner dialog and full results are
+            // shown.
+            sf.mm.Calc_Players_Playing(true);
+            DialogMessage modalPage = null;
+            if (sf.mm.current_set.winning_team == enums.Home_Away.Home)
+            {
+                modalPage = new DialogMessage("Set complete", "WINNER: " + sf.interface_home_team_name, true, "ic_action_cloud_download.png", enums.time_out.None, true);
+            }
+            else
+            {
+                modalPage = new DialogMessage("Set complete", "WINNER: " + sf.interface_away_team_name, true, "ic_action_cloud_download.png", enums.time_out.None, true);
+            }
+
+            // Detecting when returning to this page
+
+            if (FixDoubleClick(modalPage))
+            {
+                modalPage.Disappearing += (sender2, e2) =>
+                {
+                    FullResults fr = new FullResults();
+                    // This order matters: the full results page closes first, then the page is
+                    // cleaned, then sf is dropped, and last this set page is popped. Any handler
+                    // that runs after sf is set to null would dereference null.
+                    fr.Disappearing += (sender3, e3) =>
+                    {
+                        Enable_Buttons();
+                        Clean();
+                        sf = null;
+                        Navigation.PopModalAsync();
+                    };
+                    Navigation.PushModalAsync(fr);
+                };
+
+                Navigation.PushModalAsync(modalPage);
+            }
+        }
+
+        private void Sf_home_team_timeout(object sender, bool not_allowed)
+        {
+            if (not_allowed)
+            {
+                Disable_Buttons();
+                DialogMessage modalPage = new DialogMessage("Timeout", "Home Team Timeout Not Allowed", true, "ic_action_cloud_download.png", enums.time_out.None, true);
+                if (FixDoubleClick(modalPage))
+                {
+                    modalPage.Disappearing += (sender2, e2) =>
+                    {
+                        Enable_Buttons();
+                    };
+                    Navigation.PushModalAsync(modalPage);
+                }
+            }
+            else
+            {
+                Disable_Buttons();
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await LaunchTimeOut(sf.mm.home_team.name + " Timeout", enums.time_out.TO_30);
+                });
+            }
+        }
+
+        private void Sf_match_complete_event(object sender, bool EndMatchConfirm)
+        {
+            if (EndMatchConfirm)
+            {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    bool result = await DisplayAlert("Confirmation", "End Match ?", "Yes", "No");
+
+                    if (!result)
+                    {
+                        // Declining the prompt reopens the match and saves that state at once.
+                        // Confirming leaves match_completed as the event source set it.
+                        sf.mm.match_completed = false;
+                        sf.mm.Save();
+                    }
+                });
+            }
+        }
+
+        private void Sf_swap_side(object sender)
+        {
+            Disable_Buttons();
+            DialogMessage modalPage = new DialogMessage("Player Swap Sides", "Players swap sides", true, "ic_action_cloud_download.png", enums.time_out.None, true);
+
+            if (FixDoubleClick(modalPage))
+            {
+                modalPage.Disappearing += (sender1, e1) =>
+                {
+                    Enable_Buttons();
+                    // After the side-change dialog, this page is popped and replaced. The page
+                    // pushed next is chosen by which team is now on the left, so home ends up on
+                    // the side matching the page class.
+                    is_set5 = true;
+                    // The replaced page stops answering the set's events (it would prompt twice).
+                    Clean();
+                    Navigation.PopModalAsync();
+
+                    switch (sf.mm.current_set.left_side_team)
+                    {
+                        case TelviRa.Model.Enums.enums.Home_Away.Home:
+
+                            SetViewHomeTeamLeft set1 = new SetViewHomeTeamLeft();
+                            Navigation.PushModalAsync(set1);
+                            break;
+
+                        default:
+
+                            SetViewHomeTeamRight set2 = new SetViewHomeTeamRight();
+                            Navigation.PushModalAsync(set2);
+
+                            break;
+                    }
+                };
+
+                Navigation.PushModalAsync(modalPage);
+            }
+        }
+
+        private async void cmdHomeSubstractPoints_ClickedAsync(object sender, EventArgs e)
+        {
+            // The button is disabled for the whole edit, so a second tap cannot open a second
+            // score editor.
+            cmdHomeSubstractPoints.IsEnabled = false;
+            await ShowEditScore(enums.Home_Away.Home, sf.interface_home_team_points);
+            cmdHomeSubstractPoints.IsEnabled = true;
+        }
+
+        private async void cmdAwaySubstractPoints_ClickedAsync(object sender, EventArgs e)
+        {
+            cmdAwaySubstractPoints.IsEnabled = false;
+            await ShowEditScore(enums.Home_Away.Away, sf.interface_away_team_points);
+            cmdAwaySubstractPoints.IsEnabled = true;
+        }
+
+        private void Libero_click(object sender, enums.Home_Away side, int id)
+        {
+
+            VolleyButton player_button = (VolleyButton)sender;
+
+            PlayerModel current_player = player_button.Player;
+
+
+            // Check if player already at page
+            if (current_player != null)
+            {
+                string information = "Unable to play";
+                // The PlayerAction flags depend on the libero's state. Injury or a set ban affects
+                // the third, fourth and fifth flags, and having played already also sets the
+                // fourth.
+                PlayerAction PlayerActionPage = new PlayerAction(true, false, (current_player.injured || current_player.set_ban), (current_player.injured || current_player.liberal_played || current_player.set_ban), (!current_player.injured && !current_player.set_ban), information);
+
+                if (FixDoubleClick(PlayerActionPage))
+                {
+                    // Detecting when returning to this page
+                    PlayerActionPage.Disappearing += (sender2, e1) =>
+                    {
+                        // The handler runs when the action page closes. Which branch runs depends
+                        // on the choice stored in dialog_result, and closing without a match does
+                        // nothing.
+                        if (PlayerActionPage.dialog_result == enums.player_action.played)
+                        {
+
+                            current_player.liberal_played = true;
+                            // The comment stores the score at the moment the libero was recorded
+                            // as playing, before the state is saved.
+                            sf.mm.current_set.comments.Add(new Comment("Libero nr " + id + " with license " + current_player.license + " took actively part at the game", side, sf.mm.current_set_id, sf.mm.current_set.home_team_score, sf.mm.current_set.away_team_score, true, false, false));
+
+                            sf.Save_State(enums.action.Libero_Played, side);
+
+                            // The handler is called directly to refresh the screen. It marshals
+                            // itself to the main thread.
+                            Sf_action_update_interface_event(null);
+                        }
+                        else if (PlayerActionPage.dialog_result == enums.player_action.injury)
+                        {
+                            Player_Swap_injury(side, current_player, true, true);
+
+                        }
+                        else if (PlayerActionPage.dialog_result == enums.player_action.re_designate)
+                        {
+                            // The player is re-read from the button before re-designation, since
+                            // the button may hold a different player by now.
+                            current_player = player_button.Player;
+                            Player_Swap_injury(side, current_player, true, true, true);
+                        }
+                        else if (PlayerActionPage.dialog_result == enums.player_action.swap)
+                        {
+                            Player_Swap(side, current_player, enums.enum_player_cards.None, enums.Swap_Type.Normal);
+                        }
+                        else if (PlayerActionPage.dialog_result == enums.player_action.sanction)
+                        {
+                            Player_Sanction(side, current_player);
+                        }
+                    };
+
+                    Navigation.PushModalAsync(PlayerActionPage);
+                }
+            }
+        }
+
+        private void Home_team_libro_1_Clicked(object sender, EventArgs e)
+        {
+            // Libero actions are allowed only while the team's libero_can_swap flag is set.
+            // Otherwise an information dialog is shown and nothing changes.
+            if (sf.mm.current_set.home_team_libero_can_swap)
+            {
+                PlayerModel player = ((VolleyButton)sender).Player;
+                if (player == null)
+                {
+                    return;
+                }
+                else
+                {
+                    // A libero flagged as an injured or banned first libero goes straight to the
+                    // sanction flow and skips the action page.
+                    if (player.injured_First_Libero || player.banned_First_Libero)
+                    {
+                        Player_Sanction(enums.Home_Away.Home, player);
+                        return;
+                    }
+                    Libero_click(sender, enums.Home_Away.Home, 1);
+                }
+            }
+            else
+            {
+                DialogMessage modalPage = null;
+                modalPage = new DialogMessage("liberos", "Cannot perform action until the next rally", true, "ic_action_cloud_download.png", enums.time_out.None, true);
+                if (FixDoubleClick(modalPage))
+                {
+                    Navigation.PushModalAsync(modalPage);
+
+                }
+            }
+        }
+
+        private void Home_team_libro_2_Clicked(object sender, EventArgs e)
+        {
+            if (sf.mm.current_set.home_team_libero_can_swap)
+            {
+                PlayerModel player = ((VolleyButton)sender).Player;
+                if (player == null)
+                {
+                    return;
+                }
+                else
+                {
+                    if (player.injured_First_Libero || player.banned_First_Libero)
+                    {
+                        Player_Sanction(enums.Home_Away.Home, player);
+                        return;
+                    }
+                    Libero_click(sender, enums.Home_Away.Home, 2);
+                }
+            }
+            else
+            {
+                DialogMessage modalPage = null;
+                modalPage = new DialogMessage("liberos", "Cannot perform action until the next rally", true, "ic_action_cloud_download.png", enums.time_out.None, true);
+                if (FixDoubleClick(modalPage))
+                {
+                    Navigation.PushModalAsync(modalPage);
+
+                }
+            }
+        }
+
+        private void Away_team_libro_1_Clicked(object sender, EventArgs e)
+        {
+            if (sf.mm.current_set.away_team_libero_can_swap)
+            {
+                PlayerModel player = ((VolleyButton)sender).Player;
+                if (player == null)
+                {
+                    return;
+                }
+                else
+                {
+                    if (player.injured_First_Libero || player.banned_First_Libero)
+                    {
+                        Player_Sanction(enums.Home_Away.Away, player);
+                        return;
+                    }
+                    Libero_click(sender, enums.Home_Away.Away, 1);
+                }
+            }
+            else
+            {
+                DialogMessage modalPage = null;
+                modalPage = new DialogMessage("liberos", "Cannot perform action until the next rally", true, "ic_action_cloud_download.png", enums.time_out.None, true);
+                if (FixDoubleClick(modalPage))
+                {
+                    Navigation.PushModalAsync(modalPage);
+
+                }
+            }
+        }
+
+        private void Away_team_libro_2_Clicked(object sender, EventArgs e)
+        {
+            if (sf.mm.current_set.away_team_libero_can_swap)
+            {
+                PlayerModel player = ((VolleyButton)sender).Player;
+                if (player == null)
+                {
+                    return;
+                }
+                else
+                {
+                    if (player.injured_First_Libero || player.banned_First_Libero)
+                    {
+                        Player_Sanction(enums.Home_Away.Away, player);
+                        return;
+                    }
+                    Libero_click(sender, enums.Home_Away.Away, 2);
+                }
+            }
+            else
+            {
+                DialogMessage modalPage = null;
+                modalPage = new DialogMessage("liberos", "Cannot perform action until the next rally", true, "ic_action_cloud_download.png", enums.time_out.None, true);
+                if (FixDoubleClick(modalPage))
+                {
+                    Navigation.PushModalAsync(modalPage);
+
+                }
+            }
+        }
+    }
 }
