@@ -38,8 +38,8 @@ namespace TelviRa.Model
         }
         public int action_counter { get; set; }
         /// <summary>
-        /// Closes the set once its winner is confirmed: winner, end time and the set won to the
-        /// winner's tally. The match is completed when a team has won 3 sets (2 in a 3-set match).
+        /// Closes the set once its winner is confirmed: winner and end time. The match is completed
+        /// when a team has won 3 sets (2 in a 3-set match).
         /// set_ended is raised while this set is still the current one; then, unless the match is
         /// completed, the next set becomes current, and the match is saved.
         /// </summary>
@@ -49,12 +49,8 @@ namespace TelviRa.Model
             set_complete = true;
             winning_team = home_team_score > away_team_score ? Home_Away.Home : Home_Away.Away;
             game_end_time = DateTime.Now;
-            if (winning_team == Home_Away.Home)
-                m.home_team_wins++;
-            else
-                m.away_team_wins++;
             int sets_to_win = m.match_3_set_match ? 2 : 3;
-            m.match_completed = m.home_team_wins >= sets_to_win || m.away_team_wins >= sets_to_win;
+            m.match_completed = m.set_model.Count(n => n.winning_team == Home_Away.Home) >= sets_to_win || m.set_model.Count(n => n.winning_team == Home_Away.Away) >= sets_to_win;
             set_ended?.Invoke(this);
             if (!m.match_completed && m.current_set_id < m.set_model.Length - 1)
                 m.current_set_id++;
@@ -249,7 +245,7 @@ namespace TelviRa.Model
         {
             MatchModel m = Variables.gm.current_match;
             if (string.IsNullOrEmpty(state_path))
-                state_path = Variables.gm.GetBasePath(m.match_information.File_Match_Number, true);
+                state_path = System.IO.Path.Combine(Variables.gm.GetBasePath(m.match_information.File_Match_Number), "state");
             action_counter++;
             undo_list.Add(new UndoItem { id = action_counter.ToString(), name = action.ToString(), home_score = home_team_score, away_score = away_team_score, side = side });
             m.Save(State_File(action_counter.ToString()), false);
@@ -257,7 +253,8 @@ namespace TelviRa.Model
         }
         /// <summary>
         /// The snapshot of the match saved with the undo_list entry undo_id:
-        /// state_&lt;set&gt;_&lt;id&gt;.xml in state_path (the match folder).
+        /// state_&lt;set&gt;_&lt;id&gt;.xml in state_path (the match folder's "state" folder, as for the
+        /// set-up steps).
         /// </summary>
         public string State_File(string undo_id)
         {

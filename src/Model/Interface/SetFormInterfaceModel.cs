@@ -119,11 +119,13 @@ namespace TelviRa.Model.Interface
             action_update_interface_event?.Invoke(this);
         }
         /// <summary>
-        /// The teams change ends: the other team is on the left.
+        /// The teams change ends: each takes the other's side (A is the left, left_side_team).
         /// </summary>
         public void Action_Swap_Side()
         {
-            mm.current_set.left_side_team = mm.current_set.left_side_team == Home_Away.Home ? Home_Away.Away : Home_Away.Home;
+            Team_Side home_side = mm.current_set.home_team_side;
+            mm.current_set.home_team_side = mm.current_set.away_team_side;
+            mm.current_set.away_team_side = home_side;
             Update_Interface();
         }
         public void Action_Swap_Team_Player(Home_Away side, int pos, PlayerModel new_player, Swap_Type swap_type, bool is_libero)
