@@ -86,20 +86,9 @@ namespace TelviRa.Model
         {
             throw new NotImplementedException();
         }
-        /// <summary>
-        /// Drops the pre-match sign-off: the captains' and coaches' signatures (as SignPadForm
-        /// clears one).
-        /// </summary>
         public void Clear_Match_Signoff()
         {
-            home_team_captain_sig = "";
-            home_team_captain_sig_validated = false;
-            home_team_coach_sig = "";
-            home_team_coach_sig_validated = false;
-            away_team_captain_sig = "";
-            away_team_captain_sig_validated = false;
-            away_team_coach_sig = "";
-            away_team_coach_sig_validated = false;
+            throw new NotImplementedException();
         }
         public string cloud_build_version { get; set; }
         public ObservableCollection<Comment> comments { get; set; } = new ObservableCollection<Comment>();

@@ -236,13 +236,11 @@ namespace TelviRa.Model
         {
             throw new NotImplementedException();
         }
-        /// <summary>
-        /// Records an action of the set: an undo_list entry (its id is the action counter) and a
-        /// snapshot of the whole match after the action (State_File), which the undo goes back to;
-        /// then the match is saved.
-        /// </summary>
         public void Save_State(action action, Home_Away side = Home_Away.None, string ext1 = "", string ext2 = "", bool save_to_server = false)
         {
+            // Records an action of the set: an undo_list entry (its id is the action counter) and a
+            // snapshot of the whole match after the action (State_File), which the undo goes back
+            // to; then the match is saved.
             MatchModel m = Variables.gm.current_match;
             if (string.IsNullOrEmpty(state_path))
                 state_path = System.IO.Path.Combine(Variables.gm.GetBasePath(m.match_information.File_Match_Number), "state");
