@@ -19,6 +19,15 @@ namespace TelviRa.Model
         public int set_id { get; set; }
 
         /// <summary>
+        /// A set not played yet: no actions, no winner.
+        /// </summary>
+        public SetModel()
+        {
+            undo_list = new ObservableCollection<UndoItem>();
+            winning_team = Home_Away.None;
+        }
+
+        /// <summary>
         /// The away team is given the points it lacks to win the set (the home team cannot go on),
         /// and the won set is raised for the winner to be confirmed.
         /// </summary>
@@ -309,8 +318,8 @@ namespace TelviRa.Model
         public Home_Away team_choose_side { get; set; }
         public Home_Away team_current_serve { get; set; }
         public Home_Away team_start_serve { get; set; }
-        public ObservableCollection<UndoItem> undo_list { get; set; } = new ObservableCollection<UndoItem>();
-        public Home_Away winning_team { get; set; } = Home_Away.None;
+        public ObservableCollection<UndoItem> undo_list { get; set; }
+        public Home_Away winning_team { get; set; }
         public Home_Away won_toss { get; set; }
     }
 }
