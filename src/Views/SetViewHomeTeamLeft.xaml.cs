@@ -1956,18 +1956,19 @@ namespace TelviRa.Views
             Enable_Buttons();
             // Marks that the side swap has been carried out, so the prompt is not repeated.
             is_set5 = true;
-            // The replaced page stops answering the set's events (it would prompt twice).
+            // The replaced page stops answering the set's events (it would prompt twice), and the
+            // next page goes on the app's modal stack: this page, once popped, navigates no more.
             Clean();
                     Navigation.PopModalAsync();
             if (sf.mm.current_set.left_side_team == enums.Home_Away.Home)
             {
                     	SetViewHomeTeamLeft SetViewPage = new SetViewHomeTeamLeft();
-                Navigation.PushModalAsync(SetViewPage);
+                Application.Current.MainPage.Navigation.PushModalAsync(SetViewPage);
             }
             else
             {
                     	SetViewHomeTeamRight SetViewPage = new SetViewHomeTeamRight();
-                Navigation.PushModalAsync(SetViewPage);
+                Application.Current.MainPage.Navigation.PushModalAsync(SetViewPage);
             }
         };
         Navigation.PushModalAsync(DialogBool); //Open Modal page

@@ -1860,7 +1860,9 @@ namespace TelviRa.Views
                     // pushed next is chosen by which team is now on the left, so home ends up on
                     // the side matching the page class.
                     is_set5 = true;
-                    // The replaced page stops answering the set's events (it would prompt twice).
+                    // The replaced page stops answering the set's events (it would prompt twice), and
+                    // the next page goes on the app's modal stack: this page, once popped, navigates
+                    // no more.
                     Clean();
                     Navigation.PopModalAsync();
 
@@ -1869,13 +1871,13 @@ namespace TelviRa.Views
                         case TelviRa.Model.Enums.enums.Home_Away.Home:
 
                             SetViewHomeTeamLeft set1 = new SetViewHomeTeamLeft();
-                            Navigation.PushModalAsync(set1);
+                            Application.Current.MainPage.Navigation.PushModalAsync(set1);
                             break;
 
                         default:
 
                             SetViewHomeTeamRight set2 = new SetViewHomeTeamRight();
-                            Navigation.PushModalAsync(set2);
+                            Application.Current.MainPage.Navigation.PushModalAsync(set2);
 
                             break;
                     }
