@@ -1,27 +1,32 @@
 using System;
-using System.IO;
 using System.Linq;
-using TelviRa;
+using Rg.Plugins.Popup.Pages;
 using TelviRa.Model;
 using TelviRa.Model.Interface;
+using TelviRa.Views;
+using Xamarin.Forms;
 using Xunit;
 using static TelviRa.Model.Enums.enums;
 
 namespace TelviRa.Tests
 {
     /// <summary>
-    /// Scoring a set (issue 7): SetFormInterfaceModel as the set pages join it, and the set's rules.
+    /// Scoring a set (issue 7): SetFormInterfaceModel as the set pages join it, the set's rules, and
+    /// the change of ends on the set pages.
     /// </summary>
+    [Collection("App")]
     public class ScoringTests
     {
+        readonly AppFixture fx;
+        public ScoringTests(AppFixture fx) { this.fx = fx; fx.Home(); }
+
         /// <summary>
-        /// A match whose current set (set_id) is set up: six players a team on positions 1-6, home
-        /// on side A (the left) and serving.
+        /// A new match (the current one) whose set set_id is set up: six players a team on
+        /// positions 1-6, home on side A (the left) and serving.
         /// </summary>
-        static SetFormInterfaceModel Set_Form(int set_id = 0)
+        static MatchModel Set_Up(int set_id)
         {
-            PCLStorage.FileSystem.RootPath = Path.Combine(Path.GetTempPath(), "telvira-scoring-" + Guid.NewGuid());
-            var m = new MatchModel { match_no = "7/1" };
+            var m = new MatchModel { match_no = "7/" + Guid.NewGuid().ToString("N") };
             m.home_team.name = "Home";
             m.away_team.name = "Away";
             foreach (TeamModel t in new[] { m.home_team, m.away_team })
@@ -34,7 +39,12 @@ namespace TelviRa.Tests
             s.team_start_serve = s.team_current_serve = Home_Away.Home;
             s.setup_state = set_setup_state.Done;
             Variables.gm.current_match = m;
-            var sf = new SetFormInterfaceModel(m);
+            return m;
+        }
+
+        static SetFormInterfaceModel Set_Form(int set_id = 0)
+        {
+            var sf = new SetFormInterfaceModel(Set_Up(set_id));
             // As the set pages answer the winner prompt: confirmed.
             sf.game_finished_prompt += sender => sf.mm.current_set.Action_EndGame();
             sf.Action_Start_Game();
@@ -71,7 +81,7 @@ namespace TelviRa.Tests
             Assert.Equal(1, sf.mm.current_set_id);
             Assert.Equal(49, set.undo_list.Count);
             Assert.Equal("25:23", set.undo_list.Last().home_score + ":" + set.undo_list.Last().away_score);
-            Assert.Equal(25, GameManager.QuickLoad(Variables.gm.SavePath("7-1")).set_model[0].home_team_score);
+            Assert.Equal(25, GameManager.QuickLoad(Variables.gm.SavePath(sf.mm.match_information.File_Match_Number)).set_model[0].home_team_score);
         }
 
         [Fact]
@@ -98,6 +108,42 @@ namespace TelviRa.Tests
             Assert.False(sf.mm.current_set.set_complete);
             Score(sf, 1, 0);
             Assert.True(sf.mm.current_set.set_complete);
+        }
+
+        void Tap(Element page, string name)
+        {
+            System.Threading.Thread.Sleep(2);
+            ((IButtonController)page.FindByName<Button>(name)).SendClicked();
+            fx.Pump();
+        }
+
+        [Fact]
+        public void The_set_page_starts_the_set_and_gives_way_to_the_other_at_the_change_of_ends()
+        {
+            int wait = Variables.BUTTON_WAIT;
+            Variables.BUTTON_WAIT = 0;
+            try
+            {
+                Set_Up(4);
+                fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(new SetViewHomeTeamLeft()));
+                Tap((View)((PopupPage)fx.Page).Content, "CloseButton");
+                var left = (SetViewHomeTeamLeft)fx.Page;
+                Assert.True(Variables.gm.current_match.current_set.game_started);
+                for (int i = 0; i < 7; i++)
+                {
+                    Tap(left, "home_team_score");
+                    Tap(left, "away_team_score");
+                }
+                Tap(left, "away_team_score");
+                Tap(fx.Page, "cmdOK2");
+                var right = Assert.IsType<SetViewHomeTeamRight>(fx.Page);
+                Assert.Single(fx.App.MainPage.Navigation.ModalStack);
+                Assert.Equal("Away: 8", right.FindByName<Button>("away_team_score").Text);
+            }
+            finally
+            {
+                Variables.BUTTON_WAIT = wait;
+            }
         }
 
         [Fact]
@@ -128,7 +174,7 @@ namespace TelviRa.Tests
             sf.Action_Team_Timeout(Home_Away.Home);
             Assert.Equal("H", refused);
             Assert.Equal(2, sf.mm.current_set.home_team_timeouts);
-            Assert.Equal("T/O 1", sf.interface_away_team_time_out);
+            Assert.Equal("Away T/O 1", sf.interface_away_team_time_out);
         }
 
         [Fact]

@@ -294,10 +294,10 @@ namespace TelviRa.Model.Interface
             interface_home_team_name = mm.home_team.name;
             interface_away_team_name = mm.away_team.name;
             interface_serve = "Serve: " + (s.team_current_serve == Home_Away.Home ? mm.home_team.name : mm.away_team.name);
-            interface_home_team_time_out = "T/O " + s.home_team_timeouts;
-            interface_away_team_time_out = "T/O " + s.away_team_timeouts;
-            interface_home_team_time_waste = "Delay " + s.home_team_time_waste;
-            interface_away_team_time_waste = "Delay " + s.away_team_time_waste;
+            interface_home_team_time_out = mm.home_team.name + " T/O " + s.home_team_timeouts;
+            interface_away_team_time_out = mm.away_team.name + " T/O " + s.away_team_timeouts;
+            interface_home_team_time_waste = mm.home_team.name + " Delay " + s.home_team_time_waste;
+            interface_away_team_time_waste = mm.away_team.name + " Delay " + s.away_team_time_waste;
             for (int i = 0; i < interface_home_team_players.Length; i++)
             {
                 interface_home_team_players[i] = mm.Get_Team_Players_From_Pos(Home_Away.Home, i + 1);
