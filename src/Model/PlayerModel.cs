@@ -31,13 +31,16 @@ namespace TelviRa.Model
         public bool libero_on_court { get; set; }
         public DateTime license_end { get; set; }
         public DateTime license_start { get; set; }
+        /// <summary>
+        /// Marks the player changed, so that a VolleyButton given the same player draws it again.
+        /// </summary>
         public void MakeDirty()
         {
-            throw new NotImplementedException();
+            IsDirty = true;
         }
         public void MakeMeClean()
         {
-            throw new NotImplementedException();
+            IsDirty = false;
         }
         public bool match_ban { get; set; }
         public int old_position { get; set; }
