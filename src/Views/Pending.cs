@@ -8,9 +8,7 @@ using static TelviRa.Model.Enums.enums;
 
 namespace TelviRa.Views
 {
-    public partial class DownloadManager3 : TabbedPage { public DownloadManager3() { } }
     public partial class LiteSet : ContentPage { public LiteSet() { } }
-    public partial class Roster : ContentPage { public Roster(bool signoff) { } }
     public partial class FullResults : ContentPage { public FullResults() { } }
     public partial class Sanctions : ContentPage { public Sanctions() { } }
     public partial class MatchSetupTeamPlayer : ContentPage { public MatchSetupTeamPlayer(Home_Away side) { } }
