@@ -76,13 +76,11 @@ namespace TelviRa.Model
         public BannerFile banner_file_name { get; set; }
         public string base_path { get; set; }
         /// <summary>
-        /// Refreshes each team's players who can still play (home/away_team_players_Available): on
-        /// the roster and not injured.
+        /// Called before the players are shown again (results, after an injury). The lists it would
+        /// refresh (available players, libero lines) are worked out when read, so nothing is left to do.
         /// </summary>
         public void Calc_Players_Playing(bool refresh_data = false, bool active_side = false)
         {
-            home_team_players_Available = new ObservableCollection<PlayerModel>(home_team.players.Where(n => n.available && !n.injured));
-            away_team_players_Available = new ObservableCollection<PlayerModel>(away_team.players.Where(n => n.available && !n.injured));
         }
         public bool Can_Sign_Off()
         {
