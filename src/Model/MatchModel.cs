@@ -75,9 +75,12 @@ namespace TelviRa.Model
         public int away_team_wins { get; set; }
         public BannerFile banner_file_name { get; set; }
         public string base_path { get; set; }
+        /// <summary>
+        /// Called before the players are shown again (results, after an injury). The lists it would
+        /// refresh (available players, libero lines) are worked out when read, so nothing is left to do.
+        /// </summary>
         public void Calc_Players_Playing(bool refresh_data = false, bool active_side = false)
         {
-            throw new NotImplementedException();
         }
         public bool Can_Sign_Off()
         {

@@ -9,20 +9,12 @@ using static TelviRa.Model.Enums.enums;
 namespace TelviRa.Views
 {
     public partial class LiteSet : ContentPage { public LiteSet() { } }
-    public partial class SetViewHomeTeamLeft : ContentPage { public SetViewHomeTeamLeft() { } }
-    public partial class SetViewHomeTeamRight : ContentPage { public SetViewHomeTeamRight() { } }
     public partial class FullResults : ContentPage { public FullResults() { } }
     public partial class Sanctions : ContentPage { public Sanctions() { } }
     public partial class SignOffPad : ContentPage
     {
         public PlayerModel Player_Result; public OfficialModel Official_Result;
         public SignOffPad(PlayerModel p) { } public SignOffPad(OfficialModel o) { }
-    }
-    public class PopupDialog<T> : Rg.Plugins.Popup.Pages.PopupPage
-    {
-        public TaskCompletionSource<T> PageClosedTaskCompletionSource = new TaskCompletionSource<T>();
-        public Task<T> PageClosedTask { get { return PageClosedTaskCompletionSource.Task; } }
-        public PopupDialog(View content) { Content = content; }
     }
     public partial class FullPlayerSelect : Rg.Plugins.Popup.Pages.PopupPage { public Task<object> PopupResult; public FullPlayerSelect(string current) { } }
     public partial class FullOfficialSelect : Rg.Plugins.Popup.Pages.PopupPage { public Task<object> PopupResult; public FullOfficialSelect(string current) { } }
