@@ -173,8 +173,11 @@ namespace TelviRa.Tests
             Assert.False(closed);
             Assert.True(dialog.FindByName<Label>("lblErrors").IsVisible);
 
+            int shown = 0;
+            sf.action_update_interface_event += sender => shown++;
             sf.Action_Team_Subtract_Score(Home_Away.Away, 2, "Away: Points Subtracted (2)");
             Assert.Equal(3, set.away_team_score);
+            Assert.Equal(1, shown);
             Assert.Equal("Away: Points Subtracted (2)", set.comments.Single().comment_ecaspe);
             Assert.Equal("0:3", set.comments.Single().score);
         }

@@ -160,6 +160,8 @@ namespace TelviRa.Model.Interface
             {
                 set.Save_State(action.Player_Injury, side, libero.id, new_player.id, true);
             }
+            Update_Interface();
+            action_update_interface_event?.Invoke(this);
         }
         public void Action_Inc_Away_Team_Time_Waste_Count()
         {
@@ -343,6 +345,8 @@ namespace TelviRa.Model.Interface
             }
             set.comments.Add(new Comment(note, side, mm.current_set_id, set.home_team_score, set.away_team_score, true));
             set.Save_State(action.SubScore, side, points.ToString(), "", save_to_server);
+            Update_Interface();
+            action_update_interface_event?.Invoke(this);
         }
         /// <summary>
         /// Undoes the last action of the set.
