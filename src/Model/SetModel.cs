@@ -202,7 +202,7 @@ namespace TelviRa.Model
         const int COURT_SLOTS = 6;
         const int LINEUP_SLOTS = 8;
         public bool away_team_improper_request { get; set; }
-        public bool away_team_libero_can_swap { get; set; }
+        public bool away_team_libero_can_swap { get; set; } = true;
         public int away_team_libero_count { get; set; }
         public PlayerModel[] away_team_players { get; set; } = new PlayerModel[LINEUP_SLOTS];
         public bool away_team_players_confirmed { get; set; }
@@ -260,7 +260,7 @@ namespace TelviRa.Model
         }
         public bool has_5th_set_reset { get; set; }
         public bool home_team_improper_request { get; set; }
-        public bool home_team_libero_can_swap { get; set; }
+        public bool home_team_libero_can_swap { get; set; } = true;
         public int home_team_libero_count { get; set; }
         public PlayerModel[] home_team_players { get; set; } = new PlayerModel[LINEUP_SLOTS];
         public bool home_team_players_confirmed { get; set; }
