@@ -36,7 +36,21 @@ namespace TelviRa.Model
         }
 
         public int allowed_officials { get; set; }
-        public ObservableCollection<Comment> all_comments { get; set; }
+        /// <summary>
+        /// The match's comments followed by each set's, in set order (the comments report).
+        /// </summary>
+        [XmlIgnore, JsonIgnore]
+        public ObservableCollection<Comment> all_comments
+        {
+            get
+            {
+                var all = new ObservableCollection<Comment>(comments ?? new ObservableCollection<Comment>());
+                foreach (SetModel set in set_model.Where(n => n != null && n.comments != null))
+                    foreach (Comment c in set.comments)
+                        all.Add(c);
+                return all;
+            }
+        }
         public string apiversion { get; set; }
         public string app_build_version { get; set; }
         public int AvailableLinesmanCount { get; set; }
@@ -57,16 +71,35 @@ namespace TelviRa.Model
         [XmlIgnore, JsonIgnore]
         public ObservableCollection<PlayerModel> away_team_players { get { return away_team.players; } }
         public ObservableCollection<PlayerModel> away_team_players_Available { get; set; }
-        public int away_team_wins { get; set; }
+        /// <summary>
+        /// Sets won, from the sets' winners.
+        /// </summary>
+        [XmlIgnore, JsonIgnore]
+        public int away_team_wins { get { return set_model.Count(n => n != null && n.winning_team == Home_Away.Away); } }
         public BannerFile banner_file_name { get; set; }
         public string base_path { get; set; }
         public void Calc_Players_Playing(bool refresh_data = false, bool active_side = false)
         {
             throw new NotImplementedException();
         }
+        /// <summary>
+        /// True when everyone the sign-off form lists has signed (end_signoff set): each team's
+        /// captains (its field captains when it has none) and the available team and match officials
+        /// allowed to sign.
+        /// </summary>
         public bool Can_Sign_Off()
         {
-            throw new NotImplementedException();
+            foreach (TeamModel team in new[] { home_team, away_team })
+            {
+                var captains = team.players.Where(n => n.captain);
+                if (!captains.Any())
+                    captains = team.players.Where(n => n.field_captain);
+                if (captains.Any(n => string.IsNullOrEmpty(n.end_signoff)))
+                    return false;
+                if (team.officials.Any(n => n.available && n.Allowed_Signoff && string.IsNullOrEmpty(n.end_signoff)))
+                    return false;
+            }
+            return !officials.Any(n => n.available && n.Allowed_Signoff && string.IsNullOrEmpty(n.end_signoff));
         }
         /// <summary>
         /// Five new sets (the most a match has), numbered 0 to 4, with the first one current.
@@ -157,7 +190,8 @@ namespace TelviRa.Model
         [XmlIgnore, JsonIgnore]
         public ObservableCollection<PlayerModel> home_team_players { get { return home_team.players; } }
         public ObservableCollection<PlayerModel> home_team_players_Available { get; set; }
-        public int home_team_wins { get; set; }
+        [XmlIgnore, JsonIgnore]
+        public int home_team_wins { get { return set_model.Count(n => n != null && n.winning_team == Home_Away.Home); } }
         public TelviRa.Model.Match.MatchFormat instance_match { get; set; }
         public bool Is_Captain_On_Court(Home_Away side)
         {
@@ -174,7 +208,12 @@ namespace TelviRa.Model
         {
             throw new NotImplementedException();
         }
-        public bool match_3_set_match { get; set; }
+        /// <summary>
+        /// Mini and reserves matches are played over 3 sets, the third deciding (as the 5th of a
+        /// normal match).
+        /// </summary>
+        [XmlIgnore, JsonIgnore]
+        public bool match_3_set_match { get { return match_format == match_format.mini || match_format == match_format.reserves; } }
         public bool match_away_team_officials_setup_complete { get; set; }
         public bool match_away_team_setup_complete { get; set; }
         public bool match_completed { get; set; }

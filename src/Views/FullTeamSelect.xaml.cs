@@ -13,6 +13,8 @@ using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Extensions;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
+using TelviRa.Model;
+using static TelviRa.Model.Enums.enums;
 
 namespace TelviRa.Views
 {
@@ -20,6 +22,13 @@ namespace TelviRa.Views
     public partial class FullTeamSelect : ContentPage
     {
         private int playerCount;
+
+        // The caller's result (LiteSet): true once a player or official was chosen and confirmed.
+        public bool dialog_result = false;
+        public bool is_official = false;
+        public PlayerModel selected_player;
+        public OfficialModel selected_offical;
+        private Dictionary<Button, object> team_buttons = new Dictionary<Button, object>();
 
         /// <summary>
         /// Returning true stops the default one-page back step; the whole stack is popped to the
@@ -53,6 +62,48 @@ namespace TelviRa.Views
             {
                 SetPlayerLabelText((i + 1), "");
             }
+        }
+
+        /// <summary>
+        /// The team of that side to choose from: a button per available player (shirt number and
+        /// name) and per available official; the unused buttons are hidden.
+        /// </summary>
+        public FullTeamSelect(Home_Away side) : this(Variables.gm.current_match.Side(side).name, Variables.gm.current_match.Side(side).Available_team_players.Count)
+        {
+            TeamModel team = Variables.gm.current_match.Side(side);
+            List<PlayerModel> players = team.Available_team_players.ToList();
+            List<OfficialModel> officials = team.officials.Where(n => n.available).ToList();
+            for (int i = 0; i < 20; i++)
+            {
+                var player_button = (Button)this.FindByName("team_player_" + (i + 1));
+                player_button.IsVisible = i < players.Count;
+                if (i < players.Count)
+                {
+                    player_button.Text = players[i].shirt_number + " " + players[i].last_name;
+                    team_buttons[player_button] = players[i];
+                }
+                var official_button = (Button)this.FindByName("team_official_" + (i + 1));
+                official_button.IsVisible = i < officials.Count;
+                if (i < officials.Count)
+                {
+                    official_button.Text = officials[i].last_name + " (" + officials[i].role + ")";
+                    team_buttons[official_button] = officials[i];
+                }
+            }
+        }
+
+        /// <summary>
+        /// Records the team member of a confirmed button as the result and closes the page.
+        /// </summary>
+        private async void Select(Button button)
+        {
+            if (!team_buttons.ContainsKey(button))
+                return;
+            selected_player = team_buttons[button] as PlayerModel;
+            selected_offical = team_buttons[button] as OfficialModel;
+            is_official = selected_offical != null;
+            dialog_result = true;
+            await Navigation.PopModalAsync();
         }
 
         protected override void OnAppearing()
@@ -123,6 +174,7 @@ namespace TelviRa.Views
                 }
 
                 Debug.WriteLine("Valid Data: " + returnData);
+                Select(button);
             }
             else
             {
@@ -166,6 +218,7 @@ namespace TelviRa.Views
                 }
 
                 Debug.WriteLine("Valid Data: " + returnData);
+                Select(button);
             }
             else
             {
@@ -197,6 +250,8 @@ namespace TelviRa.Views
 
                 await messageDialog.ShowMessage("No Network Connectivity", "Unable to connect to Server.");
             }
+            // Nothing chosen: the caller reads dialog_result false.
+            await Navigation.PopModalAsync();
         }
 
         /// <summary>

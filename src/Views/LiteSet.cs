@@ -60,10 +60,10 @@ namespace TelviRa.Views {
                 b.Children.Add(BuildLabel(Color.Red, "Score"), 0, 1);
                 b.Children.Add(BuildButton(Color.Transparent, "", "Images/ic_event_note.png", new EventHandler(Cmd_Add_Comment_Clicked)), 1, 1);
                 b.Children.Add(BuildLabel(Color.Blue, "Score"), 2, 1);
-                home_score = BuildEntry(Color.Red, "", "interface_home_team_points");
+                home_score = BuildEntry(Color.Red, "", "interface_home_team_points", delegate { });
                 b.Children.Add(home_score, 0, 2);
                 b.Children.Add(BuildButton(Color.Transparent, "", "Images/ic_action_undo_blue.png", new EventHandler(Cmd_RollBack)), 1, 0);
-                away_score = BuildEntry(Color.Blue, "", "interface_away_team_points");
+                away_score = BuildEntry(Color.Blue, "", "interface_away_team_points", delegate { });
                 b.Children.Add(away_score, 2, 2);
                 b.Children.Add(BuildButton(Color.Red, "Sanctions", "Images/ic_action_cap_red.png", new EventHandler(Cmd_home_sanction_Clicked), "", true), 0, 3);
                 b.Children.Add(BuildButton(Color.Blue, "Sanctions", "Images/ic_action_cap_blue.png", new EventHandler(Cmd_away_sanction_Clicked), "", true), 2, 3);
@@ -72,11 +72,12 @@ namespace TelviRa.Views {
                 b.Children.Add(BuildButton(Color.Blue, "", "", null, "interface_away_team_name", true), 0, 0);
                 b.Children.Add(BuildLabel(Color.Red, "Score"), 2, 1);
                 b.Children.Add(BuildLabel(Color.Blue, "Score"), 0, 1);
-                home_score = BuildEntry(Color.Red, "", "interface_home_team_points");
+                home_score = BuildEntry(Color.Red, "", "interface_home_team_points", delegate { });
                 b.Children.Add(home_score, 2, 2);
-                away_score = BuildEntry(Color.Blue, "", "interface_away_team_points");
+                away_score = BuildEntry(Color.Blue, "", "interface_away_team_points", delegate { });
                 b.Children.Add(away_score, 0, 2);
                 b.Children.Add(BuildButton(Color.Transparent, "", "Images/ic_event_note.png", new EventHandler(Cmd_Add_Comment_Clicked)), 1, 1);
+                b.Children.Add(BuildButton(Color.Transparent, "", "Images/ic_action_undo_blue.png", new EventHandler(Cmd_RollBack)), 1, 0);
                 b.Children.Add(BuildButton(Color.Red, "Sanctions", "Images/ic_action_cap_red.png", new EventHandler(Cmd_home_sanction_Clicked), "", true), 2, 3);
                 b.Children.Add(BuildButton(Color.Blue, "Sanctions", "Images/ic_action_cap_blue.png", new EventHandler(Cmd_away_sanction_Clicked), "", true), 0, 3);
             }
@@ -312,15 +313,11 @@ namespace TelviRa.Views {
             if (FixDoubleClick(SanctionSelectPage)) {
                 SanctionSelectPage.Disappearing += (sender2, e2) => {
                     SanctionSelect local = (SanctionSelect)sender2;
-                    // For yellow or red, the card is recorded and the away team is given a point
-                    // only when the sanctioned official belongs to the home team. For an away
-                    // official, nothing is recorded on this branch. Any other result is recorded
-                    // without a point.
+                    // For yellow or red, the card is recorded and the other team is given a point.
+                    // Any other result is recorded without a point.
                     if ((local.dialog_result == Model.Enums.enums.enum_player_cards.Yellow || local.dialog_result == Model.Enums.enums.enum_player_cards.Red)) {
-                        if (side == Model.Enums.enums.Home_Away.Home) {
-                            sf.Action_Add_Team_Official_Sanction(side, selected_official, local.dialog_result);
-                            sf.Action_Team_Scored(Model.Enums.enums.Home_Away.Away, true);
-                        }
+                        sf.Action_Add_Team_Official_Sanction(side, selected_official, local.dialog_result);
+                        sf.Action_Team_Scored(side == Model.Enums.enums.Home_Away.Home ? Model.Enums.enums.Home_Away.Away : Model.Enums.enums.Home_Away.Home, true);
                     } else {
                         sf.Action_Add_Team_Official_Sanction(side, selected_official, local.dialog_result);
                     }

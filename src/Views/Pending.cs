@@ -12,30 +12,19 @@ namespace TelviRa.Views
     public partial class Roster : ContentPage { public Roster(bool signoff) { } }
     public partial class SetViewHomeTeamLeft : ContentPage { public SetViewHomeTeamLeft() { } }
     public partial class SetViewHomeTeamRight : ContentPage { public SetViewHomeTeamRight() { } }
-    public partial class FullResults : ContentPage { public FullResults() { } }
     public partial class Sanctions : ContentPage { public Sanctions() { } }
     public partial class MatchSetupTeamPlayer : ContentPage { public MatchSetupTeamPlayer(Home_Away side) { } }
     public partial class MatchSetupAlert : Rg.Plugins.Popup.Pages.PopupPage { public bool dialog_result; public MatchSetupAlert(ValidationResults res, Home_Away side) { } }
-    public partial class SignOffPad : ContentPage
-    {
-        public PlayerModel Player_Result; public OfficialModel Official_Result;
-        public SignOffPad(PlayerModel p) { } public SignOffPad(OfficialModel o) { }
-    }
     public class PopupDialog<T> : Rg.Plugins.Popup.Pages.PopupPage
     {
         public TaskCompletionSource<T> PageClosedTaskCompletionSource = new TaskCompletionSource<T>();
         public Task<T> PageClosedTask { get { return PageClosedTaskCompletionSource.Task; } }
         public PopupDialog(View content) { Content = content; }
     }
-    public partial class FullPlayerSelect : Rg.Plugins.Popup.Pages.PopupPage { public Task<object> PopupResult; public FullPlayerSelect(string current) { } }
-    public partial class FullOfficialSelect : Rg.Plugins.Popup.Pages.PopupPage { public Task<object> PopupResult; public FullOfficialSelect(string current) { } }
-    public class MessageDialog { public Task ShowMessage(string title, string message) { return Application.Current.MainPage.DisplayAlert(title, message, "OK"); } }
 }
 
 namespace TelviRa.Views.Reports
 {
-    public partial class SetModelResults : ContentPage { public SetModelResults(int set) { } }
-    public partial class SetModel5thResults : ContentPage { public SetModel5thResults(int set) { } }
 }
 
 namespace TelviRa.Views.Alerts

@@ -11,11 +11,11 @@ namespace TelviRa.Views {
 			mm = Variables.gm.current_match;
 			// The winner mark needs match_completed, so an unfinished match or equal win counts
 			// leaves both names unmarked.
-			if (mm.away_team_wins > mm.home_team_wins && mm.match_completed) {
+			if (mm.away_team_wins < mm.home_team_wins && mm.match_completed) {
 				lblTeamA.Text = "(W) " + mm.home_team.name;
 				lblTeamB.Text = mm.away_team.name;
 			}
-			else if (mm.away_team_wins < mm.home_team_wins && mm.match_completed) {
+			else if (mm.away_team_wins > mm.home_team_wins && mm.match_completed) {
 				lblTeamA.Text = mm.home_team.name;
 				lblTeamB.Text = "(W) " + mm.away_team.name;
 			}

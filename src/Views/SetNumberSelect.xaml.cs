@@ -92,7 +92,7 @@ namespace TelviRa.Views {
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "0.0.0.0")]
         private void InitializeComponent() {
             if(global::Xamarin.Forms.Internals.ResourceLoader.ResourceProvider!=null
-                       && global::Xamarin.Forms.Internals.ResourceLoader.ResourceProvider("TelviRa.Droid.Views.Set.Setup.SetNumberSelect.xaml") != null) {
+                       && global::Xamarin.Forms.Internals.ResourceLoader.ResourceProvider(typeof(SetNumberSelect).Assembly.GetName(), "TelviRa.Droid.Views.Set.Setup.SetNumberSelect.xaml") != null) {
                         __InitComponentRuntime();
                         return;
             }
@@ -145,8 +145,6 @@ namespace TelviRa.Views {
             global::Xamarin.Forms.Xaml.StaticResourceExtension __parameter1 = __staticresource1;
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider1 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
 __serviceProvider1.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { __element10, __element57, }, global::Xamarin.Forms.TemplatedView.ControlTemplateProperty));
-__serviceProvider1.Add(typeof(global::Xamarin.Forms.Xaml.Internals.INameScopeProvider), new global::Xamarin.Forms.Xaml.Internals.NameScopeProvider() {
- NameScope = (global::Xamarin.Forms.Internals.INameScope)__ns0 });
             global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver __nsResolver2 = new global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver();
             __nsResolver2.Add("", "http://xamarin.com/schemas/2014/forms");
             __nsResolver2.Add("x", "http://schemas.microsoft.com/winfx/2009/xaml");
@@ -169,8 +167,6 @@ __serviceProvider1.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), 
             string __valuestring4 = "Medium";
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider3 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
 __serviceProvider3.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { __element13, __element12, __element10, __element57, }, global::Xamarin.Forms.Label.FontSizeProperty));
-__serviceProvider3.Add(typeof(global::Xamarin.Forms.Xaml.Internals.INameScopeProvider), new global::Xamarin.Forms.Xaml.Internals.NameScopeProvider() {
- NameScope = (global::Xamarin.Forms.Internals.INameScope)__ns0 });
             global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver __nsResolver4 = new global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver();
             __nsResolver4.Add("", "http://xamarin.com/schemas/2014/forms");
             __nsResolver4.Add("x", "http://schemas.microsoft.com/winfx/2009/xaml");
@@ -189,8 +185,6 @@ __serviceProvider3.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), 
             global::Xamarin.Forms.Xaml.StaticResourceExtension __parameter2 = __staticresource2;
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider5 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
 __serviceProvider5.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { __element18, __element12, __element10, __element57, }, global::Xamarin.Forms.VisualElement.StyleProperty));
-__serviceProvider5.Add(typeof(global::Xamarin.Forms.Xaml.Internals.INameScopeProvider), new global::Xamarin.Forms.Xaml.Internals.NameScopeProvider() {
- NameScope = (global::Xamarin.Forms.Internals.INameScope)__ns0 });
             global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver __nsResolver6 = new global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver();
             __nsResolver6.Add("", "http://xamarin.com/schemas/2014/forms");
             __nsResolver6.Add("x", "http://schemas.microsoft.com/winfx/2009/xaml");
@@ -210,8 +204,6 @@ __serviceProvider5.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), 
             global::Xamarin.Forms.Xaml.StaticResourceExtension __parameter3 = __staticresource3;
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider7 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
 __serviceProvider7.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { __element24, __element12, __element10, __element57, }, global::Xamarin.Forms.VisualElement.StyleProperty));
-__serviceProvider7.Add(typeof(global::Xamarin.Forms.Xaml.Internals.INameScopeProvider), new global::Xamarin.Forms.Xaml.Internals.NameScopeProvider() {
- NameScope = (global::Xamarin.Forms.Internals.INameScope)__ns0 });
             global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver __nsResolver8 = new global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver();
             __nsResolver8.Add("", "http://xamarin.com/schemas/2014/forms");
             __nsResolver8.Add("x", "http://schemas.microsoft.com/winfx/2009/xaml");
@@ -236,8 +228,6 @@ __serviceProvider7.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), 
             string __valuestring5 = "Medium";
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider9 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
 __serviceProvider9.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { __element35, __element12, __element10, __element57, }, global::Xamarin.Forms.Label.FontSizeProperty));
-__serviceProvider9.Add(typeof(global::Xamarin.Forms.Xaml.Internals.INameScopeProvider), new global::Xamarin.Forms.Xaml.Internals.NameScopeProvider() {
- NameScope = (global::Xamarin.Forms.Internals.INameScope)__ns0 });
             global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver __nsResolver10 = new global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver();
             __nsResolver10.Add("", "http://xamarin.com/schemas/2014/forms");
             __nsResolver10.Add("x", "http://schemas.microsoft.com/winfx/2009/xaml");
@@ -256,8 +246,6 @@ __serviceProvider9.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), 
             global::Xamarin.Forms.Xaml.StaticResourceExtension __parameter4 = __staticresource4;
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider11 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
 __serviceProvider11.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { __element39, __element12, __element10, __element57, }, global::Xamarin.Forms.VisualElement.StyleProperty));
-__serviceProvider11.Add(typeof(global::Xamarin.Forms.Xaml.Internals.INameScopeProvider), new global::Xamarin.Forms.Xaml.Internals.NameScopeProvider() {
- NameScope = (global::Xamarin.Forms.Internals.INameScope)__ns0 });
             global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver __nsResolver12 = new global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver();
             __nsResolver12.Add("", "http://xamarin.com/schemas/2014/forms");
             __nsResolver12.Add("x", "http://schemas.microsoft.com/winfx/2009/xaml");
@@ -277,8 +265,6 @@ __serviceProvider11.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider),
             global::Xamarin.Forms.Xaml.StaticResourceExtension __parameter5 = __staticresource5;
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider13 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
 __serviceProvider13.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { __element45, __element12, __element10, __element57, }, global::Xamarin.Forms.VisualElement.StyleProperty));
-__serviceProvider13.Add(typeof(global::Xamarin.Forms.Xaml.Internals.INameScopeProvider), new global::Xamarin.Forms.Xaml.Internals.NameScopeProvider() {
- NameScope = (global::Xamarin.Forms.Internals.INameScope)__ns0 });
             global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver __nsResolver14 = new global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver();
             __nsResolver14.Add("", "http://xamarin.com/schemas/2014/forms");
             __nsResolver14.Add("x", "http://schemas.microsoft.com/winfx/2009/xaml");

@@ -141,7 +141,7 @@ namespace TelviRa.Views
             // is absent, or when both first-set scores in it are zero or less.
             if (!mm.IsLite)
             {
-                string base_path = Variables.gm.GetBasePath(Variables.gm.current_match.match_information.Match_Number, true);
+                string base_path = Variables.gm.GetBasePath(Variables.gm.current_match.match_information.File_Match_Number, true);
                 string filepath = Path.Combine(base_path, "reserve_match.xml");
                 if (File.Exists(filepath))
                 {
@@ -389,7 +389,7 @@ namespace TelviRa.Views
                         {
 
                             // Generate full path for the file
-                            string path = (Path.Combine(mm.base_path, mm.match_information.Match_Number + ".xml"));
+                            string path = (Path.Combine(mm.base_path, mm.match_information.File_Match_Number + ".xml"));
                             try
                             {
                                 // hide is passed as the callback; through it the indicator is

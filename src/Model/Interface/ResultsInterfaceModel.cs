@@ -126,7 +126,7 @@ namespace TelviRa.Model.Interface
                         // Only completed sets contribute a duration. An unfinished set keeps its
                         // earlier slot value and adds nothing to the total.
                         TimeSpan _timespan = set.game_end_time - set.game_started_time;
-                        duration[i] = (double)_timespan.Minutes;
+                        duration[i] = Math.Floor(_timespan.TotalMinutes);
                         m_total_duration += duration[i];
                     }
 

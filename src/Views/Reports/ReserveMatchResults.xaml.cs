@@ -36,7 +36,7 @@ namespace TelviRa.Views.Reports
 
             mm = Variables.gm.current_match;
 
-            SavePath = Variables.gm.GetBasePath(Variables.gm.current_match.match_information.Match_Number, true);
+            SavePath = Variables.gm.GetBasePath(Variables.gm.current_match.match_information.File_Match_Number, true);
             FileName = Path.Combine(SavePath, "reserve_match.xml");
 
             if (File.Exists(FileName))
