@@ -373,37 +373,6 @@ namespace TelviRa.Model
             return blocked;
         }
 
-        /// <summary>
-        /// Signs the match file at path with an enveloped XML signature (RSA-SHA256, the public key in
-        /// its KeyInfo), made with this device's key (sign_key.xml in the local match store, made on
-        /// first use); with backup the signed file goes to the backup folder. Then the match list is
-        /// reloaded and handed to callback.
-        /// </summary>
-        public void Sign(string path, bool backup, Action<System.Collections.ObjectModel.ObservableCollection<MatchModelFileInfo>> callback, bool in_background)
-        {
-            string key_file = Path.Combine(GetBasePath("", true), "sign_key.xml");
-            using (var rsa = System.Security.Cryptography.RSA.Create(2048))
-            {
-                if (File.Exists(key_file))
-                    rsa.FromXmlString(File.ReadAllText(key_file));
-                else
-                    File.WriteAllText(key_file, rsa.ToXmlString(true));
-
-                var doc = new System.Xml.XmlDocument { PreserveWhitespace = true };
-                doc.Load(path);
-                var signed = new System.Security.Cryptography.Xml.SignedXml(doc) { SigningKey = rsa };
-                var reference = new System.Security.Cryptography.Xml.Reference("");
-                reference.AddTransform(new System.Security.Cryptography.Xml.XmlDsigEnvelopedSignatureTransform());
-                signed.AddReference(reference);
-                signed.KeyInfo.AddClause(new System.Security.Cryptography.Xml.RSAKeyValue(rsa));
-                signed.ComputeSignature();
-                doc.DocumentElement.AppendChild(doc.ImportNode(signed.GetXml(), true));
-                doc.Save(path);
-            }
-            Save_Using_Manager(path, null, backup);
-            sm.LoadFileList(callback, true, in_background);
-        }
-
 
         /// <summary>
         /// Picks the match-rules object from the format; a format not listed leaves instance_match
@@ -540,9 +509,35 @@ namespace TelviRa.Model
             throw new NotImplementedException();
         }
 
-        public void Sign(string path, bool b1, Action<System.Collections.ObjectModel.ObservableCollection<MatchModelFileInfo>> callback, bool b2)
+        /// <summary>
+        /// Signs the match file at path with an enveloped XML signature (RSA-SHA256, the public key in
+        /// its KeyInfo), made with this device's key (sign_key.xml in the local match store, made on
+        /// first use); with backup the signed file goes to the backup folder. Then the match list is
+        /// reloaded and handed to callback.
+        /// </summary>
+        public void Sign(string path, bool backup, Action<System.Collections.ObjectModel.ObservableCollection<MatchModelFileInfo>> callback, bool in_background)
         {
-            throw new NotImplementedException();
+            string key_file = Path.Combine(GetBasePath("", true), "sign_key.xml");
+            using (var rsa = System.Security.Cryptography.RSA.Create(2048))
+            {
+                if (File.Exists(key_file))
+                    rsa.FromXmlString(File.ReadAllText(key_file));
+                else
+                    File.WriteAllText(key_file, rsa.ToXmlString(true));
+
+                var doc = new System.Xml.XmlDocument { PreserveWhitespace = true };
+                doc.Load(path);
+                var signed = new System.Security.Cryptography.Xml.SignedXml(doc) { SigningKey = rsa };
+                var reference = new System.Security.Cryptography.Xml.Reference("");
+                reference.AddTransform(new System.Security.Cryptography.Xml.XmlDsigEnvelopedSignatureTransform());
+                signed.AddReference(reference);
+                signed.KeyInfo.AddClause(new System.Security.Cryptography.Xml.RSAKeyValue(rsa));
+                signed.ComputeSignature();
+                doc.DocumentElement.AppendChild(doc.ImportNode(signed.GetXml(), true));
+                doc.Save(path);
+            }
+            Save_Using_Manager(path, null, backup);
+            sm.LoadFileList(callback, true, in_background);
         }
 
         public enums.mode eGameMode { get; set; }
