@@ -209,11 +209,11 @@ namespace TelviRa.Model
             throw new NotImplementedException();
         }
         /// <summary>
-        /// Mini and reserves matches are played over 3 sets, the third deciding (as the 5th of a
-        /// normal match).
+        /// Mini and reserves matches, and lite matches to 2 winning sets (lite_no_matches -2), are
+        /// played over 3 sets, the third deciding (as the 5th of a normal match).
         /// </summary>
         [XmlIgnore, JsonIgnore]
-        public bool match_3_set_match { get { return match_format == match_format.mini || match_format == match_format.reserves; } }
+        public bool match_3_set_match { get { return match_format == match_format.mini || match_format == match_format.reserves || lite_no_matches == -2; } }
         public bool match_away_team_officials_setup_complete { get; set; }
         public bool match_away_team_setup_complete { get; set; }
         public bool match_completed { get; set; }

@@ -60,10 +60,10 @@ namespace TelviRa.Views {
                 b.Children.Add(BuildLabel(Color.Red, "Score"), 0, 1);
                 b.Children.Add(BuildButton(Color.Transparent, "", "Images/ic_event_note.png", new EventHandler(Cmd_Add_Comment_Clicked)), 1, 1);
                 b.Children.Add(BuildLabel(Color.Blue, "Score"), 2, 1);
-                home_score = BuildEntry(Color.Red, "", "interface_home_team_points", delegate { });
+                home_score = BuildEntry(Color.Red, "", "interface_home_team_points");
                 b.Children.Add(home_score, 0, 2);
                 b.Children.Add(BuildButton(Color.Transparent, "", "Images/ic_action_undo_blue.png", new EventHandler(Cmd_RollBack)), 1, 0);
-                away_score = BuildEntry(Color.Blue, "", "interface_away_team_points", delegate { });
+                away_score = BuildEntry(Color.Blue, "", "interface_away_team_points");
                 b.Children.Add(away_score, 2, 2);
                 b.Children.Add(BuildButton(Color.Red, "Sanctions", "Images/ic_action_cap_red.png", new EventHandler(Cmd_home_sanction_Clicked), "", true), 0, 3);
                 b.Children.Add(BuildButton(Color.Blue, "Sanctions", "Images/ic_action_cap_blue.png", new EventHandler(Cmd_away_sanction_Clicked), "", true), 2, 3);
@@ -72,9 +72,9 @@ namespace TelviRa.Views {
                 b.Children.Add(BuildButton(Color.Blue, "", "", null, "interface_away_team_name", true), 0, 0);
                 b.Children.Add(BuildLabel(Color.Red, "Score"), 2, 1);
                 b.Children.Add(BuildLabel(Color.Blue, "Score"), 0, 1);
-                home_score = BuildEntry(Color.Red, "", "interface_home_team_points", delegate { });
+                home_score = BuildEntry(Color.Red, "", "interface_home_team_points");
                 b.Children.Add(home_score, 2, 2);
-                away_score = BuildEntry(Color.Blue, "", "interface_away_team_points", delegate { });
+                away_score = BuildEntry(Color.Blue, "", "interface_away_team_points");
                 b.Children.Add(away_score, 0, 2);
                 b.Children.Add(BuildButton(Color.Transparent, "", "Images/ic_event_note.png", new EventHandler(Cmd_Add_Comment_Clicked)), 1, 1);
                 b.Children.Add(BuildButton(Color.Transparent, "", "Images/ic_action_undo_blue.png", new EventHandler(Cmd_RollBack)), 1, 0);
@@ -374,9 +374,9 @@ namespace TelviRa.Views {
         async void CmdOK_ClickedAsync(object sender, EventArgs e) {
             if (Button_Press_Delay()) {
                 if (Validate()) {
-                    // The match is saved before closing, and only when the set is complete.
-                    sf.mm.Save();
-                    await Navigation.PopModalAsync();
+                    // Only a complete set is ended (its winner, the next set) and the match saved;
+                    // Sf_game_finished then shows the winner and the results, and closes the page.
+                    sf.mm.current_set.Action_EndGame();
                 } else {
                     // Yes keeps the page open for corrections. No closes it without saving.
                     if (await DisplayAlert("", "This set is not completed do you wish to fix", "Yes", "No")) {
