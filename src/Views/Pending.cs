@@ -9,7 +9,6 @@ using static TelviRa.Model.Enums.enums;
 namespace TelviRa.Views
 {
     public partial class DownloadManager3 : TabbedPage { public DownloadManager3() { } }
-    public partial class LiteSet : ContentPage { public LiteSet() { } }
     public partial class Roster : ContentPage { public Roster(bool signoff) { } }
     public partial class SetViewHomeTeamLeft : ContentPage { public SetViewHomeTeamLeft() { } }
     public partial class SetViewHomeTeamRight : ContentPage { public SetViewHomeTeamRight() { } }
