@@ -1,0 +1,83 @@
+using System;
+using System.Linq;
+using TelviRa.Model;
+using TelviRa.Model.Interface;
+using TelviRa.Views;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+using static TelviRa.Model.Enums.enums;
+
+namespace TelviRa.Tests
+{
+    /// <summary>
+    /// Lite scoring: the number of sets, sets entered as typed scores, a team's sanctions.
+    /// </summary>
+    [Collection("App")]
+    public class LiteTests
+    {
+        readonly AppFixture fx;
+        public LiteTests(AppFixture fx) { this.fx = fx; fx.Home(); Variables.BUTTON_WAIT = 0; }
+
+        void Tap(string text)
+        {
+            var b = ((Element)fx.Page).Descendants().OfType<Button>().First(n => n.Text == text && n.IsVisible);
+            ((IButtonController)b).SendClicked();
+            fx.Pump();
+        }
+
+        void Answer(bool yes)
+        {
+            AndroidHost.PendingDialogs.Single().Alert.SetResult(yes);
+            fx.Pump();
+        }
+
+        [Fact]
+        public void Lite_set_from_typed_scores_and_a_player_sanction()
+        {
+            var mm = new MatchModel { IsLite = true };
+            mm.match_information.Match_Number = "L/" + Guid.NewGuid().ToString("N");
+            mm.home_team.name = "Home VC";
+            mm.away_team.name = "Away VC";
+            mm.home_team.players.Add(new PlayerModel { id = "H7", shirt_number = 7, last_name = "Seven", available = true, side = Home_Away.Home });
+            Variables.gm.current_match = mm;
+            var nav = fx.App.MainPage.Navigation;
+
+            fx.Run(() => nav.PushModalAsync(new SetNumberSelect(mm)));
+            Tap("2 Winning Sets");
+            Assert.Equal(-2, mm.lite_no_matches);
+
+            fx.Run(() => nav.PushModalAsync(new LiteSet()));
+            var scores = ((Element)fx.Page).Descendants().OfType<Entry>().ToList();
+            Tap("Sanctions");                        // the home team's: its player, confirmed, a warning
+            Tap("7 Seven");
+            Tap("OK");
+            Tap("Warning");
+            Assert.Equal(enum_player_cards.Yellow, mm.Get_Top_Team_Player_Sanction(Home_Away.Home, "H7", true).card);
+
+            scores[0].Text = "25"; scores[1].Text = "24";
+            Tap("Done");
+            Answer(true);                            // "not completed, fix?" Yes: the page stays
+            Assert.IsType<LiteSet>(fx.Page);
+            scores[1].Text = "23";
+            Tap("Done");
+            Tap("OK");                               // the winner
+            Assert.IsType<FullResults>(fx.Page);
+            Assert.Equal(new[] { 25, 23 }, new[] { ((FullResults)fx.Page).rim.home_score[0], ((FullResults)fx.Page).rim.away_score[0] });
+            Tap("OK");
+            Assert.Empty(nav.ModalStack);
+            Assert.Equal(1, mm.current_set_id);
+            Assert.Equal(Home_Away.Home, GameManager.QuickLoad(mm.base_path + "/" + mm.match_information.File_Match_Number + ".xml").set_model[0].winning_team);
+
+            // 2 winning sets: the 3rd set decides, to 15, and ends the match (LiteSet's model, typed scores).
+            var sf = new SetFormInterfaceModel(mm);
+            sf.interface_home_team_points = 20; sf.interface_away_team_points = 25;
+            mm.current_set.Action_EndGame();
+            sf.interface_home_team_points = 15; sf.interface_away_team_points = 13;
+            Assert.True(mm.current_set.Check_IF_End_Game());
+            mm.current_set.Action_EndGame();
+            Assert.True(mm.match_completed);
+            Assert.Equal(2, mm.home_team_wins);
+        }
+    }
+}
