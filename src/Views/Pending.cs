@@ -11,8 +11,6 @@ namespace TelviRa.Views
     public partial class SetViewHomeTeamLeft : ContentPage { public SetViewHomeTeamLeft() { } }
     public partial class SetViewHomeTeamRight : ContentPage { public SetViewHomeTeamRight() { } }
     public partial class Sanctions : ContentPage { public Sanctions() { } }
-    public partial class MatchSetupTeamPlayer : ContentPage { public MatchSetupTeamPlayer(Home_Away side) { } }
-    public partial class MatchSetupAlert : Rg.Plugins.Popup.Pages.PopupPage { public bool dialog_result; public MatchSetupAlert(ValidationResults res, Home_Away side) { } }
     public class PopupDialog<T> : Rg.Plugins.Popup.Pages.PopupPage
     {
         public TaskCompletionSource<T> PageClosedTaskCompletionSource = new TaskCompletionSource<T>();
