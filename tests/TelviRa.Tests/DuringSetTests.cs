@@ -29,14 +29,9 @@ namespace TelviRa.Tests
         {
             var mm = new MatchModel();
             mm.match_information.Match_Number = "during-" + System.Guid.NewGuid().ToString("N");
-            mm.number_of_players = 6;
             foreach (var side in new[] { Home_Away.Home, Home_Away.Away })
                 for (int i = 1; i <= 12; i++)
-                {
-                    var p = new PlayerModel { id = side.ToString()[0] + i.ToString(), shirt_number = i, available = true, side = side, position = i <= 6 ? i : 0 };
-                    p.start_position[0] = p.position;
-                    mm.Side(side).players.Add(p);
-                }
+                    mm.Side(side).players.Add(new PlayerModel { id = side.ToString()[0] + i.ToString(), shirt_number = i, available = true, side = side, position = i <= 6 ? i : 0 });
             Variables.gm.current_match = mm;
             return new SetFormInterfaceModel(mm);
         }
