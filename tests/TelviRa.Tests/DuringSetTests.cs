@@ -103,6 +103,9 @@ namespace TelviRa.Tests
             Assert.False(sim.interface_enable_yellow_card || sim.interface_enable_red_card);
             Assert.True(sim.interface_enable_red_yellow_1_card);
             Assert.Equal(2, sim.Get_Sanction_History().Count);
+            sf.Action_Add_Player_Sanction(Home_Away.Away, p, enum_player_cards.Red_Yellow_3);
+            sim.Update_Interface();
+            Assert.False(sim.interface_enable_yellow_card || sim.interface_enable_red_yellow_1_card || sim.interface_enable_red_yellow_2_card);
             sf.Action_Add_Team_Sanction(Home_Away.Away, enum_player_cards.Yellow, "Time Delay", true);
             Assert.Equal("Time Delay", new SanctionInterfaceModel(sf.mm, Home_Away.Away).Get_Sanction_History().Single().notes);
 
@@ -110,9 +113,9 @@ namespace TelviRa.Tests
             // only when asked for the top one.
             sf.mm.current_set_id = 1;
             Assert.Equal(enum_player_cards.Yellow, sf.Get_Top_Away_Team_Sanction().card);
-            Assert.Equal(enum_player_cards.Red, sf.Get_Top_Team_Player_Sanction(Home_Away.Away, p.id, true).card);
+            Assert.Equal(enum_player_cards.Red_Yellow_3, sf.Get_Top_Team_Player_Sanction(Home_Away.Away, p.id, true).card);
             Assert.Null(sf.Get_Top_Team_Player_Sanction(Home_Away.Away, p.id));
-            Assert.Equal(3, sf.mm.Count_Away_Team_Sanctions_For_Set(0));
+            Assert.Equal(4, sf.mm.Count_Away_Team_Sanctions_For_Set(0));
         }
 
         [Fact]

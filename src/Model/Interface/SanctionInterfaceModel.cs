@@ -157,6 +157,7 @@ namespace TelviRa.Model.Interface
                         interface_enable_red_yellow_2_card = true;
                         break;
                     case enum_player_cards.Red_Yellow_2:
+                    case enum_player_cards.Red_Yellow_3:
                         interface_enable_yellow_card = false;
                         interface_enable_red_card = false;
                         interface_enable_red_yellow_1_card = false;
