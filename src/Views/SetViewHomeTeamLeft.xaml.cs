@@ -2049,6 +2049,68 @@ namespace TelviRa.Views
             }
         }
 
+        /// <summary>
+        /// A court player: the player's actions (substitution, sanction, injury) as for a libero; a
+        /// bench player takes sanctions only.
+        /// </summary>
+        void Player_click(object sender, Home_Away side, bool bench)
+        {
+            TelviRa.Model.PlayerModel current_player = ((VolleyButton)sender).Player;
+            if (current_player == null) { return; }
+            if (bench)
+            {
+                Player_Sanction(side, current_player, true);
+                return;
+            }
+            PlayerAction PlayerActionPage = new PlayerAction();
+            if (FixDoubleClick(PlayerActionPage))
+            {
+                PlayerActionPage.Disappearing += (sender2, e1) => {
+                    if (PlayerActionPage.dialog_result == enums.player_action.swap)
+                        Player_Swap(side, current_player, enums.enum_player_cards.None, enums.Swap_Type.Normal);
+                    else if (PlayerActionPage.dialog_result == enums.player_action.sanction)
+                        Player_Sanction(side, current_player);
+                    else if (PlayerActionPage.dialog_result == enums.player_action.injury)
+                        Player_Swap_injury(side, current_player, false, true);
+                };
+                Navigation.PushModalAsync(PlayerActionPage);
+            }
+        }
+
+        /// <summary>
+        /// A team button: a sanction for the team or for one of its available officials.
+        /// </summary>
+        async void Team_click(Home_Away side)
+        {
+            var officials = sf.mm.Side(side).officials.Where(o => o.available).ToList();
+            string choice = await DisplayActionSheet("Sanction", "Cancel", null, new[] { "Team" }.Concat(officials.Select(o => o.official_info)).ToArray());
+            if (choice == "Team")
+                Team_Sanction(side, "Team Sanction");
+            else if (officials.Any(o => o.official_info == choice))
+                Official_Sanction(side, officials.First(o => o.official_info == choice));
+        }
+
+        private void Home_player_Clicked(object sender, EventArgs e) { Player_click(sender, Home_Away.Home, false); }
+        private void Away_player_Clicked(object sender, EventArgs e) { Player_click(sender, Home_Away.Away, false); }
+        private void Home_bench_Clicked(object sender, EventArgs e) { Player_click(sender, Home_Away.Home, true); }
+        private void Away_bench_Clicked(object sender, EventArgs e) { Player_click(sender, Home_Away.Away, true); }
+        private void Home_team_Clicked(object sender, EventArgs e) { Team_click(Home_Away.Home); }
+        private void Away_team_Clicked(object sender, EventArgs e) { Team_click(Home_Away.Away); }
+
+        private void Cmd_away_tw_sanction_Clicked(object sender, EventArgs e)
+        {
+            if (Button_Press_Delay())
+            {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    if (await DisplayAlert("Confirmation", "Apply Time Delay Sanction to " + sf.mm.away_team.name + " ?", "Ok", "Cancel"))
+                    {
+                        Team_TW_Sanction(Home_Away.Away);
+                    }
+                });
+            }
+        }
+
         #region Home Team Liberos
 
 
