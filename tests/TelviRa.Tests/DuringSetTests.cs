@@ -43,7 +43,13 @@ namespace TelviRa.Tests
         {
             var sf = NewSet();
             PlayerModel out3 = Player(sf, "H3"), in7 = Player(sf, "H7");
+            out3.captain = true;
+            Assert.True(sf.Is_Captain_On_Court(Home_Away.Home));
             sf.Action_Swap_Team_Player(Home_Away.Home, out3.position - 1, in7, Swap_Type.Normal, false);
+            // The captain left: the page asks for a field captain, who then counts as on court.
+            Assert.False(sf.Is_Captain_On_Court(Home_Away.Home));
+            sf.Set_Field_Captain(Home_Away.Home, Player(sf, "H4"));
+            Assert.True(sf.Is_Captain_On_Court(Home_Away.Home));
 
             Assert.Equal(3, in7.position);
             Assert.Equal(0, out3.position);

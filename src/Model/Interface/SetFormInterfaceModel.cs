@@ -436,9 +436,12 @@ namespace TelviRa.Model.Interface
         public string interface_current_set { get; set; }
         public string interface_win_summary { get; set; }
         public string interface_serve { get; set; }
+        /// <summary>
+        /// The team captain or a field captain is on court.
+        /// </summary>
         public bool Is_Captain_On_Court(Home_Away side)
         {
-            throw new NotImplementedException();
+            return mm.Is_Captain_On_Court(side) || mm.Is_Field_Captain_On_Court(side);
         }
         public MatchModel mm { get; set; }
         public void Save_State(action action, Home_Away side, string ext1 = "", string ext2 = "", bool b = false)
@@ -447,7 +450,7 @@ namespace TelviRa.Model.Interface
         }
         public void Set_Field_Captain(Home_Away side, PlayerModel p)
         {
-            throw new NotImplementedException();
+            mm.Set_Field_Captain(side, p);
         }
         /// <summary>
         /// Fills the interface_* values from the current set and tells the bindings.
