@@ -62,7 +62,14 @@ namespace TelviRa.Model
             m.match_completed = m.set_model.Count(n => n.winning_team == Home_Away.Home) >= sets_to_win || m.set_model.Count(n => n.winning_team == Home_Away.Away) >= sets_to_win;
             set_ended?.Invoke(this);
             if (!m.match_completed && m.current_set_id < m.set_model.Length - 1)
+            {
                 m.current_set_id++;
+                // The teams change ends, and the team that received first in this set serves first
+                // in the next (the deciding set's toss clears both again: Reset_Setup_for_5th_Set).
+                if (home_team_side == Team_Side.A) m.current_set.Set_Home_Team_SideB(); else m.current_set.Set_Home_Team_SideA();
+                if (team_start_serve == Home_Away.Home) { m.current_set.Set_Away_Team_Serve(); m.current_set.Set_Away_Team_Start_Server(); }
+                else { m.current_set.Set_Home_Team_Serve(); m.current_set.Set_Home_Team_Start_Server(); }
+            }
             m.Save();
         }
         public delegate void Set_EventHandler(object sender);

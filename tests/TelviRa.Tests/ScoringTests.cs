@@ -79,6 +79,9 @@ namespace TelviRa.Tests
             Assert.True(set.set_complete);
             Assert.Equal(Home_Away.Home, set.winning_team);
             Assert.Equal(1, sf.mm.current_set_id);
+            // The next set: the teams have changed ends and the away team serves first.
+            Assert.Equal(Home_Away.Away, sf.mm.current_set.left_side_team);
+            Assert.Equal(Home_Away.Away, sf.mm.current_set.team_start_serve);
             Assert.Equal(49, set.undo_list.Count);
             Assert.Equal("25:23", set.undo_list.Last().home_score + ":" + set.undo_list.Last().away_score);
             Assert.Equal(25, GameManager.QuickLoad(Variables.gm.SavePath(sf.mm.match_information.File_Match_Number)).set_model[0].home_team_score);
