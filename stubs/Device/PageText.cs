@@ -120,7 +120,7 @@ static class PageText
         string token = e switch
         {
             Label l => Flat(l.FormattedText?.ToString() ?? l.Text),
-            Button b => "[" + (!string.IsNullOrEmpty(b.Text) ? Flat(b.Text) : name != null ? "#" + name : " ") + "]",
+            Button b => "[" + (!string.IsNullOrEmpty(b.Text) ? Flat(b.Text) : name != null ? "#" + name : b.ImageSource is FileImageSource f ? "<" + f.File + ">" : " ") + "]",
             Entry en => "{" + Field(en.Placeholder) + ": " + (en.IsPassword ? new string('*', en.Text?.Length ?? 0) : en.Text) + "}",
             Editor ed => "{" + Field(ed.Placeholder) + ": " + Flat(ed.Text) + "}",
             Picker p => "{" + Field(p.Title) + ": " + (p.SelectedIndex >= 0 && p.SelectedIndex < p.Items.Count ? p.Items[p.SelectedIndex] : "") + "} of (" + Items(p) + ")",
@@ -128,7 +128,8 @@ static class PageText
             Switch s => "{" + (name ?? "switch") + ": " + (s.IsToggled ? "on" : "off") + "}",
             SignaturePadView sp => "{" + (name ?? "signature") + ": " + (sp.IsBlank ? "blank" : "strokes " + sp.Strokes.Count()) + "}",
             ActivityIndicator a => a.IsRunning ? "(busy)" : "",
-            Image or BoxView => "",
+            Image i => i.Source is FileImageSource f ? "<" + f.File + ">" : "",
+            BoxView => "",
             _ => null,
         };
         if (!string.IsNullOrEmpty(token) && !(e is Label) && e is VisualElement v && !v.IsEnabled) token += "(disabled)";

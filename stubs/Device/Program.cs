@@ -248,7 +248,7 @@ void Tap(string text, PlatformDialog dialog, List<Element> elements)
         foreach (var e in elements)
         {
             if (e is Button b)
-                targets.Add((string.IsNullOrEmpty(b.Text) ? PageText.Name(b, names) : b.Text, () =>
+                targets.Add((string.IsNullOrEmpty(b.Text) ? PageText.Name(b, names) ?? (b.ImageSource as FileImageSource)?.File : b.Text, () =>
                 {
                     if (!b.IsEnabled) Console.WriteLine("[device] the button is disabled");
                     else ((IButtonController)b).SendClicked(); // runs Command (if set) and Clicked, as a tap does
