@@ -48,7 +48,7 @@ namespace TelviRa.Model
         public int action_counter { get; set; }
         /// <summary>
         /// Closes the set once its winner is confirmed: winner and end time. The match is completed
-        /// when a team has won 3 sets (2 in a 3-set match).
+        /// when a team has won 3 sets (2 in a 3-set match), or a lite match of fixed sets has had them all.
         /// set_ended is raised while this set is still the current one; then, unless the match is
         /// completed, the next set becomes current, and the match is saved.
         /// </summary>
@@ -59,7 +59,9 @@ namespace TelviRa.Model
             winning_team = home_team_score > away_team_score ? Home_Away.Home : Home_Away.Away;
             game_end_time = DateTime.Now;
             int sets_to_win = m.match_3_set_match ? 2 : 3;
-            m.match_completed = m.set_model.Count(n => n.winning_team == Home_Away.Home) >= sets_to_win || m.set_model.Count(n => n.winning_team == Home_Away.Away) >= sets_to_win;
+            // A lite match of fixed sets (lite_no_matches 4 or 5) ends after that many sets, whatever the score.
+            m.match_completed = m.lite_no_matches > 0 ? m.set_model.Count(n => n.set_complete) >= m.lite_no_matches
+                : m.set_model.Count(n => n.winning_team == Home_Away.Home) >= sets_to_win || m.set_model.Count(n => n.winning_team == Home_Away.Away) >= sets_to_win;
             set_ended?.Invoke(this);
             if (!m.match_completed && m.current_set_id < m.set_model.Length - 1)
                 m.current_set_id++;

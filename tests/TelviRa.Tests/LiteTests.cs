@@ -79,5 +79,22 @@ namespace TelviRa.Tests
             Assert.True(mm.match_completed);
             Assert.Equal(2, mm.home_team_wins);
         }
+
+        [Fact]
+        public void Fixed_sets_are_all_played_whatever_the_score()
+        {
+            var mm = new MatchModel { IsLite = true, lite_no_matches = 4 };
+            mm.match_information.Match_Number = "L/" + Guid.NewGuid().ToString("N");
+            Variables.gm.current_match = mm;
+            var sf = new SetFormInterfaceModel(mm);
+            foreach (var (home, away) in new[] { (25, 20), (25, 20), (25, 20), (20, 25) })
+            {
+                Assert.False(mm.match_completed);     // 3-0 after three sets goes on to the 4th
+                sf.interface_home_team_points = home; sf.interface_away_team_points = away;
+                mm.current_set.Action_EndGame();
+            }
+            Assert.True(mm.match_completed);
+            Assert.Equal(3, mm.current_set_id);
+        }
     }
 }
