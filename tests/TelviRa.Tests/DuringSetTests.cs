@@ -93,9 +93,13 @@ namespace TelviRa.Tests
         {
             var sf = NewSet();
             PlayerModel p = Player(sf, "A2");
+            var court = new CustomRenderer.VolleyButton { Player = p };   // A2's button on the set page
             sf.Action_Add_Player_Sanction(Home_Away.Away, p, enum_player_cards.Yellow);
             sf.Action_Add_Player_Sanction(Home_Away.Away, p, enum_player_cards.Red);
             Assert.Equal(enum_player_cards.Red, p.player_sanction.card);
+            sf.Update_Interface();
+            court.Player = sf.interface_away_team_players[1];             // the page's refresh draws the card
+            Assert.Equal(enum_player_cards.Red, court.Sanction);
 
             // The sanction dialog model offers only heavier cards, and reads the away team's history.
             var sim = new SanctionInterfaceModel(sf.mm, p.id, Home_Away.Away);

@@ -469,6 +469,8 @@ namespace TelviRa.Model.Interface
             {
                 interface_home_team_players[i] = mm.Get_Team_Players_From_Pos(Home_Away.Home, i + 1);
                 interface_away_team_players[i] = mm.Get_Team_Players_From_Pos(Home_Away.Away, i + 1);
+                // Marked changed, so a VolleyButton given the same player again redraws it (its card, captain mark).
+                interface_home_team_players[i]?.MakeDirty(); interface_away_team_players[i]?.MakeDirty();
             }
             interface_home_team_player_libro = new ObservableCollection<PlayerModel> { interface_home_team_players[6], interface_home_team_players[7] };
             interface_away_team_player_libro = new ObservableCollection<PlayerModel> { interface_away_team_players[6], interface_away_team_players[7] };
