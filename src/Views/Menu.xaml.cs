@@ -38,7 +38,7 @@ namespace TelviRa
             cmdSetSetup.IsEnabled = has_match && mm.match_setup_complete;
             cmdScoreSet.IsEnabled = has_match && mm.current_set != null && mm.current_set.setup_state == set_setup_state.Done && !mm.IsLite;
             cmdLiteSets.IsEnabled = has_match && mm.IsLite;
-            cmdLiteSet.IsEnabled = has_match && mm.IsLite && mm.match_setup_complete;
+            cmdLiteSet.IsEnabled = has_match && mm.IsLite && mm.match_stared; // after the set set-up's sign-off
             cmdResults.IsEnabled = has_match;
         }
 

@@ -81,6 +81,19 @@ namespace TelviRa.Tests
         }
 
         [Fact]
+        public void Lite_sets_are_scored_only_after_the_set_set_up()
+        {
+            var mm = new MatchModel { IsLite = true, match_no = "L-menu", match_setup_complete = true };
+            Variables.gm.current_match = mm;
+            var menu = (TelviRa.Menu)fx.App.MainPage;
+            menu.SendDisappearing(); menu.SendAppearing();
+            Assert.False(menu.FindByName<Button>("cmdLiteSet").IsEnabled);
+            mm.match_stared = true;                  // as the lite set set-up's sign-off leaves it
+            menu.SendDisappearing(); menu.SendAppearing();
+            Assert.True(menu.FindByName<Button>("cmdLiteSet").IsEnabled);
+        }
+
+        [Fact]
         public void Fixed_sets_are_all_played_whatever_the_score()
         {
             var mm = new MatchModel { IsLite = true, lite_no_matches = 4 };
