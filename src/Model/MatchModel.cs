@@ -418,14 +418,7 @@ namespace TelviRa.Model
             if (string.IsNullOrEmpty(path))
                 path = Variables.gm.SavePath(match_information.File_Match_Number, true);
             base_path = Path.GetDirectoryName(path);
-            Directory.CreateDirectory(base_path);
-            XmlSerializer xmlSer = new XmlSerializer(typeof(MatchModel));
-            using (StreamWriter sw = new StreamWriter(path))
-            {
-                xmlSer.Serialize(sw, this);
-            }
-            if (backup)
-                Variables.gm.Save_Using_Manager(path, null, backup);
+            Variables.gm.Save_Using_Manager(path, this, backup);
         }
         [XmlIgnore, JsonIgnore]
         public string series { get { return match_information.series; } set { match_information.series = value; } }
