@@ -559,6 +559,9 @@ namespace TelviRa.Model
                 MatchModel match = Variables.gm.Return_Match_Object(match_no);
                 match.match_uploaded = true;
                 match.Save("", true);
+                // The save writes the match anew: a signed-off match is signed again.
+                if (match.match_signoff_complete)
+                    Variables.gm.Sign(Path.Combine(match.base_path, match.match_information.File_Match_Number + ".xml"), true, list => { }, false);
             }
             return uploaded;
         }

@@ -59,6 +59,8 @@ namespace TelviRa.Tests
         public void Signed_off_match_is_uploaded_listed_downloaded_and_restored()
         {
             Saved("HPA-901", true, true, signoff: true);
+            string xml = Path.Combine(Variables.gm.GetBasePath("HPA-901"), "HPA-901.xml");
+            Variables.gm.Sign(xml, true, list => { }, false);
             var upm = new UploadInterfaceModel(Variables.gm.current_match);
 
             // A wrong PIN: the server refuses and the match stays not uploaded.
@@ -67,6 +69,7 @@ namespace TelviRa.Tests
             app.Home();
             Assert.Equal("OK: Upload Complete", Upload("HPA-901", "1234"));
             Assert.True(Listed(upm, "HPA-901").match_uploaded);
+            Assert.True(Signed(xml)); // a signed-off match stays signed once marked uploaded
 
             // Uploaded, it may go; then it comes back from the server.
             upm.Delete("HPA-901");
@@ -77,6 +80,16 @@ namespace TelviRa.Tests
             string zip = app.Run(() => new APIDataReader().Get_Download(item.id, item.match_no));
             Variables.gm.UnzipFileAsync(zip, Variables.gm.GetBasePath(item.match_no, true), "").Wait();
             Assert.True(Listed(upm, "HPA-901").match_signoff);
+            Assert.True(Signed(xml));
+        }
+
+        static bool Signed(string path)
+        {
+            var doc = new System.Xml.XmlDocument { PreserveWhitespace = true };
+            doc.Load(path);
+            var signed = new System.Security.Cryptography.Xml.SignedXml(doc);
+            signed.LoadXml((System.Xml.XmlElement)doc.GetElementsByTagName("Signature", System.Security.Cryptography.Xml.SignedXml.XmlDsigNamespaceUrl)[0]);
+            return signed.CheckSignature();
         }
 
         [Fact]
@@ -90,9 +103,9 @@ namespace TelviRa.Tests
             Assert.NotNull(Listed(upm, "HPA-902"));
             Assert.Null(Listed(upm, "HPA-903"));
 
-            // A backup zip in the backup folder is listed and opens with Variables.zip_password only.
-            Variables.BackupPath = Directory.CreateTempSubdirectory("telvira-sdcard-").FullName;
-            string backup = Path.Combine(Variables.BackupPath, "Live", "backup_HPA-902.zip");
+            // A backup zip in the default backup folder (relative: in the phone's data folder) is listed
+            // and opens with Variables.zip_password only.
+            string backup = Path.Combine(AndroidHost.DataFolder, "storage", "extSdCard", "Live", "backup_HPA-902.zip");
             Directory.CreateDirectory(Path.GetDirectoryName(backup));
             GameManager.Zip(backup, Variables.gm.GetBasePath("HPA-902"), false, true);
             Directory.Delete(Variables.gm.GetBasePath("HPA-902"), true);

@@ -153,6 +153,9 @@ namespace Xamarin.Forms.Platform.Android
         /// </summary>
         public static Activity Launch(Type activityType, Activity caller = null, Bundle savedInstanceState = null)
         {
+            // The phone's root is the working folder: the app's relative paths resolve inside the data folder.
+            if (caller == null)
+                Directory.SetCurrentDirectory(Directory.CreateDirectory(DataFolder).FullName);
             var activity = (Activity)Activator.CreateInstance(activityType, nonPublic: true);
             caller?.PerformPause();
             lock (s_activities) s_activities.Add(activity);
