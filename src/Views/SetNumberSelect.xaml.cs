@@ -12,7 +12,7 @@ namespace TelviRa.Views {
     public class SetNumberSelect : TelviRa.Views.TitleMenuOKCancelContentPage {
         
         /// <summary>
-        /// Match whose lite_no_matches is overwritten by whichever button the scorer taps.
+        /// Match whose lite_no_matches is overwritten by whichever button the scorer taps, and saved.
         /// </summary>
         private global::TelviRa.Model.MatchModel mm;
         
@@ -58,6 +58,7 @@ namespace TelviRa.Views {
             if (Button_Press_Delay()) {
                 // A positive value marks a youth match with that many fixed sets, here 4.
                 mm.lite_no_matches = 4;
+                mm.Save();
                 this.Navigation.PopModalAsync();
             }
         }
@@ -65,6 +66,7 @@ namespace TelviRa.Views {
         private void Cmd5Pressed_Clicked(object sender, global::System.EventArgs e) {
             if (Button_Press_Delay()) {
                 mm.lite_no_matches = 5;
+                mm.Save();
                 this.Navigation.PopModalAsync();
             }
         }
@@ -74,6 +76,7 @@ namespace TelviRa.Views {
                 // A negative value marks a recreational match played to that many winning sets, so
                 // -2 means first to two sets and -3 means first to three.
                 mm.lite_no_matches = -2;
+                mm.Save();
                 this.Navigation.PopModalAsync();
             }
         }
@@ -81,6 +84,7 @@ namespace TelviRa.Views {
         private void CmdRecreation3WinSet_Clicked(object sender, global::System.EventArgs e) {
             if (Button_Press_Delay()) {
                 mm.lite_no_matches = -3;
+                mm.Save();
                 this.Navigation.PopModalAsync();
             }
         }

@@ -94,6 +94,24 @@ namespace TelviRa.Tests
         }
 
         [Fact]
+        public void The_number_of_sets_is_kept_after_a_restart()
+        {
+            var mm = new MatchModel { IsLite = true };
+            mm.match_information.Match_Number = "L/" + Guid.NewGuid().ToString("N");
+            Variables.gm.current_match = mm;
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(new SetNumberSelect(mm)));
+            Tap("2 Winning Sets");
+            mm = Variables.gm.current_match = GameManager.QuickLoad(mm.base_path + "/" + mm.match_information.File_Match_Number + ".xml");
+            var sf = new SetFormInterfaceModel(mm);
+            for (int set = 0; set < 2; set++)
+            {
+                sf.interface_home_team_points = 25; sf.interface_away_team_points = 20;
+                mm.current_set.Action_EndGame();
+            }
+            Assert.True(mm.match_completed);         // 2-0 ends a match to 2 winning sets
+        }
+
+        [Fact]
         public void Fixed_sets_are_all_played_whatever_the_score()
         {
             var mm = new MatchModel { IsLite = true, lite_no_matches = 4 };
