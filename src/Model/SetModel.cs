@@ -235,11 +235,14 @@ namespace TelviRa.Model
         /// <summary>
         /// True when the score ends the set: a team has MAX_POINTS (MAX_POINTS_5_SET in the
         /// deciding set: the 5th, or the 3rd of a 3-set match) with a lead of MIN_POINT_DIFF.
+        /// The set ends the moment that is reached, so the winner has exactly the target, or
+        /// leads by exactly MIN_POINT_DIFF past it (31-20 can't end a set; 25-23 and 26-24 can).
         /// </summary>
         public bool Check_IF_End_Game()
         {
             int max_points = set_id == (Variables.gm.current_match.match_3_set_match ? 2 : 4) ? Variables.MAX_POINTS_5_SET : Variables.MAX_POINTS;
-            return Math.Max(home_team_score, away_team_score) >= max_points && Math.Abs(home_team_score - away_team_score) >= Variables.MIN_POINT_DIFF;
+            return Math.Max(home_team_score, away_team_score) >= max_points && Math.Abs(home_team_score - away_team_score) >= Variables.MIN_POINT_DIFF
+                && (Math.Max(home_team_score, away_team_score) == max_points || Math.Abs(home_team_score - away_team_score) == Variables.MIN_POINT_DIFF);
         }
         public ObservableCollection<Comment> comments { get; set; } = new ObservableCollection<Comment>();
         public int current_action_injured_At_Position { get; set; }

@@ -112,6 +112,23 @@ namespace TelviRa.Tests
         }
 
         [Fact]
+        public void A_typed_score_no_set_can_end_on_is_refused()
+        {
+            var mm = new MatchModel { IsLite = true };
+            mm.match_information.Match_Number = "L/" + Guid.NewGuid().ToString("N");
+            Variables.gm.current_match = mm;
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(new LiteSet()));
+            var scores = ((Element)fx.Page).Descendants().OfType<Entry>().ToList();
+            scores[0].Text = "31"; scores[1].Text = "20";   // the set had ended at 25-20
+            Tap("Done");
+            Assert.Equal("This set is not completed do you wish to fix", AndroidHost.PendingDialogs.Single().Alert.Message);
+            Answer(true);
+            scores[0].Text = "26"; scores[1].Text = "24";
+            Tap("Done");
+            Assert.IsType<Views.Alerts.DialogMessage>(fx.Page);   // the winner
+        }
+
+        [Fact]
         public void Fixed_sets_are_all_played_whatever_the_score()
         {
             var mm = new MatchModel { IsLite = true, lite_no_matches = 4 };
