@@ -210,7 +210,11 @@ namespace TelviRa.Views {
                     return true;
                 case Model.Enums.enums.set_setup_state.signoff:
                     // Going back from signoff clears the match sign-off and both teams' side and
-                    // serve choices, so they must be picked again.
+                    // serve choices, so they must be picked again; in the first set the match is
+                    // no longer started, so the Menu waits for the sign-off again.
+                    if (mm.current_set_id == 0) {
+                        mm.match_stared = false;
+                    }
                     mm.Clear_Match_Signoff();
                     mm.current_set.home_team_server_receive = Model.Enums.enums.Server_Receive.None;
                     mm.current_set.home_team_side = Model.Enums.enums.Team_Side.None;

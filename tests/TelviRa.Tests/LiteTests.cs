@@ -129,6 +129,21 @@ namespace TelviRa.Tests
         }
 
         [Fact]
+        public void An_undo_in_the_first_set_waits_for_the_sign_off_again()
+        {
+            var mm = new MatchModel { IsLite = true, match_no = "L/" + Guid.NewGuid().ToString("N"), match_setup_complete = true, match_stared = true };
+            Variables.gm.current_match = mm;
+            mm.current_set.setup_state = set_setup_state.Done;   // as the set set-up's sign-off leaves it
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(new LiteSet()));
+            var undo = ((Element)fx.Page).Descendants().OfType<Button>().First(b => (b.ImageSource as FileImageSource)?.File == "Images/ic_action_undo_blue.png");
+            ((IButtonController)undo).SendClicked();
+            fx.Pump();
+            Answer(true);                            // "Are you sure?"
+            Assert.Empty(fx.App.MainPage.Navigation.ModalStack);
+            Assert.False(fx.App.MainPage.FindByName<Button>("cmdLiteSet").IsEnabled);
+        }
+
+        [Fact]
         public void Fixed_sets_are_all_played_whatever_the_score()
         {
             var mm = new MatchModel { IsLite = true, lite_no_matches = 4 };
