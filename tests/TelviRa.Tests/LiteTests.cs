@@ -94,6 +94,56 @@ namespace TelviRa.Tests
         }
 
         [Fact]
+        public void The_number_of_sets_is_kept_after_a_restart()
+        {
+            var mm = new MatchModel { IsLite = true };
+            mm.match_information.Match_Number = "L/" + Guid.NewGuid().ToString("N");
+            Variables.gm.current_match = mm;
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(new SetNumberSelect(mm)));
+            Tap("2 Winning Sets");
+            mm = Variables.gm.current_match = GameManager.QuickLoad(mm.base_path + "/" + mm.match_information.File_Match_Number + ".xml");
+            var sf = new SetFormInterfaceModel(mm);
+            for (int set = 0; set < 2; set++)
+            {
+                sf.interface_home_team_points = 25; sf.interface_away_team_points = 20;
+                mm.current_set.Action_EndGame();
+            }
+            Assert.True(mm.match_completed);         // 2-0 ends a match to 2 winning sets
+        }
+
+        [Fact]
+        public void A_typed_score_no_set_can_end_on_is_refused()
+        {
+            var mm = new MatchModel { IsLite = true };
+            mm.match_information.Match_Number = "L/" + Guid.NewGuid().ToString("N");
+            Variables.gm.current_match = mm;
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(new LiteSet()));
+            var scores = ((Element)fx.Page).Descendants().OfType<Entry>().ToList();
+            scores[0].Text = "31"; scores[1].Text = "20";   // the set had ended at 25-20
+            Tap("Done");
+            Assert.Equal("This set is not completed do you wish to fix", AndroidHost.PendingDialogs.Single().Alert.Message);
+            Answer(true);
+            scores[0].Text = "26"; scores[1].Text = "24";
+            Tap("Done");
+            Assert.IsType<Views.Alerts.DialogMessage>(fx.Page);   // the winner
+        }
+
+        [Fact]
+        public void An_undo_in_the_first_set_waits_for_the_sign_off_again()
+        {
+            var mm = new MatchModel { IsLite = true, match_no = "L/" + Guid.NewGuid().ToString("N"), match_setup_complete = true, match_stared = true };
+            Variables.gm.current_match = mm;
+            mm.current_set.setup_state = set_setup_state.Done;   // as the set set-up's sign-off leaves it
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(new LiteSet()));
+            var undo = ((Element)fx.Page).Descendants().OfType<Button>().First(b => (b.ImageSource as FileImageSource)?.File == "Images/ic_action_undo_blue.png");
+            ((IButtonController)undo).SendClicked();
+            fx.Pump();
+            Answer(true);                            // "Are you sure?"
+            Assert.Empty(fx.App.MainPage.Navigation.ModalStack);
+            Assert.False(fx.App.MainPage.FindByName<Button>("cmdLiteSet").IsEnabled);
+        }
+
+        [Fact]
         public void Fixed_sets_are_all_played_whatever_the_score()
         {
             var mm = new MatchModel { IsLite = true, lite_no_matches = 4 };
