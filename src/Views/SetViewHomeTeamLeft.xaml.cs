@@ -1222,8 +1222,7 @@ namespace TelviRa.Views
         /// </summary>
         private void Player_Swap_injury(enums.Home_Away side, PlayerModel selected_player, bool isLibero, bool save_state = true, bool redesignate = false)
         {
-            // Offset from the libero slot numbering; the value is computed but not read in this
-            // method.
+            // Offset from the libero slot numbering, handed on with the replacement.
             int LibroPos = selected_player.position - 6;
             PlayerBenchSelect PlayerSelectPage = null;
             ObservableCollection<PlayerModel> players = null;
@@ -1387,9 +1386,11 @@ namespace TelviRa.Views
                                 sf.mm.current_set.current_action_new_player_At_Position = selected_player.current_position;
 
                                 selected_player.injured_player_on_field = true;
+                                selected_player.injured = true;
+                                sf.Action_Change_Libero_Redesignation(side, LibroPos, selected_player, p, save_state: false);
 
                                 sf.mm.current_set.comments.Add(new Comment("Exception swap for team " + selected_player.team.name +
-                                "\r\n field player " + selected_player.old_position +
+                                "\r\n field player " + selected_player.shirt_number +
                                 " by bench player " + p.shirt_number, side, sf.mm.current_set_id, sf.mm.current_set.home_team_score, sf.mm.current_set.away_team_score));
 
 

@@ -85,6 +85,27 @@ namespace TelviRa.Tests
         }
 
         [Fact]
+        public void Injury_replacement_on_the_left_page_puts_the_bench_player_in()
+        {
+            var sf = NewSet();
+            sf.mm.current_set.game_started = true;
+            sf.mm.match_information.home_team = "Home";
+            var page = new SetViewHomeTeamLeft();
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(page));
+            Click(page, "home_team_player_3");
+            fx.Pump();
+            Click(fx.Page, "cmdPlayer_Injury");
+            fx.Pump();
+            PlayerModel sub = fx.Page.FindByName<CustomRenderer.VolleyButton>("bench_1").Player;
+            Click(fx.Page, "bench_1");
+            fx.Pump();
+            Assert.Equal(3, sub.position);
+            Assert.True(Player(sf, "H3").injured);
+            Assert.Equal(0, Player(sf, "H3").position);
+            Assert.Contains("field player 3 by bench player " + sub.shirt_number, sf.mm.current_set.comments.Single().comment_ecaspe);
+        }
+
+        [Fact]
         public void Penalty_gives_the_other_team_a_point()
         {
             var sf = NewSet();
