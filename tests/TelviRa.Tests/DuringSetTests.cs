@@ -106,6 +106,26 @@ namespace TelviRa.Tests
         }
 
         [Fact]
+        public void Liberos_blocked_by_a_libero_injury_act_again_after_the_next_rally()
+        {
+            var sf = NewSet();
+            sf.mm.current_set.game_started = true;
+            Player(sf, "H1").captain = true;
+            Player(sf, "H12").liberals = true;
+            Player(sf, "H12").position = 7;
+            var page = new SetViewHomeTeamLeft();
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(page));
+            Click(page, "home_team_libro_1");
+            fx.Pump();
+            Click(fx.Page, "cmdPlayer_Injury");
+            fx.Pump();
+            Assert.False(sf.mm.current_set.home_team_libero_can_swap);
+            Click(page, "away_team_score");
+            fx.Pump();
+            Assert.True(sf.mm.current_set.home_team_libero_can_swap);
+        }
+
+        [Fact]
         public void Penalty_gives_the_other_team_a_point()
         {
             var sf = NewSet();

@@ -286,6 +286,9 @@ namespace TelviRa.Model.Interface
         {
             SetModel s = mm.current_set;
             s.Action_Inc_Team_Score(side, true);
+            // A rally played (a Score saved) frees the liberos blocked by a libero's injury or sanction.
+            if (save_state)
+                s.home_team_libero_can_swap = s.away_team_libero_can_swap = true;
             int scored = side == Home_Away.Home ? s.home_team_score : s.away_team_score;
             int other = side == Home_Away.Home ? s.away_team_score : s.home_team_score;
             bool deciding_set = mm.current_set_id == (mm.match_3_set_match ? 2 : 4);
