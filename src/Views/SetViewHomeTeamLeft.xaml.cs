@@ -1003,6 +1003,8 @@ namespace TelviRa.Views
             }
             else
             {
+                // The captain back on court takes over from the field captain.
+                sf.mm.Remove_Duplicate_Captains_On_Court(side);
                 if (action_message != enums.action.None)
                 {
                     sf.mm.current_set.Save_State(action_message, side, ext1, ext2, true);

@@ -919,7 +919,9 @@ namespace TelviRa.Views
             else
             {
 
-                // A captain is already on court, so the action is saved right away.
+                // A captain is already on court, so the action is saved right away; the captain
+                // back on court takes over from the field captain.
+                sf.mm.Remove_Duplicate_Captains_On_Court(side);
                 if (action_message != enums.action.None)
                 {
                     sf.mm.current_set.Save_State(action_message, side, ext1, ext2, save_to_server: true);

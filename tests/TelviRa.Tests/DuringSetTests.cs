@@ -126,6 +126,24 @@ namespace TelviRa.Tests
         }
 
         [Fact]
+        public void The_captain_back_on_court_takes_the_mark_from_the_field_captain()
+        {
+            var sf = NewSet();
+            sf.mm.current_set.game_started = true;
+            Player(sf, "H1").captain = true;
+            sf.Action_Swap_Team_Player(Home_Away.Home, 0, Player(sf, "H7"), Swap_Type.Normal, false);
+            sf.Set_Field_Captain(Home_Away.Home, Player(sf, "H4"));
+            var page = new SetViewHomeTeamLeft();
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(page));
+            Click(page, "home_team_player_1");
+            fx.Pump();
+            Click(fx.Page, "cmdSwap_Player");   // H7 goes back out for his partner, the captain
+            fx.Pump();
+            Assert.Equal(1, Player(sf, "H1").position);
+            Assert.False(Player(sf, "H4").field_captain);
+        }
+
+        [Fact]
         public void Penalty_gives_the_other_team_a_point()
         {
             var sf = NewSet();
