@@ -70,6 +70,16 @@ namespace TelviRa.Views
 			sf.game_finished_prompt -= Sf_game_finished_Prompt;
 		}
 
+		/// <summary>
+		/// The set is scored in landscape: asked again whenever the page is in front (after a dialog
+		/// that freed rotation, or as the page opened at the change of ends).
+		/// </summary>
+		protected override void OnAppearing()
+		{
+			base.OnAppearing();
+			MessagingCenter.Send(this, "preventPortrait");
+		}
+
 		private void Cmd_home_team_score_Clicked(object sender, EventArgs e)
 		{
 			if (Button_Press_Delay())

@@ -98,5 +98,18 @@ namespace TelviRa.Tests
             fx.Run(() => fx.App.MainPage.Navigation.PopModalAsync());
             Assert.Equal(ScreenOrientation.Unspecified, fx.Activity.RequestedOrientation);
         }
+
+        [Fact]
+        public void SetPageStaysLandscapeAfterItsDialogsAndAReportFreesRotation()
+        {
+            Variables.gm.current_match = new Model.MatchModel();
+            Variables.gm.current_match.current_set.game_started = true;
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(new Views.SetViewHomeTeamLeft()));
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(new DialogMessage("Timeout", "Home Team Timeout Not Allowed", true)));
+            fx.Run(() => fx.App.MainPage.Navigation.PopModalAsync());
+            Assert.Equal(ScreenOrientation.Landscape, fx.Activity.RequestedOrientation);
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(new Views.FullResults()));
+            Assert.Equal(ScreenOrientation.Unspecified, fx.Activity.RequestedOrientation);
+        }
     }
 }

@@ -21,5 +21,14 @@ namespace TelviRa.Views.Reports
         {
             Navigation.PopModalAsync();
         }
+
+        /// <summary>
+        /// A report may be read either way up: rotation is free while it is shown.
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            MessagingCenter.Send(this, "allowLandScapePortrait");
+        }
     }
 }
