@@ -1601,6 +1601,8 @@ namespace TelviRa.Views
                 for (int i = 0; i < sf.mm.number_of_players; i++)
                 {
                     var p = this.FindByName<VolleyButton>("home_team_player_" + (i + 1));
+                    // The player in position I of the serving team serves; set before Player, which draws it.
+                    p.Serving = i == 0 && sf.mm.current_set.team_current_serve == enums.Home_Away.Home;
                     p.Player = sf.interface_home_team_players[i];
                     p.IsVisible = true;
                 }
@@ -1608,6 +1610,7 @@ namespace TelviRa.Views
                 for (int i = 0; i < sf.mm.number_of_players; i++)
                 {
                     var p = this.FindByName<VolleyButton>("away_team_player_" + (i + 1));
+                    p.Serving = i == 0 && sf.mm.current_set.team_current_serve == enums.Home_Away.Away;
                     p.Player = sf.interface_away_team_players[i];
                     p.IsVisible = true;
                 }

@@ -1515,6 +1515,8 @@ namespace TelviRa.Views
                 for (int xx = 0; xx < sf.mm.number_of_players; xx++)
                 {
                     VolleyButton p = this.FindByName<VolleyButton>("home_team_player_" + (xx + 1));
+                    // The player in position I of the serving team serves; set before Player, which draws it.
+                    p.Serving = xx == 0 && sf.mm.current_set.team_current_serve == enums.Home_Away.Home;
                     p.Player = sf.interface_home_team_players[xx];
                     p.IsVisible = true;
                 }
@@ -1522,6 +1524,7 @@ namespace TelviRa.Views
                 for (int xx = 0; xx < sf.mm.number_of_players; xx++)
                 {
                     VolleyButton p = this.FindByName<VolleyButton>("away_team_player_" + (xx + 1));
+                    p.Serving = xx == 0 && sf.mm.current_set.team_current_serve == enums.Home_Away.Away;
                     p.Player = sf.interface_away_team_players[xx];
                     p.IsVisible = true;
                 }

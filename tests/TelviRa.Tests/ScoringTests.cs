@@ -150,6 +150,19 @@ namespace TelviRa.Tests
         }
 
         [Fact]
+        public void The_set_page_marks_the_player_serving()
+        {
+            Set_Form();
+            var page = new SetViewHomeTeamLeft();
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(page));
+            Func<string, bool> serving = name => page.FindByName<CustomRenderer.VolleyButton>(name).Serving;
+            Assert.True(serving("home_team_player_1"));
+            Tap(page, "away_team_score");
+            Assert.True(serving("away_team_player_1"));
+            Assert.False(serving("home_team_player_1") || serving("away_team_player_2"));
+        }
+
+        [Fact]
         public void The_team_winning_the_serve_back_rotates()
         {
             var sf = Set_Form();
