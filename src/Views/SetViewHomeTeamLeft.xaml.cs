@@ -1085,8 +1085,8 @@ namespace TelviRa.Views
                             sf.Action_Add_Player_Sanction(side, original_player, sanction);
                         }
                         
-                        // A sanctioned libero leaves, and the team's libero can no longer swap for
-                        // the rest of the set.
+                        // A sanctioned libero leaves, and the team's libero can no longer swap
+                        // until the next rally.
                         if (original_player.liberals == true)
                         {
                             if (side == enums.Home_Away.Home)

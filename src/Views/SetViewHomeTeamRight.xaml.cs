@@ -1025,7 +1025,7 @@ namespace TelviRa.Views
                     if (side == enums.Home_Away.Home)
                     {
                         // Once a sanctioned libero has left, libero swaps stay off for this team
-                        // for the rest of the set.
+                        // until the next rally.
                         sf.mm.current_set.home_team_libero_can_swap = false;
                     }
                     else
