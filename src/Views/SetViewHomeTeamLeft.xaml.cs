@@ -70,6 +70,16 @@ namespace TelviRa.Views
 			sf.game_finished_prompt -= Sf_game_finished_Prompt;
 		}
 
+		/// <summary>
+		/// The set is scored in landscape: asked again whenever the page is in front (after a dialog
+		/// that freed rotation, or as the page opened at the change of ends).
+		/// </summary>
+		protected override void OnAppearing()
+		{
+			base.OnAppearing();
+			MessagingCenter.Send(this, "preventPortrait");
+		}
+
 		private void Cmd_home_team_score_Clicked(object sender, EventArgs e)
 		{
 			if (Button_Press_Delay())
@@ -1003,6 +1013,8 @@ namespace TelviRa.Views
             }
             else
             {
+                // The captain back on court takes over from the field captain.
+                sf.mm.Remove_Duplicate_Captains_On_Court(side);
                 if (action_message != enums.action.None)
                 {
                     sf.mm.current_set.Save_State(action_message, side, ext1, ext2, true);
@@ -1073,8 +1085,8 @@ namespace TelviRa.Views
                             sf.Action_Add_Player_Sanction(side, original_player, sanction);
                         }
                         
-                        // A sanctioned libero leaves, and the team's libero can no longer swap for
-                        // the rest of the set.
+                        // A sanctioned libero leaves, and the team's libero can no longer swap
+                        // until the next rally.
                         if (original_player.liberals == true)
                         {
                             if (side == enums.Home_Away.Home)
@@ -1222,8 +1234,7 @@ namespace TelviRa.Views
         /// </summary>
         private void Player_Swap_injury(enums.Home_Away side, PlayerModel selected_player, bool isLibero, bool save_state = true, bool redesignate = false)
         {
-            // Offset from the libero slot numbering; the value is computed but not read in this
-            // method.
+            // Offset from the libero slot numbering, handed on with the replacement.
             int LibroPos = selected_player.position - 6;
             PlayerBenchSelect PlayerSelectPage = null;
             ObservableCollection<PlayerModel> players = null;
@@ -1387,9 +1398,11 @@ namespace TelviRa.Views
                                 sf.mm.current_set.current_action_new_player_At_Position = selected_player.current_position;
 
                                 selected_player.injured_player_on_field = true;
+                                selected_player.injured = true;
+                                sf.Action_Change_Libero_Redesignation(side, LibroPos, selected_player, p, save_state: false);
 
                                 sf.mm.current_set.comments.Add(new Comment("Exception swap for team " + selected_player.team.name +
-                                "\r\n field player " + selected_player.old_position +
+                                "\r\n field player " + selected_player.shirt_number +
                                 " by bench player " + p.shirt_number, side, sf.mm.current_set_id, sf.mm.current_set.home_team_score, sf.mm.current_set.away_team_score));
 
 
@@ -1588,6 +1601,8 @@ namespace TelviRa.Views
                 for (int i = 0; i < sf.mm.number_of_players; i++)
                 {
                     var p = this.FindByName<VolleyButton>("home_team_player_" + (i + 1));
+                    // The player in position I of the serving team serves; set before Player, which draws it.
+                    p.Serving = i == 0 && sf.mm.current_set.team_current_serve == enums.Home_Away.Home;
                     p.Player = sf.interface_home_team_players[i];
                     p.IsVisible = true;
                 }
@@ -1595,6 +1610,7 @@ namespace TelviRa.Views
                 for (int i = 0; i < sf.mm.number_of_players; i++)
                 {
                     var p = this.FindByName<VolleyButton>("away_team_player_" + (i + 1));
+                    p.Serving = i == 0 && sf.mm.current_set.team_current_serve == enums.Home_Away.Away;
                     p.Player = sf.interface_away_team_players[i];
                     p.IsVisible = true;
                 }

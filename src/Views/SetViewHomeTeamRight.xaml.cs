@@ -69,6 +69,16 @@ namespace TelviRa.Views
             sf.game_finished_prompt -= Sf_game_finished_Prompt;
         }
 
+        /// <summary>
+        /// The set is scored in landscape: asked again whenever the page is in front (after a dialog
+        /// that freed rotation, or as the page opened at the change of ends).
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            MessagingCenter.Send(this, "preventPortrait");
+        }
+
         private void Cmd_home_team_score_Clicked(object sender, EventArgs e)
         {
             if (Button_Press_Delay())
@@ -919,7 +929,9 @@ namespace TelviRa.Views
             else
             {
 
-                // A captain is already on court, so the action is saved right away.
+                // A captain is already on court, so the action is saved right away; the captain
+                // back on court takes over from the field captain.
+                sf.mm.Remove_Duplicate_Captains_On_Court(side);
                 if (action_message != enums.action.None)
                 {
                     sf.mm.current_set.Save_State(action_message, side, ext1, ext2, save_to_server: true);
@@ -1013,7 +1025,7 @@ namespace TelviRa.Views
                     if (side == enums.Home_Away.Home)
                     {
                         // Once a sanctioned libero has left, libero swaps stay off for this team
-                        // for the rest of the set.
+                        // until the next rally.
                         sf.mm.current_set.home_team_libero_can_swap = false;
                     }
                     else
@@ -1503,6 +1515,8 @@ namespace TelviRa.Views
                 for (int xx = 0; xx < sf.mm.number_of_players; xx++)
                 {
                     VolleyButton p = this.FindByName<VolleyButton>("home_team_player_" + (xx + 1));
+                    // The player in position I of the serving team serves; set before Player, which draws it.
+                    p.Serving = xx == 0 && sf.mm.current_set.team_current_serve == enums.Home_Away.Home;
                     p.Player = sf.interface_home_team_players[xx];
                     p.IsVisible = true;
                 }
@@ -1510,6 +1524,7 @@ namespace TelviRa.Views
                 for (int xx = 0; xx < sf.mm.number_of_players; xx++)
                 {
                     VolleyButton p = this.FindByName<VolleyButton>("away_team_player_" + (xx + 1));
+                    p.Serving = xx == 0 && sf.mm.current_set.team_current_serve == enums.Home_Away.Away;
                     p.Player = sf.interface_away_team_players[xx];
                     p.IsVisible = true;
                 }

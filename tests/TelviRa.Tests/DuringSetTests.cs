@@ -85,6 +85,65 @@ namespace TelviRa.Tests
         }
 
         [Fact]
+        public void Injury_replacement_on_the_left_page_puts_the_bench_player_in()
+        {
+            var sf = NewSet();
+            sf.mm.current_set.game_started = true;
+            sf.mm.match_information.home_team = "Home";
+            var page = new SetViewHomeTeamLeft();
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(page));
+            Click(page, "home_team_player_3");
+            fx.Pump();
+            Click(fx.Page, "cmdPlayer_Injury");
+            fx.Pump();
+            PlayerModel sub = fx.Page.FindByName<CustomRenderer.VolleyButton>("bench_1").Player;
+            Click(fx.Page, "bench_1");
+            fx.Pump();
+            Assert.Equal(3, sub.position);
+            Assert.True(Player(sf, "H3").injured);
+            Assert.Equal(0, Player(sf, "H3").position);
+            Assert.Contains("field player 3 by bench player " + sub.shirt_number, sf.mm.current_set.comments.Single().comment_ecaspe);
+        }
+
+        [Fact]
+        public void Liberos_blocked_by_a_libero_injury_act_again_after_the_next_rally()
+        {
+            var sf = NewSet();
+            sf.mm.current_set.game_started = true;
+            Player(sf, "H1").captain = true;
+            Player(sf, "H12").liberals = true;
+            Player(sf, "H12").position = 7;
+            var page = new SetViewHomeTeamLeft();
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(page));
+            Click(page, "home_team_libro_1");
+            fx.Pump();
+            Click(fx.Page, "cmdPlayer_Injury");
+            fx.Pump();
+            Assert.False(sf.mm.current_set.home_team_libero_can_swap);
+            Click(page, "away_team_score");
+            fx.Pump();
+            Assert.True(sf.mm.current_set.home_team_libero_can_swap);
+        }
+
+        [Fact]
+        public void The_captain_back_on_court_takes_the_mark_from_the_field_captain()
+        {
+            var sf = NewSet();
+            sf.mm.current_set.game_started = true;
+            Player(sf, "H1").captain = true;
+            sf.Action_Swap_Team_Player(Home_Away.Home, 0, Player(sf, "H7"), Swap_Type.Normal, false);
+            sf.Set_Field_Captain(Home_Away.Home, Player(sf, "H4"));
+            var page = new SetViewHomeTeamLeft();
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(page));
+            Click(page, "home_team_player_1");
+            fx.Pump();
+            Click(fx.Page, "cmdSwap_Player");   // H7 goes back out for his partner, the captain
+            fx.Pump();
+            Assert.Equal(1, Player(sf, "H1").position);
+            Assert.False(Player(sf, "H4").field_captain);
+        }
+
+        [Fact]
         public void Penalty_gives_the_other_team_a_point()
         {
             var sf = NewSet();
