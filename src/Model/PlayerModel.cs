@@ -75,7 +75,19 @@ namespace TelviRa.Model
         public bool selected { get; set; }
         public bool serving { get; set; }
         public bool set_ban { get; set; }
-        public int shirt_number { get; set; }
+        private int _shirt_number;
+        /// <summary>
+        /// Raises a change of player_info, the player's line in the lists, which shows it.
+        /// </summary>
+        public int shirt_number
+        {
+            get { return _shirt_number; }
+            set
+            {
+                _shirt_number = value;
+                OnPropertyChanged("player_info");
+            }
+        }
         public int[] start_position { get; set; } = new int[5];
         public bool swap_count_exceeded { get; set; }
         /// <summary>

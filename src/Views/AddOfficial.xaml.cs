@@ -104,6 +104,7 @@ namespace TelviRa.Views
         public void Add_New()
         {
             offical = new OfficialModel();
+            offical.id = Helper.Tools.Creat_GUID();
             offical.manually_added = true;
             this.BindingContext = offical;
             TitleImg = "add_offical.png";

@@ -36,6 +36,7 @@ namespace TelviRa.Views
         public void Add_New()
         {
             player = new PlayerModel();
+            player.id = Helper.Tools.Creat_GUID();
             TitleImg = "add_player.png";
             player.manually_added = true;
             this.BindingContext = this.player;

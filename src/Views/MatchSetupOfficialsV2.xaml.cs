@@ -131,6 +131,7 @@ namespace TelviRa.Views
           {
               if (modalPage.DialogResult == true)
               {
+                  modalPage.offical.side = home_away;
                   if (this.home_away == enums.Home_Away.None)
                   {
                       this.ms.officials.Add(modalPage.offical);

@@ -111,6 +111,7 @@ namespace TelviRa.Views
                 {
                     if (modalPage.DialogResult == true)
                     {
+                        modalPage.player.side = home_away;
                         ms.mm.Side(home_away).players.Add(modalPage.player);
                         Update_Total_Selcted();
                     }

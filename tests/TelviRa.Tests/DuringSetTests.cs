@@ -85,6 +85,56 @@ namespace TelviRa.Tests
         }
 
         [Fact]
+        public void Custom_match_people_added_by_hand_are_substituted_and_sanctioned_on_their_side()
+        {
+            Variables.BUTTON_WAIT = 0;
+            var mm = Variables.gm.current_match = new MatchModel();
+            mm.match_information.Match_Number = "hand-" + System.Guid.NewGuid().ToString("N");
+            var page = new MatchSetupTeamPlayer(Home_Away.Away);
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(page));
+            for (int i = 1; i <= 7; i++)
+            {
+                page.Menu3_Command.Execute(null);
+                fx.Pump();
+                var add = (AddPlayer)fx.Page;
+                add.player.shirt_number = i;
+                add.player.first_name = add.player.last_name = "A" + i;
+                add.OK_Command.Execute(null);
+                fx.Pump();
+            }
+            // The row shows a shirt number typed in it.
+            var row = (ViewCell)((ITemplatedItemsView<Cell>)page.FindByName<ListView>("ViewPlayers")).TemplatedItems[6];
+            mm.away_team.players[6].shirt_number = 17;
+            Assert.Equal("17 A7 A7", ((Label)((StackLayout)row.View).Children[0]).Text);
+            var officials = new MatchSetupOfficialsV2(Home_Away.None);
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(officials));
+            for (int i = 1; i <= 2; i++)
+            {
+                officials.Menu3_Command.Execute(null);
+                var add = (AddOfficial)fx.Page;
+                add.offical.role = "Referee " + i;
+                add.offical.first_name = add.offical.last_name = "Ref";
+                add.OK_Command.Execute(null);
+                fx.Pump();
+            }
+            Assert.Equal(new[] { Home_Away.None, Home_Away.None }, mm.officials.Select(o => o.side));
+            Assert.Equal(9, mm.away_team.players.Select(p => p.id).Concat(mm.officials.Select(o => o.id)).Distinct().Count(id => id != null));
+            Assert.All(mm.away_team.players, p => Assert.Equal(Home_Away.Away, p.side));
+
+            // A3 out for A7 and back, then a warning for A4: each lands on its own player.
+            foreach (var p in mm.away_team.players) { p.available = true; p.position = p.shirt_number <= 6 ? p.shirt_number : 0; }
+            var sf = new SetFormInterfaceModel(mm);
+            PlayerModel a3 = mm.away_team.players[2], a4 = mm.away_team.players[3], a7 = mm.away_team.players[6];
+            sf.Action_Swap_Team_Player(Home_Away.Away, 2, a7, Swap_Type.Normal, false);
+            sf.Action_Swap_Team_Player(Home_Away.Away, 2, a3, Swap_Type.Normal, false);
+            Assert.Equal(new[] { 3, 0 }, new[] { a3.position, a7.position });
+            Assert.True(a3.swap_count_exceeded && a7.swap_count_exceeded);
+            sf.Action_Add_Player_Sanction(Home_Away.Away, a4, enum_player_cards.Yellow);
+            Assert.Equal(enum_player_cards.Yellow, sf.Get_Top_Team_Player_Sanction(Home_Away.Away, a4.id).card);
+            Assert.Null(sf.Get_Top_Team_Player_Sanction(Home_Away.Away, a3.id));
+        }
+
+        [Fact]
         public void Penalty_gives_the_other_team_a_point()
         {
             var sf = NewSet();
