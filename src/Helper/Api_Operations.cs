@@ -10,6 +10,7 @@ using TelviRa.Model.Enums;
 using static TelviRa.Model.Enums.enums;
 using TelviRa.Model;
 using TelviRa.Model.Api.v2;
+using TelviRa.Model.Api.v2.Model.Match;
 using TelviRa.Model.Api.v2.Model.MatchData;
 
 namespace TelviRa.Helper
@@ -38,13 +39,14 @@ namespace TelviRa.Helper
         }
 
         /// <summary>
-        /// The match of that id from the v2 API with the signed-in credentials, as a new match: its
-        /// header, both teams with their players (names and licence from the club's player list)
-        /// and staff, and the match officials. Null when the request fails; NoMatchDataException
-        /// when the server answers without the match.
+        /// The match of that list entry from the v2 API with the signed-in credentials, as a new
+        /// match: its header with the entry's team and series names, both teams with their players
+        /// (names and licence from the club's player list) and staff, and the match officials. Null
+        /// when the request fails; NoMatchDataException when the server answers without the match.
         /// </summary>
-        public static MatchModel Get_Match(string uuid)
+        public static MatchModel Get_Match(club_matches club_matches)
         {
+            string uuid = club_matches.match_id;
             APIMatchData api = new APIMatchData(Variables.api_v2_url, Variables.email, Variables.password);
             match data = api.GetMatchData(uuid, Variables.Live_Test).Result;
             if (data == null)
@@ -56,15 +58,16 @@ namespace TelviRa.Helper
             mm.match_information.match_id = data.match_id;
             mm.match_information.match_province_id = data.match_province_id;
             mm.match_information.series_id = data.serie_id;
+            mm.series = club_matches.match_seriename;
             mm.match_no = data.match_number;
             DateTime date;
             if (DateTime.TryParse(data.match_date + " " + data.match_time, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
                 mm.match_date = date;
             mm.sports_hall = data.match_sporthall;
             mm.IsLite = data.match_lite;
-            mm.home_team = Build_Team(Home_Away.Home, data.home_team.team_id, data.home_team.team_club_id, data.home_club?.club_name,
+            mm.home_team = Build_Team(Home_Away.Home, data.home_team.team_id, data.home_team.team_club_id, club_matches.match_home_team,
                 data.home_team.players, data.home_club?.club_players, data.home_team.functions);
-            mm.away_team = Build_Team(Home_Away.Away, data.visitors_team.team_id, data.visitors_team.team_club_id, data.visitors_club?.club_name,
+            mm.away_team = Build_Team(Home_Away.Away, data.visitors_team.team_id, data.visitors_team.team_club_id, club_matches.match_visitors_team,
                 data.visitors_team.players, data.visitors_club?.club_players, data.visitors_team.functions);
             mm.match_information.home_team = mm.home_team.name;
             mm.match_information.away_team = mm.away_team.name;

@@ -252,7 +252,7 @@ namespace TelviRa.Model
         {
             var t = new Task<MatchModel>(() =>
             {
-                return Api_Operations.Get_Match(club_matches.match_id);
+                return Api_Operations.Get_Match(club_matches);
             });
             t.Start();
             return await t;

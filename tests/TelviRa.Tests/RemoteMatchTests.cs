@@ -80,8 +80,9 @@ namespace TelviRa.Tests
 
             MatchModel mm = Variables.gm.current_match;
             PlayerModel p = mm.home_team.players.Single(n => n.license == "VV118222");
-            Assert.Equal(new object[] { "HPA-001", "VC Noordstar", "Volley Zuidrand", 16, "Karel", "Referee 1" },
-                new object[] { mm.match_no, mm.home_team.name, mm.away_team.name, p.shirt_number, p.first_name, mm.officials[0].role });
+            // The teams and series are named as the match list names them, not after the clubs.
+            Assert.Equal(new object[] { "HPA-001", "VC Noordstar H1", "Volley Zuidrand H1", "Heren Promotie A", 16, "Karel", "Referee 1" },
+                new object[] { mm.match_no, mm.home_team.name, mm.away_team.name, mm.series, p.shirt_number, p.first_name, mm.officials[0].role });
 
             // The saved match has moved on; a second download of it asks, and No keeps the phone's.
             mm.match_stared = true;
