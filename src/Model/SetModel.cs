@@ -314,7 +314,8 @@ namespace TelviRa.Model
         }
         /// <summary>
         /// Stores this set as the next set-up step (setup_{set_id}_{setup_counter}.xml in state_path,
-        /// by default the folder "state" in the current match's folder) for Load_Setup_Set.
+        /// by default the folder "state" in the current match's folder) for Load_Setup_Set, and saves
+        /// the match, so that a restart goes on from this step.
         /// </summary>
         public void Save_Setup_State()
         {
@@ -326,6 +327,7 @@ namespace TelviRa.Model
             {
                 new System.Xml.Serialization.XmlSerializer(typeof(SetModel)).Serialize(sw, this);
             }
+            Variables.gm.current_match.Save();
         }
         public void Save_State(action action, Home_Away side = Home_Away.None, string ext1 = "", string ext2 = "", bool save_to_server = false)
         {

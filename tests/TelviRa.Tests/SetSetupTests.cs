@@ -103,6 +103,19 @@ namespace TelviRa.Tests
         }
 
         [Fact]
+        public void Each_set_up_step_is_in_the_saved_match()
+        {
+            var mm = NewMatch();
+            var im = new SetSetupInterfaceModelV2(mm);
+            im.Action_Home_Team_Server();
+            im.Action_Home_Team_SideA();
+            im.Server_Recive_OK_Click();
+            var saved = GameManager.QuickLoad(Variables.gm.SavePath(mm.match_information.File_Match_Number));
+            Assert.Equal(set_setup_state.signoff, saved.current_set.setup_state);
+            Assert.Equal(Home_Away.Home, saved.current_set.left_side_team);
+        }
+
+        [Fact]
         public void Lineup_positions_rotation_and_captain_on_court()
         {
             var mm = NewMatch();
