@@ -35,15 +35,24 @@ namespace TelviRa.Model
         {
             while (away_team_score <= home_team_score || !Check_IF_End_Game())
                 Action_Inc_Team_Score(Home_Away.Away, false);
-            winning_team = Home_Away.Away;
-            set_won?.Invoke(this);
+            Set_Won();
         }
         public void Action_Auto_Inc_Home_Team_Score()
         {
             while (home_team_score <= away_team_score || !Check_IF_End_Game())
                 Action_Inc_Team_Score(Home_Away.Home, false);
-            winning_team = Home_Away.Home;
+            Set_Won();
+        }
+        /// <summary>
+        /// Raises set_won with the winner to be confirmed in winning_team; the set is won only when
+        /// the winner is confirmed (Action_EndGame), so a declined winner is taken back.
+        /// </summary>
+        private void Set_Won()
+        {
+            winning_team = home_team_score > away_team_score ? Home_Away.Home : Home_Away.Away;
             set_won?.Invoke(this);
+            if (!set_complete)
+                winning_team = Home_Away.None;
         }
         public int action_counter { get; set; }
         /// <summary>
@@ -76,7 +85,8 @@ namespace TelviRa.Model
         }
         public delegate void Set_EventHandler(object sender);
         /// <summary>
-        /// Raised when the score wins the set (winning_team set): the winner is to be confirmed.
+        /// Raised when the score wins the set (winning_team names the winner while it is raised):
+        /// the winner is to be confirmed.
         /// </summary>
         public event Set_EventHandler set_won;
         /// <summary>
@@ -85,8 +95,8 @@ namespace TelviRa.Model
         public event Set_EventHandler set_ended;
         /// <summary>
         /// A point for side. When the other team was serving (side-out) side wins the serve back
-        /// and its players rotate one place clockwise. With check_end a point that wins the set sets
-        /// winning_team and raises set_won.
+        /// and its players rotate one place clockwise. With check_end a point that wins the set
+        /// raises set_won.
         /// </summary>
         public void Action_Inc_Team_Score(Home_Away side, bool check_end)
         {
@@ -100,10 +110,7 @@ namespace TelviRa.Model
                 Variables.gm.current_match.Rotate_Players_Clockwise(side);
             }
             if (check_end && Check_IF_End_Game())
-            {
-                winning_team = home_team_score > away_team_score ? Home_Away.Home : Home_Away.Away;
-                set_won?.Invoke(this);
-            }
+                Set_Won();
         }
         /// <summary>
         /// The side that can no longer field a legal team loses the set: the other team is given the

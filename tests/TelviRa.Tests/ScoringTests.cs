@@ -113,6 +113,17 @@ namespace TelviRa.Tests
             Assert.True(sf.mm.current_set.set_complete);
         }
 
+        [Fact]
+        public void A_declined_winner_leaves_the_set_running()
+        {
+            var sf = new SetFormInterfaceModel(Set_Up(0));
+            sf.Action_Start_Game();
+            Score(sf, 25, 23);
+            Assert.False(sf.mm.current_set.set_complete);
+            Assert.Equal(Home_Away.None, sf.mm.current_set.winning_team);
+            Assert.Equal("0 - 0", sf.interface_win_summary);
+        }
+
         void Tap(Element page, string name)
         {
             System.Threading.Thread.Sleep(2);
