@@ -26,7 +26,8 @@ namespace TelviRa
         }
 
         /// <summary>
-        /// Shows the current match and enables the jobs its state allows.
+        /// Shows the current match and enables the jobs its state allows; a completed match is not
+        /// scored again.
         /// </summary>
         void Update()
         {
@@ -36,9 +37,9 @@ namespace TelviRa
             cmdLogon.Text = Variables.signed_in ? "Logged on: " + Variables.email : "Log On";
             cmdMatchSetup.IsEnabled = has_match;
             cmdSetSetup.IsEnabled = has_match && mm.match_setup_complete;
-            cmdScoreSet.IsEnabled = has_match && mm.current_set != null && mm.current_set.setup_state == set_setup_state.Done && !mm.IsLite;
+            cmdScoreSet.IsEnabled = has_match && mm.current_set != null && mm.current_set.setup_state == set_setup_state.Done && !mm.IsLite && !mm.match_completed;
             cmdLiteSets.IsEnabled = has_match && mm.IsLite;
-            cmdLiteSet.IsEnabled = has_match && mm.IsLite && mm.match_stared; // after the set set-up's sign-off
+            cmdLiteSet.IsEnabled = has_match && mm.IsLite && mm.match_stared && !mm.match_completed; // after the set set-up's sign-off
             cmdResults.IsEnabled = has_match;
         }
 

@@ -124,6 +124,21 @@ namespace TelviRa.Tests
             Assert.Equal("0 - 0", sf.interface_win_summary);
         }
 
+        [Fact]
+        public void A_completed_match_is_not_scored_again()
+        {
+            var m = Set_Up(4);
+            var menu = (TelviRa.Menu)fx.App.MainPage;
+            menu.SendDisappearing(); menu.SendAppearing();
+            Assert.True(menu.FindByName<Button>("cmdScoreSet").IsEnabled);
+            m.match_completed = true;               // as Action_EndGame leaves the last set
+            menu.SendDisappearing(); menu.SendAppearing();
+            Assert.False(menu.FindByName<Button>("cmdScoreSet").IsEnabled);
+            m.IsLite = m.match_stared = true;
+            menu.SendDisappearing(); menu.SendAppearing();
+            Assert.False(menu.FindByName<Button>("cmdLiteSet").IsEnabled);
+        }
+
         void Tap(Element page, string name)
         {
             System.Threading.Thread.Sleep(2);
