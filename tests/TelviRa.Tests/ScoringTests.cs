@@ -139,6 +139,20 @@ namespace TelviRa.Tests
             Assert.False(menu.FindByName<Button>("cmdLiteSet").IsEnabled);
         }
 
+        [Fact]
+        public void Undo_over_the_change_of_ends_brings_the_ends_back()
+        {
+            var sf = Set_Form(4);
+            int swaps = 0;
+            sf.swap_side += sender => swaps++;
+            Score(sf, 7, 8);
+            sf.Action_Undo();
+            Assert.Equal(2, swaps);
+            Assert.Equal(Home_Away.Home, sf.mm.current_set.left_side_team);
+            sf.Action_Team_Scored(Home_Away.Away, true);
+            Assert.Equal(3, swaps);
+        }
+
         void Tap(Element page, string name)
         {
             System.Threading.Thread.Sleep(2);

@@ -37,7 +37,7 @@ namespace TelviRa.Model.Interface
         /// </summary>
         public event Set_Form_EventHandler compulsory_timeout;
         /// <summary>
-        /// The teams change ends (deciding set): left_side_team has changed.
+        /// The teams change ends (deciding set, or an undo over the change): left_side_team has changed.
         /// </summary>
         public event Set_Form_EventHandler swap_side;
         /// <summary>
@@ -359,8 +359,9 @@ namespace TelviRa.Model.Interface
         }
         /// <summary>
         /// Undoes the action undo_id and those after it: the match goes back to the snapshot saved
-        /// with the entry before it. The set's first entry (its start) is not undone here; the
-        /// reset of the set does that.
+        /// with the entry before it, and the teams to its ends (swap_side when they differ, as at
+        /// the change of ends). The set's first entry (its start) is not undone here; the reset
+        /// of the set does that.
         /// </summary>
         public void Action_Undo(string undo_id)
         {
@@ -371,12 +372,16 @@ namespace TelviRa.Model.Interface
             MatchModel m = GameManager.QuickLoad(mm.current_set.State_File(list[i - 1].id));
             if (m == null)
                 return;
+            Home_Away left = mm.current_set.left_side_team;
             Variables.gm.current_match = m;
             mm = m;
             mm.Save();
             Bind_Set();
             Update_Interface();
-            action_update_interface_event?.Invoke(this);
+            if (mm.current_set.left_side_team != left)
+                swap_side?.Invoke(this);
+            else
+                action_update_interface_event?.Invoke(this);
         }
         public void AddEH_Game_Finish_EventHandler(Game_Finished_EventHandler h)
         {
