@@ -241,13 +241,20 @@ namespace TelviRa.Model
         }
         /// <summary>
         /// True when the score ends the set: a team has MAX_POINTS (MAX_POINTS_5_SET in the
-        /// deciding set: the 5th, or the 3rd of a 3-set match) with a lead of MIN_POINT_DIFF.
+        /// deciding set: the 5th, or the 3rd of a 3-set match; MAX_POINTS_GOLDEN_SET in a golden
+        /// match's golden_set) with a lead of MIN_POINT_DIFF (MIN_POINT_DIFF_GOLDEN).
         /// </summary>
         public bool Check_IF_End_Game()
         {
-            int max_points = set_id == (Variables.gm.current_match.match_3_set_match ? 2 : 4) ? Variables.MAX_POINTS_5_SET : Variables.MAX_POINTS;
-            return Math.Max(home_team_score, away_team_score) >= max_points && Math.Abs(home_team_score - away_team_score) >= Variables.MIN_POINT_DIFF;
+            int max_points = golden_set ? Variables.MAX_POINTS_GOLDEN_SET : set_id == (Variables.gm.current_match.match_3_set_match ? 2 : 4) ? Variables.MAX_POINTS_5_SET : Variables.MAX_POINTS;
+            return Math.Max(home_team_score, away_team_score) >= max_points && Math.Abs(home_team_score - away_team_score) >= (golden_set ? Variables.MIN_POINT_DIFF_GOLDEN : Variables.MIN_POINT_DIFF);
         }
+        /// <summary>
+        /// The deciding (5th) set of a golden match, played by the golden set's rules (Variables'
+        /// MAX_POINTS_GOLDEN_SET, MIN_POINT_DIFF_GOLDEN, SWAP_POINTS_GOLDEN_5_SET).
+        /// </summary>
+        [System.Xml.Serialization.XmlIgnore, Newtonsoft.Json.JsonIgnore]
+        public bool golden_set { get { return set_id == 4 && Variables.gm.current_match.match_format == match_format.golden; } }
         public ObservableCollection<Comment> comments { get; set; } = new ObservableCollection<Comment>();
         public int current_action_injured_At_Position { get; set; }
         public Injured_From current_action_injured_From { get; set; }

@@ -153,6 +153,25 @@ namespace TelviRa.Tests
             Assert.Equal(3, swaps);
         }
 
+        [Fact]
+        public void A_golden_match_plays_its_deciding_set_to_25_and_changes_ends_at_13()
+        {
+            var sf = Set_Form(4);
+            sf.mm.match_format = match_format.golden;
+            int swaps = 0;
+            sf.swap_side += sender => swaps++;
+            Score(sf, 12, 12);
+            Assert.Equal(0, swaps);
+            Score(sf, 0, 3);
+            Assert.Equal(1, swaps);
+            Assert.False(sf.mm.current_set.set_complete);
+            Score(sf, 12, 9);
+            Score(sf, 0, 1);
+            Assert.False(sf.mm.current_set.set_complete);    // 24:25
+            Score(sf, 0, 1);
+            Assert.True(sf.mm.current_set.set_complete);
+        }
+
         void Tap(Element page, string name)
         {
             System.Threading.Thread.Sleep(2);

@@ -278,7 +278,8 @@ namespace TelviRa.Model.Interface
         /// <summary>
         /// A point for side (SetModel.Action_Inc_Team_Score: serve, rotation, set won), saved as a
         /// Score action when save_state. In the deciding set the ends change when the first team
-        /// reaches SWAP_POINTS_5_SET (swap_side instead of the refresh, as the page is replaced);
+        /// reaches SWAP_POINTS_5_SET (SWAP_POINTS_GOLDEN_5_SET in a golden set; swap_side instead of
+        /// the refresh, as the page is replaced);
         /// with Compulsorary_TO a technical time-out falls in the other sets when the first team
         /// reaches 8 and 16.
         /// </summary>
@@ -289,7 +290,7 @@ namespace TelviRa.Model.Interface
             int scored = side == Home_Away.Home ? s.home_team_score : s.away_team_score;
             int other = side == Home_Away.Home ? s.away_team_score : s.home_team_score;
             bool deciding_set = mm.current_set_id == (mm.match_3_set_match ? 2 : 4);
-            bool swap = deciding_set && scored == Variables.SWAP_POINTS_5_SET && other < scored;
+            bool swap = deciding_set && scored == (s.golden_set ? Variables.SWAP_POINTS_GOLDEN_5_SET : Variables.SWAP_POINTS_5_SET) && other < scored;
             if (swap)
                 Action_Swap_Side();
             if (save_state)
