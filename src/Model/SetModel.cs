@@ -35,15 +35,24 @@ namespace TelviRa.Model
         {
             while (away_team_score <= home_team_score || !Check_IF_End_Game())
                 Action_Inc_Team_Score(Home_Away.Away, false);
-            winning_team = Home_Away.Away;
-            set_won?.Invoke(this);
+            Set_Won();
         }
         public void Action_Auto_Inc_Home_Team_Score()
         {
             while (home_team_score <= away_team_score || !Check_IF_End_Game())
                 Action_Inc_Team_Score(Home_Away.Home, false);
-            winning_team = Home_Away.Home;
+            Set_Won();
+        }
+        /// <summary>
+        /// Raises set_won with the winner to be confirmed in winning_team; the set is won only when
+        /// the winner is confirmed (Action_EndGame), so a declined winner is taken back.
+        /// </summary>
+        private void Set_Won()
+        {
+            winning_team = home_team_score > away_team_score ? Home_Away.Home : Home_Away.Away;
             set_won?.Invoke(this);
+            if (!set_complete)
+                winning_team = Home_Away.None;
         }
         public int action_counter { get; set; }
         /// <summary>
@@ -76,7 +85,8 @@ namespace TelviRa.Model
         }
         public delegate void Set_EventHandler(object sender);
         /// <summary>
-        /// Raised when the score wins the set (winning_team set): the winner is to be confirmed.
+        /// Raised when the score wins the set (winning_team names the winner while it is raised):
+        /// the winner is to be confirmed.
         /// </summary>
         public event Set_EventHandler set_won;
         /// <summary>
@@ -85,8 +95,8 @@ namespace TelviRa.Model
         public event Set_EventHandler set_ended;
         /// <summary>
         /// A point for side. When the other team was serving (side-out) side wins the serve back
-        /// and its players rotate one place clockwise. With check_end a point that wins the set sets
-        /// winning_team and raises set_won.
+        /// and its players rotate one place clockwise. With check_end a point that wins the set
+        /// raises set_won.
         /// </summary>
         public void Action_Inc_Team_Score(Home_Away side, bool check_end)
         {
@@ -100,10 +110,7 @@ namespace TelviRa.Model
                 Variables.gm.current_match.Rotate_Players_Clockwise(side);
             }
             if (check_end && Check_IF_End_Game())
-            {
-                winning_team = home_team_score > away_team_score ? Home_Away.Home : Home_Away.Away;
-                set_won?.Invoke(this);
-            }
+                Set_Won();
         }
         /// <summary>
         /// The side that can no longer field a legal team loses the set: the other team is given the
@@ -234,16 +241,24 @@ namespace TelviRa.Model
         }
         /// <summary>
         /// True when the score ends the set: a team has MAX_POINTS (MAX_POINTS_5_SET in the
-        /// deciding set: the 5th, or the 3rd of a 3-set match) with a lead of MIN_POINT_DIFF.
+        /// deciding set: the 5th, or the 3rd of a 3-set match; MAX_POINTS_GOLDEN_SET in a golden
+        /// match's golden_set) with a lead of MIN_POINT_DIFF (MIN_POINT_DIFF_GOLDEN).
         /// The set ends the moment that is reached, so the winner has exactly the target, or
-        /// leads by exactly MIN_POINT_DIFF past it (31-20 can't end a set; 25-23 and 26-24 can).
+        /// leads by exactly the minimum lead past it (31-20 can't end a set; 25-23 and 26-24 can).
         /// </summary>
         public bool Check_IF_End_Game()
         {
-            int max_points = set_id == (Variables.gm.current_match.match_3_set_match ? 2 : 4) ? Variables.MAX_POINTS_5_SET : Variables.MAX_POINTS;
-            return Math.Max(home_team_score, away_team_score) >= max_points && Math.Abs(home_team_score - away_team_score) >= Variables.MIN_POINT_DIFF
-                && (Math.Max(home_team_score, away_team_score) == max_points || Math.Abs(home_team_score - away_team_score) == Variables.MIN_POINT_DIFF);
+            int max_points = golden_set ? Variables.MAX_POINTS_GOLDEN_SET : set_id == (Variables.gm.current_match.match_3_set_match ? 2 : 4) ? Variables.MAX_POINTS_5_SET : Variables.MAX_POINTS;
+            int min_diff = golden_set ? Variables.MIN_POINT_DIFF_GOLDEN : Variables.MIN_POINT_DIFF;
+            return Math.Max(home_team_score, away_team_score) >= max_points && Math.Abs(home_team_score - away_team_score) >= min_diff
+                && (Math.Max(home_team_score, away_team_score) == max_points || Math.Abs(home_team_score - away_team_score) == min_diff);
         }
+        /// <summary>
+        /// The deciding (5th) set of a golden match, played by the golden set's rules (Variables'
+        /// MAX_POINTS_GOLDEN_SET, MIN_POINT_DIFF_GOLDEN, SWAP_POINTS_GOLDEN_5_SET).
+        /// </summary>
+        [System.Xml.Serialization.XmlIgnore, Newtonsoft.Json.JsonIgnore]
+        public bool golden_set { get { return set_id == 4 && Variables.gm.current_match.match_format == match_format.golden; } }
         public ObservableCollection<Comment> comments { get; set; } = new ObservableCollection<Comment>();
         public int current_action_injured_At_Position { get; set; }
         public Injured_From current_action_injured_From { get; set; }
@@ -317,7 +332,8 @@ namespace TelviRa.Model
         }
         /// <summary>
         /// Stores this set as the next set-up step (setup_{set_id}_{setup_counter}.xml in state_path,
-        /// by default the folder "state" in the current match's folder) for Load_Setup_Set.
+        /// by default the folder "state" in the current match's folder) for Load_Setup_Set, and saves
+        /// the match, so that a restart goes on from this step.
         /// </summary>
         public void Save_Setup_State()
         {
@@ -329,6 +345,7 @@ namespace TelviRa.Model
             {
                 new System.Xml.Serialization.XmlSerializer(typeof(SetModel)).Serialize(sw, this);
             }
+            Variables.gm.current_match.Save();
         }
         public void Save_State(action action, Home_Away side = Home_Away.None, string ext1 = "", string ext2 = "", bool save_to_server = false)
         {

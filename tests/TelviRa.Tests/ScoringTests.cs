@@ -113,6 +113,65 @@ namespace TelviRa.Tests
             Assert.True(sf.mm.current_set.set_complete);
         }
 
+        [Fact]
+        public void A_declined_winner_leaves_the_set_running()
+        {
+            var sf = new SetFormInterfaceModel(Set_Up(0));
+            sf.Action_Start_Game();
+            Score(sf, 25, 23);
+            Assert.False(sf.mm.current_set.set_complete);
+            Assert.Equal(Home_Away.None, sf.mm.current_set.winning_team);
+            Assert.Equal("0 - 0", sf.interface_win_summary);
+        }
+
+        [Fact]
+        public void A_completed_match_is_not_scored_again()
+        {
+            var m = Set_Up(4);
+            var menu = (TelviRa.Menu)fx.App.MainPage;
+            menu.SendDisappearing(); menu.SendAppearing();
+            Assert.True(menu.FindByName<Button>("cmdScoreSet").IsEnabled);
+            m.match_completed = true;               // as Action_EndGame leaves the last set
+            menu.SendDisappearing(); menu.SendAppearing();
+            Assert.False(menu.FindByName<Button>("cmdScoreSet").IsEnabled);
+            m.IsLite = m.match_stared = true;
+            menu.SendDisappearing(); menu.SendAppearing();
+            Assert.False(menu.FindByName<Button>("cmdLiteSet").IsEnabled);
+        }
+
+        [Fact]
+        public void Undo_over_the_change_of_ends_brings_the_ends_back()
+        {
+            var sf = Set_Form(4);
+            int swaps = 0;
+            sf.swap_side += sender => swaps++;
+            Score(sf, 7, 8);
+            sf.Action_Undo();
+            Assert.Equal(2, swaps);
+            Assert.Equal(Home_Away.Home, sf.mm.current_set.left_side_team);
+            sf.Action_Team_Scored(Home_Away.Away, true);
+            Assert.Equal(3, swaps);
+        }
+
+        [Fact]
+        public void A_golden_match_plays_its_deciding_set_to_25_and_changes_ends_at_13()
+        {
+            var sf = Set_Form(4);
+            sf.mm.match_format = match_format.golden;
+            int swaps = 0;
+            sf.swap_side += sender => swaps++;
+            Score(sf, 12, 12);
+            Assert.Equal(0, swaps);
+            Score(sf, 0, 3);
+            Assert.Equal(1, swaps);
+            Assert.False(sf.mm.current_set.set_complete);
+            Score(sf, 12, 9);
+            Score(sf, 0, 1);
+            Assert.False(sf.mm.current_set.set_complete);    // 24:25
+            Score(sf, 0, 1);
+            Assert.True(sf.mm.current_set.set_complete);
+        }
+
         void Tap(Element page, string name)
         {
             System.Threading.Thread.Sleep(2);

@@ -37,7 +37,7 @@ namespace TelviRa.Model.Interface
         /// </summary>
         public event Set_Form_EventHandler compulsory_timeout;
         /// <summary>
-        /// The teams change ends (deciding set): left_side_team has changed.
+        /// The teams change ends (deciding set, or an undo over the change): left_side_team has changed.
         /// </summary>
         public event Set_Form_EventHandler swap_side;
         /// <summary>
@@ -278,7 +278,8 @@ namespace TelviRa.Model.Interface
         /// <summary>
         /// A point for side (SetModel.Action_Inc_Team_Score: serve, rotation, set won), saved as a
         /// Score action when save_state. In the deciding set the ends change when the first team
-        /// reaches SWAP_POINTS_5_SET (swap_side instead of the refresh, as the page is replaced);
+        /// reaches SWAP_POINTS_5_SET (SWAP_POINTS_GOLDEN_5_SET in a golden set; swap_side instead of
+        /// the refresh, as the page is replaced);
         /// with Compulsorary_TO a technical time-out falls in the other sets when the first team
         /// reaches 8 and 16.
         /// </summary>
@@ -292,7 +293,7 @@ namespace TelviRa.Model.Interface
             int scored = side == Home_Away.Home ? s.home_team_score : s.away_team_score;
             int other = side == Home_Away.Home ? s.away_team_score : s.home_team_score;
             bool deciding_set = mm.current_set_id == (mm.match_3_set_match ? 2 : 4);
-            bool swap = deciding_set && scored == Variables.SWAP_POINTS_5_SET && other < scored;
+            bool swap = deciding_set && scored == (s.golden_set ? Variables.SWAP_POINTS_GOLDEN_5_SET : Variables.SWAP_POINTS_5_SET) && other < scored;
             if (swap)
                 Action_Swap_Side();
             if (save_state)
@@ -362,8 +363,9 @@ namespace TelviRa.Model.Interface
         }
         /// <summary>
         /// Undoes the action undo_id and those after it: the match goes back to the snapshot saved
-        /// with the entry before it. The set's first entry (its start) is not undone here; the
-        /// reset of the set does that.
+        /// with the entry before it, and the teams to its ends (swap_side when they differ, as at
+        /// the change of ends). The set's first entry (its start) is not undone here; the reset
+        /// of the set does that.
         /// </summary>
         public void Action_Undo(string undo_id)
         {
@@ -374,12 +376,16 @@ namespace TelviRa.Model.Interface
             MatchModel m = GameManager.QuickLoad(mm.current_set.State_File(list[i - 1].id));
             if (m == null)
                 return;
+            Home_Away left = mm.current_set.left_side_team;
             Variables.gm.current_match = m;
             mm = m;
             mm.Save();
             Bind_Set();
             Update_Interface();
-            action_update_interface_event?.Invoke(this);
+            if (mm.current_set.left_side_team != left)
+                swap_side?.Invoke(this);
+            else
+                action_update_interface_event?.Invoke(this);
         }
         public void AddEH_Game_Finish_EventHandler(Game_Finished_EventHandler h)
         {
