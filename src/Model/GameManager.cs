@@ -559,9 +559,6 @@ namespace TelviRa.Model
                 MatchModel match = Variables.gm.Return_Match_Object(match_no);
                 match.match_uploaded = true;
                 match.Save("", true);
-                // The save writes the match anew: a signed-off match is signed again.
-                if (match.match_signoff_complete)
-                    Variables.gm.Sign(Path.Combine(match.base_path, match.match_information.File_Match_Number + ".xml"), true, list => { }, false);
             }
             return uploaded;
         }
@@ -577,9 +574,9 @@ namespace TelviRa.Model
 
         /// <summary>
         /// Signs the match file at path with an enveloped XML signature (RSA-SHA256, the public key in
-        /// its KeyInfo), made with this device's key (sign_key.xml in the local match store, made on
-        /// first use); with backup the signed file goes to the backup folder. Then the match list is
-        /// reloaded and handed to callback.
+        /// its KeyInfo; one made before is replaced), made with this device's key (sign_key.xml in the
+        /// local match store, made on first use); with backup the signed file goes to the backup
+        /// folder. Then the match list is reloaded and handed to callback.
         /// </summary>
         public void Sign(string path, bool backup, Action<System.Collections.ObjectModel.ObservableCollection<MatchModelFileInfo>> callback, bool in_background)
         {
@@ -593,6 +590,9 @@ namespace TelviRa.Model
 
                 var doc = new System.Xml.XmlDocument { PreserveWhitespace = true };
                 doc.Load(path);
+                var old = doc.GetElementsByTagName("Signature", System.Security.Cryptography.Xml.SignedXml.XmlDsigNamespaceUrl);
+                while (old.Count > 0)
+                    old[0].ParentNode.RemoveChild(old[0]);
                 var signed = new System.Security.Cryptography.Xml.SignedXml(doc) { SigningKey = rsa };
                 var reference = new System.Security.Cryptography.Xml.Reference("");
                 reference.AddTransform(new System.Security.Cryptography.Xml.XmlDsigEnvelopedSignatureTransform());

@@ -411,7 +411,8 @@ namespace TelviRa.Model
         /// <summary>
         /// Writes the match as XML to path, by default the match file in its folder
         /// (GameManager.SavePath of File_Match_Number), and keeps the folder in base_path. With backup
-        /// the file is also copied to the backup folder.
+        /// the file is also copied to the backup folder. A signed-off match is signed again, so it
+        /// stays signed after any later save.
         /// </summary>
         public void Save(string path = "", bool backup = true, string note = "", object callback = null, bool saveAll = false)
         {
@@ -419,6 +420,8 @@ namespace TelviRa.Model
                 path = Variables.gm.SavePath(match_information.File_Match_Number, true);
             base_path = Path.GetDirectoryName(path);
             Variables.gm.Save_Using_Manager(path, this, backup);
+            if (match_signoff_complete)
+                Variables.gm.Sign(path, backup, list => { }, false);
         }
         [XmlIgnore, JsonIgnore]
         public string series { get { return match_information.series; } set { match_information.series = value; } }

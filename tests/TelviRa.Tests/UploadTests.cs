@@ -60,7 +60,6 @@ namespace TelviRa.Tests
         {
             Saved("HPA-901", true, true, signoff: true);
             string xml = Path.Combine(Variables.gm.GetBasePath("HPA-901"), "HPA-901.xml");
-            Variables.gm.Sign(xml, true, list => { }, false);
             var upm = new UploadInterfaceModel(Variables.gm.current_match);
 
             // A wrong PIN: the server refuses and the match stays not uploaded.
