@@ -37,13 +37,11 @@ bool ended = false;
 AndroidHost.AllActivitiesFinished += () => ended = true;
 AndroidHost.ActivityLaunched += a => Console.WriteLine($"[activity] {a.GetType().Name} started");
 AndroidHost.ActivityFinished += a => Console.WriteLine($"[activity] {a.GetType().Name} finished");
+// The screen turns to the orientation the app asked for last once the app's work for a command is done
+// (a request taken back meanwhile turns nothing): shown with the screen.
 var orientations = new Dictionary<Android.App.Activity, Android.Content.PM.ScreenOrientation>();
-AndroidHost.OrientationRequested += (a, o) =>
-{
-    if (orientations.TryGetValue(a, out var was) ? was == o : o == Android.Content.PM.ScreenOrientation.Unspecified) return;
-    orientations[a] = o;
-    Console.WriteLine($"[orientation] {a.GetType().Name} requests {o}");
-};
+var requested = new Dictionary<Android.App.Activity, Android.Content.PM.ScreenOrientation>();
+AndroidHost.OrientationRequested += (a, o) => requested[a] = o;
 
 Row menuRow = null;          // the row whose context actions are open (after `menu ROW`)
 object shown = null;         // what was last printed: page, dialog and context menu
@@ -100,6 +98,12 @@ object Front()
 
 void Show(bool draw)
 {
+    foreach (var (a, o) in requested)
+    {
+        if (orientations.TryGetValue(a, out var was) ? was == o : o == Android.Content.PM.ScreenOrientation.Unspecified) continue;
+        orientations[a] = o;
+        Console.WriteLine($"[orientation] {a.GetType().Name} requests {o}");
+    }
     shown = Front();
     if (page == null) { Console.WriteLine($"== ({kind}: no page) =="); return; }
     names = PageText.Names(page);
