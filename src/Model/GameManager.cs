@@ -576,7 +576,7 @@ namespace TelviRa.Model
         /// Signs the match file at path with an enveloped XML signature (RSA-SHA256, the public key in
         /// its KeyInfo; one made before is replaced), made with this device's key (sign_key.xml in the
         /// local match store, made on first use); with backup the signed file goes to the backup
-        /// folder. Then the match list is reloaded and handed to callback.
+        /// folder. Then the match list is reloaded and handed to callback, when there is one.
         /// </summary>
         public void Sign(string path, bool backup, Action<System.Collections.ObjectModel.ObservableCollection<MatchModelFileInfo>> callback, bool in_background)
         {
@@ -603,7 +603,8 @@ namespace TelviRa.Model
                 doc.Save(path);
             }
             Save_Using_Manager(path, null, backup);
-            sm.LoadFileList(callback, true, in_background);
+            if (callback != null)
+                sm.LoadFileList(callback, true, in_background);
         }
 
         public enums.mode eGameMode { get; set; }

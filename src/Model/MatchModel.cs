@@ -421,7 +421,7 @@ namespace TelviRa.Model
             base_path = Path.GetDirectoryName(path);
             Variables.gm.Save_Using_Manager(path, this, backup);
             if (match_signoff_complete)
-                Variables.gm.Sign(path, backup, list => { }, false);
+                Variables.gm.Sign(path, backup, null, false);
         }
         [XmlIgnore, JsonIgnore]
         public string series { get { return match_information.series; } set { match_information.series = value; } }
