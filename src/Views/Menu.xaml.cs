@@ -27,7 +27,7 @@ namespace TelviRa
 
         /// <summary>
         /// Shows the current match and enables the jobs its state allows; a completed match is not
-        /// scored again.
+        /// scored or set up again, and a signed-off one is not changed.
         /// </summary>
         void Update()
         {
@@ -35,10 +35,10 @@ namespace TelviRa
             bool has_match = mm != null && !string.IsNullOrEmpty(mm.match_no);
             lblMatch.Text = has_match ? mm.match_no + " " + mm.home_team.name + " - " + mm.away_team.name : "No match loaded";
             cmdLogon.Text = Variables.signed_in ? "Logged on: " + Variables.email : "Log On";
-            cmdMatchSetup.IsEnabled = has_match;
-            cmdSetSetup.IsEnabled = has_match && mm.match_setup_complete;
+            cmdMatchSetup.IsEnabled = has_match && !mm.match_signoff_complete;
+            cmdSetSetup.IsEnabled = has_match && mm.match_setup_complete && !mm.match_completed;
             cmdScoreSet.IsEnabled = has_match && mm.current_set != null && mm.current_set.setup_state == set_setup_state.Done && !mm.IsLite && !mm.match_completed;
-            cmdLiteSets.IsEnabled = has_match && mm.IsLite;
+            cmdLiteSets.IsEnabled = has_match && mm.IsLite && !mm.match_completed;
             cmdLiteSet.IsEnabled = has_match && mm.IsLite && mm.match_stared && !mm.match_completed; // after the set set-up's sign-off
             cmdResults.IsEnabled = has_match;
         }

@@ -134,9 +134,13 @@ namespace TelviRa.Tests
             m.match_completed = true;               // as Action_EndGame leaves the last set
             menu.SendDisappearing(); menu.SendAppearing();
             Assert.False(menu.FindByName<Button>("cmdScoreSet").IsEnabled);
-            m.IsLite = m.match_stared = true;
+            Assert.False(menu.FindByName<Button>("cmdSetSetup").IsEnabled);
+            Assert.True(menu.FindByName<Button>("cmdMatchSetup").IsEnabled);   // officials may still be added
+            m.IsLite = m.match_stared = m.match_signoff_complete = true;
             menu.SendDisappearing(); menu.SendAppearing();
             Assert.False(menu.FindByName<Button>("cmdLiteSet").IsEnabled);
+            Assert.False(menu.FindByName<Button>("cmdLiteSets").IsEnabled);
+            Assert.False(menu.FindByName<Button>("cmdMatchSetup").IsEnabled);
         }
 
         [Fact]

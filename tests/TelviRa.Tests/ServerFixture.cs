@@ -39,8 +39,12 @@ namespace TelviRa.Tests
             string root = AppContext.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "TelviRa.slnx")))
                 root = Path.GetDirectoryName(root);
-            var info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
-            foreach (string a in new[] { "run", "--project", Path.Combine(root, "stubs", "Server"), "--", "--urls", Url, "--data", DataFolder })
+            // The server built beside the tests (same configuration), run by the dotnet host in its own
+            // process and with no terminal input, so the id Stop ends is the server's own.
+            string configuration = Path.GetFileName(Path.GetDirectoryName(Path.TrimEndingDirectorySeparator(AppContext.BaseDirectory)));
+            string server = Path.Combine(root, "stubs", "Server", "bin", configuration, "net10.0", "TelviRa.Server.dll");
+            var info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+            foreach (string a in new[] { server, "--urls", Url, "--data", DataFolder })
                 info.ArgumentList.Add(a);
             var listening = new TaskCompletionSource<bool>();
             process = new Process { StartInfo = info, EnableRaisingEvents = true };
@@ -72,9 +76,9 @@ namespace TelviRa.Tests
                 if (!process.HasExited)
                     process.Kill(true);
                 process.WaitForExit(10000);
-                Directory.Delete(DataFolder, true);
             }
             catch (Exception) { }
+            try { Directory.Delete(DataFolder, true); } catch (Exception) { }
         }
     }
 }
