@@ -41,11 +41,11 @@ namespace CustomRenderer
                 false, BindingMode.OneWay);
 
         public static readonly BindableProperty OfficialProperty =
-            BindableProperty.Create("Checked", typeof(OfficialModel), typeof(FlatButton),
+            BindableProperty.Create("official", typeof(OfficialModel), typeof(FlatButton),
                 null, BindingMode.OneWay);
 
         public static readonly BindableProperty PlayerProperty =
-            BindableProperty.Create("Checked", typeof(PlayerModel), typeof(FlatButton),
+            BindableProperty.Create("player", typeof(PlayerModel), typeof(FlatButton),
                 null, BindingMode.OneWay);
     }
 }

@@ -35,7 +35,7 @@ namespace CustomRenderer
                 Color.Gray, BindingMode.OneWay);
 
         public static readonly BindableProperty BorderWidthProperty =
-            BindableProperty.Create("BorderWidth", typeof(int), typeof(FlatFrame),
+            BindableProperty.Create("BorderWidth", typeof(int), typeof(FlatEntry),
                 1, BindingMode.OneWay);
 
         public static readonly BindableProperty BorderRadiusProperty =

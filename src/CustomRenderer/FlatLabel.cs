@@ -27,7 +27,7 @@ namespace CustomRenderer
                 "", BindingMode.OneWay);
 
         public static readonly BindableProperty SubLabelStrikeProperty =
-            BindableProperty.Create("SubLabel", typeof(bool), typeof(FlatLabel),
+            BindableProperty.Create("SubLabelStrike", typeof(bool), typeof(FlatLabel),
                 false, BindingMode.OneWay);
     }
 }

@@ -42,12 +42,8 @@ namespace TelviRa.Droid
         public override void OnBackPressed()
         {
             // SendBackPressed runs the base back handling only when no popup is open; otherwise
-            // the top popup is closed instead of leaving the activity.
-            if (Rg.Plugins.Popup.Popup.SendBackPressed(base.OnBackPressed))
-            {
-                // Do something if there are some pages in the PopupStack
-                PopupNavigation.Instance.PopAsync(true);
-            }
+            // it closes the top popup itself instead of leaving the activity.
+            Rg.Plugins.Popup.Popup.SendBackPressed(base.OnBackPressed);
         }
 
         /// <summary>
@@ -194,9 +190,9 @@ namespace TelviRa.Droid
             app_version = enum_app_version.standard;
 
 
-            // Above API 16 the app-specific external folders are used; with two, the second is
-            // taken, as the first is the primary storage.
-            if ((int)Build.VERSION.SdkInt > 16)
+            // From API 19, which has GetExternalFilesDirs, the app-specific external folders are
+            // used; with two, the second is taken, as the first is the primary storage.
+            if ((int)Build.VERSION.SdkInt > 18)
             {
                 try
                 {

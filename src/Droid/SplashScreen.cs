@@ -2,6 +2,7 @@ using System;
 using Android.App;
 using Android.Support.V7.App;
 using Android.OS;
+using System.Threading;
 using System.Threading.Tasks;
 using Android.Content;
 
@@ -19,18 +20,31 @@ namespace TelviRa.Droid
             base.OnCreate(savedInstanceState, persistentState);
         }
 
+        CancellationTokenSource startup;
+
         protected override void OnResume()
         {
             base.OnResume();
-            // The wait runs off the UI thread so OnResume returns at once.
-            Task startupWork = new Task(() => { SimulateStartup(); });
+            // The wait runs off the UI thread so OnResume returns at once; leaving the screen
+            // (OnPause) cancels it, and the next resume starts it again.
+            startup = new CancellationTokenSource();
+            var token = startup.Token;
+            Task startupWork = new Task(() => { SimulateStartup(token); });
             startupWork.Start();
         }
-        async void SimulateStartup()
+
+        protected override void OnPause()
+        {
+            base.OnPause();
+            startup.Cancel();
+        }
+
+        async void SimulateStartup(CancellationToken token)
         {
             // Simulate a delay while other set up Task runs.
             await Task.Delay(3000);
-            this.StartActivity(new Intent(Application.Context, typeof(MainActivity)));
+            if (!token.IsCancellationRequested)
+                this.StartActivity(new Intent(Application.Context, typeof(MainActivity)));
         }
     }
 }

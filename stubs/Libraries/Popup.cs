@@ -198,15 +198,14 @@ namespace Rg.Plugins.Popup.Services
         }
 
         /// <summary>
-        /// Removes page and sends it Disappearing. A page that is no longer in the stack is ignored, so a
-        /// second pop of the same popup (SendBackPressed followed by PopAsync) closes it only once.
+        /// Removes page and sends it Disappearing; a page that is not in the stack throws.
         /// </summary>
         public Task RemovePageAsync(PopupPage page, bool animate = true)
         {
             if (page == null) throw new ArgumentNullException(nameof(page));
             if (NeedsMainThread) return Device.InvokeOnMainThreadAsync(() => RemovePageAsync(page, animate));
             if (!_stack.Contains(page))
-                return Task.CompletedTask;
+                throw new InvalidOperationException("The page is not in PopupStack");
 
             Popping?.Invoke(this, new PopupNavigationEventArgs(page, animate));
             page.IsBeingDismissed = true;

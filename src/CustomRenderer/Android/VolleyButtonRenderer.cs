@@ -237,6 +237,7 @@ namespace CustomRenderer.Android
 
             if (Button.IsInjured)
             {
+                paint.Dispose();
                 paint = new Paint()
                 {
                     TextSize = (float)(this.Element.FontSize * this.Resources.DisplayMetrics.Density),
@@ -258,6 +259,7 @@ namespace CustomRenderer.Android
             }
             if (Button.HasPlayed)
             {
+                paint.Dispose();
                 paint = new Paint()
                 {
                     TextSize = (float)(this.Element.FontSize * this.Resources.DisplayMetrics.Density),
