@@ -250,24 +250,28 @@ namespace TelviRa.Views
 
 
                 // The removal runs only after the user answers, and only on a yes. The list
-                // removed from depends on the side.
+                // removed from depends on the side. ContinueWith does not run on the UI thread,
+                // so the bound list is changed through Device.BeginInvokeOnMainThread.
                 resetno.ContinueWith((Task<bool> task) =>
                 {
 
                     if (task.Result)
                     {
-                        if (this.home_away == enums.Home_Away.None)
+                        Device.BeginInvokeOnMainThread(() =>
                         {
-                            ms.officials.Remove((OfficialModel)mi.CommandParameter);
-                        }
-                        else if (this.home_away == enums.Home_Away.Home)
-                        {
-                            ms.home_team_officials.Remove((OfficialModel)mi.CommandParameter);
-                        }
-                        if (this.home_away == enums.Home_Away.Away)
-                        {
-                            ms.away_team_officials.Remove((OfficialModel)mi.CommandParameter);
-                        }
+                            if (this.home_away == enums.Home_Away.None)
+                            {
+                                ms.officials.Remove((OfficialModel)mi.CommandParameter);
+                            }
+                            else if (this.home_away == enums.Home_Away.Home)
+                            {
+                                ms.home_team_officials.Remove((OfficialModel)mi.CommandParameter);
+                            }
+                            if (this.home_away == enums.Home_Away.Away)
+                            {
+                                ms.away_team_officials.Remove((OfficialModel)mi.CommandParameter);
+                            }
+                        });
                         
 
                     }

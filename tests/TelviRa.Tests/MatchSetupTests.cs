@@ -5,6 +5,7 @@ using TelviRa.Model;
 using TelviRa.Validation;
 using TelviRa.Views;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 using static TelviRa.Model.Enums.enums;
 
@@ -95,6 +96,22 @@ namespace TelviRa.Tests
             string folder = Variables.gm.GetBasePath("12-34");
             Assert.True(GameManager.QuickLoad(Path.Combine(folder, "12-34.xml")).match_setup_complete);
             Assert.False(Directory.Exists(Variables.gm.GetBasePath("12")));
+        }
+
+        [Fact]
+        public void Deleting_an_official_changes_the_bound_list_on_the_main_thread()
+        {
+            var mm = Variables.gm.current_match = new MatchModel();
+            mm.officials.Add(new OfficialModel("", "Referee 1", "F", "L"));
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(new MatchSetupOfficialsV2(Home_Away.None)));
+            var row = (ViewCell)((ITemplatedItemsView<Cell>)fx.Page.FindByName<ListView>("ViewOfficials")).TemplatedItems[0];
+            bool? onMainThread = null;
+            mm.officials.CollectionChanged += (s, e) => onMainThread = !Device.IsInvokeRequired;
+            ((IMenuItemController)row.ContextActions[1]).Activate(); // Delete
+            AndroidHost.PendingDialogs.Single().Alert.SetResult(true);
+            Assert.True(AppFixture.Loop.RunUntil(() => onMainThread != null, System.TimeSpan.FromSeconds(10)));
+            Assert.True(onMainThread);
+            Assert.Empty(mm.officials);
         }
 
         static string[] Messages(ValidationResults res) => res.errors.Select(n => n.message).ToArray();
