@@ -225,6 +225,9 @@ namespace TelviRa.Views
                         var result = await DisplayAlert("Warning", "You are about to upload a match before Start Date, Are you sure?", "Yes", "No");
                         if (!result)
                         {
+                            cmdBackup.IsEnabled = true;
+                            cmdUpLoadMatch.IsEnabled = true;
+                            cmdSendDebug.IsEnabled = true;
                             return;
                         }
                     }
@@ -240,14 +243,15 @@ namespace TelviRa.Views
                 String zippath = Path.Combine(zipdirectory, "upload_" + match_no.Replace("/", "-") + ".zip");
                 try
                 {
-                    // A zip error is only shown to the user. The File.Exists check below decides
-                    // whether the upload goes ahead.
+                    // A zip error is shown to the user and the zip it leaves (or an older one of the
+                    // same name) is removed, so the File.Exists check below stops the upload.
                     GameManager.Zip(zippath, directorypath, false, false);
 
                 }
                 catch(Exception ex)
                 {
                     await DisplayAlert("OK", ex.Message, "OK");
+                    File.Delete(zippath);
                 }
 
                 if (System.IO.File.Exists(zippath))
@@ -302,6 +306,8 @@ namespace TelviRa.Views
                 else
                 {
                     Console.WriteLine("Failed");
+                    upm.is_busy1 = false;
+                    await DisplayAlert("Fail", "Upload Failed", "OK");
                 }
 
                 cmdBackup.IsEnabled = true;
