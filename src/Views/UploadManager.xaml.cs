@@ -153,10 +153,10 @@ namespace TelviRa.Views
                 // The input page is popped before the download, so the alerts that follow show on
                 // this page.
                 await navigation.PopModalAsync();
-                if (result1 != "" && result2 != "")
+                if (result1 != "" && result2 != "" && int.TryParse(result1, out int id))
                 {
                     var API = new APIDataReader();
-                    var zip_file = await API.Get_Download(int.Parse(result1), result2);
+                    var zip_file = await API.Get_Download(id, result2);
 
                     if (File.Exists(zip_file))
                     {
@@ -235,11 +235,11 @@ namespace TelviRa.Views
             var page = new ContentPage();
             page.Content = stack;
             // The page is shown without awaiting. Its results are handled entirely inside the Ok
-            // handler.
+            // handler, so the task returned is already complete.
             navigation.PushModalAsync(page);
             txtInput1.Focus();
 
-            return null;
+            return Task.FromResult<string>(null);
         }
 
         protected override void OnSizeAllocated(double width, double height)
@@ -384,8 +384,8 @@ namespace TelviRa.Views
                                 Directory.CreateDirectory(save_path);
                             }
 
-                            // An unzip failure is logged to App Center only. Afterwards the zip is
-                            // still deleted, the list reloaded and "Restore complete" shown.
+                            // An unzip failure is logged to App Center and shown to the user; the
+                            // zip is then kept and "Restore complete" is not shown.
                             try
                             {
                                 if (File.Exists(zip_file))
@@ -396,6 +396,8 @@ namespace TelviRa.Views
                             catch (Exception ex)
                             {
                                 Crashes.TrackError(ex);
+                                await DisplayAlert("Error", ex.Message, "OK");
+                                return;
                             }
 
 
@@ -454,15 +456,15 @@ namespace TelviRa.Views
                             //file match number
                             string match_no = Path.GetFileNameWithoutExtension(item.file).Replace("backup_", "");
                             save_path = Path.Combine(save_path, match_no);
-                            // The signed-off check happens only when the match xml already exists.
-                            // Otherwise any leftover folder is removed and the backup unzipped
-                            // fresh.
+                            // The signed-off check happens only when the match xml already exists
+                            // and loads. Otherwise any leftover folder is removed and the backup
+                            // unzipped fresh.
                             if (File.Exists(Path.Combine(save_path, match_no + ".xml")))
                             {
                                 var data = GameManager.QuickLoad(Path.Combine(save_path, match_no + ".xml"));
 
                                 //check we aren't trying to overwrite a sign-off match
-                                if (!data.match_signoff_complete)
+                                if (data == null || !data.match_signoff_complete)
                                 {
                                     data = null;
 
@@ -479,6 +481,7 @@ namespace TelviRa.Views
                                 else
                                 {
                                     await DisplayAlert("Done", "You Cannot Overwrite a Signed off Match", "OK");
+                                    return;
                                 }
                             }
                             else
@@ -496,6 +499,8 @@ namespace TelviRa.Views
                         catch (Exception ex)
                         {
                             Crashes.TrackError(ex);
+                            await DisplayAlert("Error", ex.Message, "OK");
+                            return;
                         }
 
                         // The current match is cleared so that no stale in-memory copy is used
