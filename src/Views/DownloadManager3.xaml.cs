@@ -15,8 +15,8 @@ namespace TelviRa.Views
     public partial class DownloadManager3 : TabbedPage, IDisposable
     {
         /// <summary>
-        /// Follows the selected tab, so busy indicators and button debounce apply to whichever tab
-        /// is showing.
+        /// Follows the selected tab, so button debounce applies to whichever tab is showing; the
+        /// download's busy indicator stays on tab1, where the download was picked.
         /// </summary>
         private TitleMenuOKCancelContentPage Current;
         private TitleMenuOKCancelContentPage tab1;
@@ -192,7 +192,7 @@ namespace TelviRa.Views
                 Model.Api.v2.Model.Match.club_matches cmm = (Model.Api.v2.Model.Match.club_matches)cboMatchList.SelectedItem;
                 try
                 {
-                    Current.Activity_Visible = true;
+                    tab1.Activity_Visible = true;
                     mlim.is_busy = true;
 
                     // Done is disabled during the download so the page cannot close while
@@ -226,7 +226,7 @@ namespace TelviRa.Views
                     // always restored.
                     mlim.is_busy = false;
                     tab1.Done_Enabled = true;                    
-                    Current.Activity_Visible = false;
+                    tab1.Activity_Visible = false;
                 }
             }
         }

@@ -117,8 +117,9 @@ namespace TelviRa.Views
                     else
                     {
                         // Officials from the away side and from the match both go through this
-                        // branch; the side argument is not read by AddOfficials.
-                        AddOfficials(p, mm.away_team.name, "Home");
+                        // branch; only the away side's carry the team name. The side argument is
+                        // not read by AddOfficials.
+                        AddOfficials(p, p.side == TelviRa.Model.Enums.enums.Home_Away.Away ? mm.away_team.name : "", "Home");
                     }
                 }
             }
@@ -379,7 +380,7 @@ namespace TelviRa.Views
                         }
                         // The locked flag is saved before signing begins, so the match stays
                         // signed off even if signing later fails. If Sign throws, the exception is
-                        // caught and logged, and the match is saved again.
+                        // caught, logged and shown, and the match is saved again.
                         mm.match_signoff_complete = true;
                         mm.Save(saveAll: true);
                         // Signing starts one second later, on the UI thread, and runs once because
@@ -393,12 +394,15 @@ namespace TelviRa.Views
                             try
                             {
                                 // hide is passed as the callback; through it the indicator is
-                                // cleared only if Sign invokes it. When Sign throws, nothing here
-                                // clears the indicator or re-enables Confirm.
+                                // cleared only if Sign invokes it. When Sign throws, the catch
+                                // clears the indicator and re-enables Confirm.
                                 Variables.gm.Sign(path, true, hide, true);
                             }
                             catch (Exception ex)
                             {
+                                hide_indicator();
+                                cmdConfirm.IsEnabled = true;
+                                DisplayAlert("Warning", ex.Message, "OK");
                                 mm.Save(saveAll: true);
                                 Crashes.TrackError(ex);
                             }
