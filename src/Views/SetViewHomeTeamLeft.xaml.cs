@@ -724,7 +724,7 @@ namespace TelviRa.Views
 				SanctionSelectPage.Disappearing += (object sender2, EventArgs e2) =>
 				{
                                   //Check if set then turns off libero continuation
-                    if (selected_player.liberals)
+                    if (selected_player.liberals && SanctionSelectPage.dialog_result != enum_player_cards.None)
                     {
 						if (side == Home_Away.Home)
 						{

@@ -627,7 +627,7 @@ namespace TelviRa.Views
                 // Is considered a injury giving his replacement back
                 // As frist libero where as the current libero becomes
                 // Banned as first libero because it was counter as an injury
-                if (selected_player.liberals)
+                if (selected_player.liberals && SanctionSelectPage.dialog_result != TelviRa.Model.Enums.enums.enum_player_cards.None)
                 {
                     if (side == TelviRa.Model.Enums.enums.Home_Away.Home)
                         sf.mm.current_set.home_team_libero_can_swap = false;

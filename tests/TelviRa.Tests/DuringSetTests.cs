@@ -126,6 +126,29 @@ namespace TelviRa.Tests
         }
 
         [Fact]
+        public void A_cancelled_libero_sanction_leaves_the_liberos_free_on_both_set_pages()
+        {
+            foreach (bool right in new[] { false, true })
+            {
+                fx.Home();
+                var sf = NewSet();
+                sf.mm.current_set.game_started = true;
+                Player(sf, "H12").liberals = true;
+                Player(sf, "H12").position = 7;
+                Page page = right ? new SetViewHomeTeamRight() : new SetViewHomeTeamLeft();
+                fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(page));
+                Click(page, "home_team_libro_1");
+                fx.Pump();
+                Click(fx.Page, "cmdPlayer_Sanction");
+                fx.Pump();
+                Click(fx.Page, "cmdCancel");
+                fx.Pump();
+                Assert.Same(page, fx.Page);
+                Assert.True(sf.mm.current_set.home_team_libero_can_swap);
+            }
+        }
+
+        [Fact]
         public void The_captain_back_on_court_takes_the_mark_from_the_field_captain()
         {
             var sf = NewSet();
