@@ -644,13 +644,13 @@ namespace TelviRa.Views
 											{
 												sf.Action_Add_Team_Official_Sanction(side, selected_official, SanctionSelectPage.dialog_result);
 												sf.mm.current_set.Action_Auto_Inc_Away_Team_Score();
-												sf.mm.current_set.Save_State(enums.action.Player_Sanction, side, selected_official.id, SanctionSelectPage.dialog_result.ToString());
+												sf.mm.current_set.Save_State(enums.action.Official_Sanction, side, selected_official.id, SanctionSelectPage.dialog_result.ToString());
 											}
 											else
 											{
 												sf.Action_Add_Team_Official_Sanction(side, selected_official, SanctionSelectPage.dialog_result);
 												sf.mm.current_set.Action_Auto_Inc_Home_Team_Score();
-												sf.mm.current_set.Save_State(enums.action.Player_Sanction, side, selected_official.id, SanctionSelectPage.dialog_result.ToString());
+												sf.mm.current_set.Save_State(enums.action.Official_Sanction, side, selected_official.id, SanctionSelectPage.dialog_result.ToString());
 											}
 										}
 									};

@@ -563,13 +563,13 @@ namespace TelviRa.Views
                                     {
                                         sf.Action_Add_Team_Official_Sanction(side, selected_official, SanctionSelectPage.dialog_result);
                                         sf.mm.current_set.Action_Auto_Inc_Away_Team_Score();
-                                        sf.mm.current_set.Save_State(TelviRa.Model.Enums.enums.action.Player_Sanction, side, selected_official.id, SanctionSelectPage.dialog_result.ToString(), true);
+                                        sf.mm.current_set.Save_State(TelviRa.Model.Enums.enums.action.Official_Sanction, side, selected_official.id, SanctionSelectPage.dialog_result.ToString(), true);
                                     }
                                     else
                                     {
                                         sf.Action_Add_Team_Official_Sanction(side, selected_official, SanctionSelectPage.dialog_result);
                                         sf.mm.current_set.Action_Auto_Inc_Home_Team_Score();
-                                        sf.mm.current_set.Save_State(TelviRa.Model.Enums.enums.action.Player_Sanction, side, selected_official.id, SanctionSelectPage.dialog_result.ToString(), true);
+                                        sf.mm.current_set.Save_State(TelviRa.Model.Enums.enums.action.Official_Sanction, side, selected_official.id, SanctionSelectPage.dialog_result.ToString(), true);
                                     }
                                 }
                             };
