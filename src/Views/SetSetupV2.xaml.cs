@@ -49,8 +49,9 @@ namespace TelviRa.Views
             }
         }
         /// <summary>
-        /// Only the team drawing is queued to the main thread. The button texts and layout calls
-        /// below run at once on the raising thread, before that queued drawing.
+        /// The event can be raised off the UI thread (a model action in a dialog continuation), so
+        /// the team drawing, the button texts and the layout calls are all queued to the main
+        /// thread.
         /// </summary>
         void Im_update_interface_event(object sender)
         {
@@ -58,10 +59,10 @@ namespace TelviRa.Views
             {
                 Draw_Team(Model.Enums.enums.Home_Away.Home);
                 Draw_Team(Model.Enums.enums.Home_Away.Away);
+                DrawPlayerSelectButtond();
+                this.UpdateChildrenLayout();
+                this.ForceLayout();
             });
-            DrawPlayerSelectButtond();
-            this.UpdateChildrenLayout();
-            this.ForceLayout();
         }
         /// <summary>
         /// Controls prefixed "Home" are the left-hand slots on screen, and controls prefixed "Away"
@@ -166,8 +167,8 @@ namespace TelviRa.Views
                 else
                 {
                     // With no sign-off yet, the roster opens for signing instead. When it closes,
-                    // sign-off is checked again. A yes there only saves the match; it does not
-                    // confirm the set or close this page.
+                    // sign-off is checked again, and a yes there confirms the set, saves the match
+                    // and closes this page.
                     Roster modalPage = new Roster(true);
 
                     if (FixDoubleClick(modalPage))
@@ -185,8 +186,13 @@ namespace TelviRa.Views
                                         {
                                             // This save runs inside the dialog continuation, after
                                             // the roster page has already gone.
+                                            im.Set_Confirmed();
                                             im.mm.Save("", true, "", null, true);
                                             GC.Collect();
+                                            Device.BeginInvokeOnMainThread(async () =>
+                                            {
+                                                await Navigation.PopModalAsync();
+                                            });
                                         }
                                     }
                                 );
@@ -302,7 +308,8 @@ namespace TelviRa.Views
             {
                 im.Action_Home_Team_SideA();
                 // Here the "*" marks the serving team, not the left-hand side as in Draw_Team. The
-                // two buttons follow home and away order no matter which side each team is on.
+                // two buttons follow left/right order as in DrawPlayerSelectButtond: side A puts
+                // the home team on the left, side B the away team.
                 if (im.mm.current_set.team_current_serve == Model.Enums.enums.Home_Away.Home)
                 {
                     cmdHomePlayers.Text = "(" + im.mm.current_set.home_team_side.ToString() + "*)" + im.mm.home_team.name;
@@ -322,13 +329,13 @@ namespace TelviRa.Views
 
             if (im.mm.current_set.team_current_serve == Model.Enums.enums.Home_Away.Home)
             {
-                cmdHomePlayers.Text = "(" + im.mm.current_set.home_team_side.ToString() + "*)" + im.mm.home_team.name;
-                cmdAwayPlayers.Text = "(" + im.mm.current_set.away_team_side.ToString() + ")" + im.mm.away_team.name;
+                cmdAwayPlayers.Text = "(" + im.mm.current_set.home_team_side.ToString() + "*)" + im.mm.home_team.name;
+                cmdHomePlayers.Text = "(" + im.mm.current_set.away_team_side.ToString() + ")" + im.mm.away_team.name;
             }
             else
             {
-                cmdHomePlayers.Text = "(" + im.mm.current_set.home_team_side.ToString() + ")" + im.mm.home_team.name;
-                cmdAwayPlayers.Text = "(" + im.mm.current_set.away_team_side.ToString() + "*)" + im.mm.away_team.name;
+                cmdAwayPlayers.Text = "(" + im.mm.current_set.home_team_side.ToString() + ")" + im.mm.home_team.name;
+                cmdHomePlayers.Text = "(" + im.mm.current_set.away_team_side.ToString() + "*)" + im.mm.away_team.name;
             }
 
         }
