@@ -138,7 +138,8 @@ namespace TelviRa.Views
             PlayerModel player = null;
             Libero1 = null;
             Libero2 = null;
-            // Swap starts hidden on every redraw, and nothing here makes it visible again.
+            // Swap starts hidden on every redraw and is shown again once both libero slots are
+            // filled.
             Swap.IsVisible = false;
             for (int i = 1; i < ms.mm.number_of_players + 3; i++)
             {
@@ -169,7 +170,7 @@ namespace TelviRa.Views
                     b.IsVisible = true;
                 }                
             }
-            if (Libero1 == null || Libero2 == null) { Swap.IsVisible = false; }
+            Swap.IsVisible = Libero1 != null && Libero2 != null;
 
             // Confirm and both rotate buttons appear only once every court position is filled.
             if (ms.mm.Players_on_Court_Full(side))
@@ -287,15 +288,15 @@ namespace TelviRa.Views
                                 if (team == TelviRa.Model.Enums.enums.Home_Away.Home)
                                 {
                                     // Counts players with a court position who are not liberos.
-                                    // The total is written to the match save file together with
-                                    // the current set id.
+                                    // The total is written as a line of the match's debug log
+                                    // together with the current set id.
                                     int team_count = m.home_team.players.Where(n => n.position > 0 && !n.liberals).Count();
-                                    System.IO.File.AppendAllText(sPath, "Home Team Count" + team_count + " " + m.current_set_id, System.Text.Encoding.Default);
+                                    System.IO.File.AppendAllText(sPath, "Home Team Count" + team_count + " " + m.current_set_id + Environment.NewLine, System.Text.Encoding.Default);
                                 }
                                 else
                                 {
                                     int team_count = m.away_team.players.Where(n => n.position > 0 && !n.liberals).Count();
-                                    System.IO.File.AppendAllText(sPath, "Away Team Count" + team_count + " " + m.current_set_id, System.Text.Encoding.Default);
+                                    System.IO.File.AppendAllText(sPath, "Away Team Count" + team_count + " " + m.current_set_id + Environment.NewLine, System.Text.Encoding.Default);
                                 }
                             }
                             // Calls itself to open the selector for the next position, unless the
@@ -342,7 +343,8 @@ namespace TelviRa.Views
 
                         // If a captain and a field captain are both on court, the duplicate is
                         // removed. Court buttons 1 to number_of_players are then redrawn, because
-                        // the change can affect a button other than the one just filled.
+                        // the change can affect a button other than the one just filled; a
+                        // position still empty is drawn blank.
                         if (ms.mm.Is_Captain_On_Court(team) && ms.mm.Is_Field_Captain_On_Court(team))
                         {
                             ms.mm.Remove_Duplicate_Captains_On_Court(team);
@@ -350,8 +352,8 @@ namespace TelviRa.Views
                             {
                                 selected = ms.mm.Get_Team_Players_From_Pos(team, i);
                                 b = this.FindByName<VolleyButton>("Pos" + i);
-                                b.Text = selected.shirt_number.ToString();
-                                b.IsCaptain = selected.captain;
+                                b.Text = selected?.shirt_number.ToString() ?? "";
+                                b.IsCaptain = selected?.captain ?? false;
                             }
                         }
                     }
@@ -429,7 +431,7 @@ namespace TelviRa.Views
                     return;
                 }
             }
-            Tools.WiteTeamsToLog(Model.Enums.enums.Home_Away.Home);
+            Tools.WiteTeamsToLog(team);
             // When no captain is on court, this returns false after opening the field-captain
             // dialogs. The official has to press OK again once a captain has been chosen.
             if (!Check_Captain_On_Court(this.team, Model.Enums.enums.action.Game_Start))
