@@ -122,16 +122,17 @@ namespace TelviRa.Views
                 sizes[i] = textWidth;
             }
 
-            // Min over double? skips nulls, so the smallest measured width among the first
-            // playerCount buttons is the value every one of them gets.
+            // Min over double? skips nulls and gives the smallest measured width among the first
+            // playerCount buttons.
             var sizereal = sizes.Min();
 
-            // normalise all font sizes
+            // normalise all font sizes: every one of them gets the text size the widths are
+            // measured at (see MeasureButtonWidth), not a width.
             for (int i = 0; i < this.playerCount; i++)
             {
                 var button = (Button)this.FindByName("team_player_" + (i + 1) + "");
 
-                button.FontSize = (double)sizereal;
+                button.FontSize = Device.GetNamedSize(Device.Idiom == TargetIdiom.Phone ? NamedSize.Medium : NamedSize.Large, button);
             }
         }
 
@@ -170,7 +171,7 @@ namespace TelviRa.Views
                 {
                     var check_button = (Button)this.FindByName("team_player_" + (i + 1) + "");
 
-                    check_button.FontSize = (double)sizereal;
+                    check_button.FontSize = Device.GetNamedSize(Device.Idiom == TargetIdiom.Phone ? NamedSize.Medium : NamedSize.Large, check_button);
                 }
 
                 Debug.WriteLine("Valid Data: " + returnData);
@@ -214,7 +215,7 @@ namespace TelviRa.Views
                 {
                     var check_button = (Button)this.FindByName("team_player_" + (i + 1) + "");
 
-                    check_button.FontSize = (double)sizereal;
+                    check_button.FontSize = Device.GetNamedSize(Device.Idiom == TargetIdiom.Phone ? NamedSize.Medium : NamedSize.Large, check_button);
                 }
 
                 Debug.WriteLine("Valid Data: " + returnData);

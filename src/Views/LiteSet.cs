@@ -382,9 +382,11 @@ namespace TelviRa.Views {
                     // Sf_game_finished then shows the winner and the results, and closes the page.
                     sf.mm.current_set.Action_EndGame();
                 } else {
-                    // Yes keeps the page open for corrections. No closes it without saving.
+                    // Yes keeps the page open for corrections. No closes it without saving, and
+                    // detaches it from the view model events as the back button does.
                     if (await DisplayAlert("", "This set is not completed do you wish to fix", "Yes", "No")) {
                     } else {
+                        Clean();
                         await Navigation.PopModalAsync();
                     }
                 }
