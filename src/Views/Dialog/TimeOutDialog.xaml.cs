@@ -112,11 +112,13 @@ namespace TelviRa.Views.Dialog
 
         private void Stop_Timer()
         {
-            if (s.tmr != null)
+            // The timer callback and OK may both get here: taking and clearing the field in one
+            // step leaves only one of them to dispose it.
+            var tmr = Interlocked.Exchange(ref s.tmr, null);
+            if (tmr != null)
             {
-                s.tmr.Dispose();
+                tmr.Dispose();
             }
-            s.tmr = null;
         }
 
         void CloseButton_Clicked(object sender, EventArgs e)
