@@ -81,6 +81,31 @@ namespace TelviRa.Tests
         }
 
         [Fact]
+        public void Away_team_on_the_left_keeps_undo_and_its_official_card_gives_home_a_point()
+        {
+            var mm = new MatchModel { IsLite = true };
+            mm.match_information.Match_Number = "L/" + Guid.NewGuid().ToString("N");
+            mm.away_team.players.Add(new PlayerModel { id = "A7", shirt_number = 7, last_name = "Seven", available = true, side = Home_Away.Away });
+            var coach = new OfficialModel("", "Coach", "F", "Coach") { available = true };
+            mm.away_team.officials.Add(coach);
+            mm.current_set.Set_Home_Team_SideB();    // the away team on the left
+            Variables.gm.current_match = mm;
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(new LiteSet()));
+            var buttons = ((Element)fx.Page).Descendants().OfType<Button>().ToList();
+            Assert.Contains(buttons, b => (b.ImageSource as FileImageSource)?.File == "Images/ic_action_undo_blue.png");
+
+            ((IButtonController)buttons.Where(b => b.Text == "Sanctions").ElementAt(1)).SendClicked();   // the away team's
+            fx.Pump();
+            var player = ((Element)fx.Page).Descendants().OfType<Button>().First(b => b.Text == "7 Seven");
+            Assert.Equal(Device.GetNamedSize(Device.Idiom == TargetIdiom.Phone ? NamedSize.Medium : NamedSize.Large, player), player.FontSize);
+            Tap("Coach (Coach)");
+            Tap("OK");
+            Tap("Warning");
+            Assert.Equal(enum_player_cards.Yellow, mm.Get_Top_Team_Player_Sanction(Home_Away.Away, coach.id, true).card);
+            Assert.Equal(1, mm.current_set.home_team_score);
+        }
+
+        [Fact]
         public void Lite_sets_are_scored_only_after_the_set_set_up()
         {
             var mm = new MatchModel { IsLite = true, match_no = "L-menu", match_setup_complete = true };

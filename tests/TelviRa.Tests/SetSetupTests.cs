@@ -7,6 +7,7 @@ using TelviRa.Model;
 using TelviRa.Model.Interface;
 using TelviRa.Views;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 using static TelviRa.Model.Enums.enums;
 
@@ -153,6 +154,77 @@ namespace TelviRa.Tests
             Assert.False(mm.Players_on_Court_Full(Home_Away.Home));
             mm.Clear_All_Team_Player_Pos(Home_Away.Home);
             Assert.All(p, n => Assert.Equal(0, n.position));
+        }
+
+        // SetSetupV2 answers its Yes/No dialogs in a continuation off the main thread.
+        static void AnswerYes() => AndroidHost.PendingDialogs.Single().Alert.SetResult(true);
+
+        static void Click(Page page, string text)
+        {
+            ((IButtonController)((Element)page).Descendants().OfType<Button>().First(b => b.Text == text && b.IsVisible)).SendClicked();
+        }
+
+        [Fact]
+        public void An_undo_answered_yes_redraws_the_set_up_page_on_the_main_thread()
+        {
+            var mm = NewMatch();
+            var im = new SetSetupInterfaceModelV2(mm);
+            im.Action_Home_Team_Server();
+            im.Action_Home_Team_SideA();
+            im.Server_Recive_OK_Click();             // at the sign-off
+            var page = new SetSetupV2();
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(page));
+            var left = ((Element)page).Descendants().OfType<Button>().Single(b => b.Text == "(A)Home");
+            int redrawn = 0;                         // 1: on the main thread, 2: off it
+            left.PropertyChanged += (s, e) => { if (e.PropertyName == "Text") redrawn = AppFixture.Loop.IsMainThread ? 1 : 2; };
+            Click(page, "Undo");
+            fx.Pump();
+            AnswerYes();
+            Assert.True(AppFixture.Loop.RunUntil(() => redrawn != 0, System.TimeSpan.FromSeconds(10)));
+            Assert.Equal(1, redrawn);
+        }
+
+        [Fact]
+        public void Confirm_before_the_sign_off_confirms_the_set_once_the_roster_is_signed()
+        {
+            var mm = NewMatch();
+            LineUp(mm, Home_Away.Home);
+            LineUp(mm, Home_Away.Away);
+            mm.current_set.Set_Home_Team_SideA();
+            mm.current_set.setup_state = set_setup_state.Confirm;   // the captains have not signed
+            var nav = fx.App.MainPage.Navigation;
+            fx.Run(() => nav.PushModalAsync(new SetSetupV2()));
+            Click(fx.Page, "Confirm");
+            fx.Pump();
+            var roster = Assert.IsType<Roster>(fx.Page);
+            mm.home_team_captain_sig_validated = mm.away_team_captain_sig_validated = true;   // as the roster's sign pads leave it
+            Click(roster, "OK");
+            fx.Pump();
+            AnswerYes();
+            Assert.True(AppFixture.Loop.RunUntil(() => nav.ModalStack.Count == 0, System.TimeSpan.FromSeconds(10)));
+            Assert.Equal(set_setup_state.Done, mm.current_set.setup_state);
+            Assert.True(mm.match_stared);
+        }
+
+        [Fact]
+        public void The_captain_put_on_court_beside_empty_positions_clears_the_field_captain_mark()
+        {
+            var mm = NewMatch();
+            var p = mm.home_team.players;
+            mm.Set_Team_Player_Pos(Home_Away.Home, p[2], 1);
+            mm.Set_Team_Player_Pos(Home_Away.Home, p[1], 4);
+            mm.Set_Field_Captain(Home_Away.Home, p[1]);   // shirt 2 leads while the captain is on the bench
+            var page = new PlayerLineupv2(Home_Away.Home);
+            fx.Run(() => fx.App.MainPage.Navigation.PushModalAsync(page));
+            Assert.True(page.FindByName<VolleyButton>("Pos4").IsCaptain);
+            fx.Run(async () => ((IButtonController)page.FindByName<Button>("Pos2")).SendClicked());
+            var select = Assert.IsType<PlayerSelect>(fx.Page);
+            select.FindByName<ListView>("ViewHomeTeamPlayersAvailable").SelectedItem = p[0];
+            System.Threading.Thread.Sleep(Variables.BUTTON_WAIT + 50);
+            Tap(select, "cmdOK");
+            Assert.Same(page, fx.Page);
+            Assert.False(page.FindByName<VolleyButton>("Pos4").IsCaptain);
+            Assert.Equal("", page.FindByName<Button>("Pos3").Text);
         }
 
         void Tap(Page page, string name)
