@@ -1,3 +1,4 @@
+using Microsoft.AppCenter.Crashes;
 using System;
 using System.Threading.Tasks;
 
@@ -19,12 +20,13 @@ namespace TelviRa
             {
                 try
                 {
-                    // Any exception thrown here is caught and discarded. The command never passes
+                    // Any exception thrown here is caught and reported. The command never passes
                     // it on.
                     await executeMethod(parameter);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Crashes.TrackError(ex);
                 }
             }, canExecuteMethod)
         {
@@ -42,8 +44,9 @@ namespace TelviRa
             {
                 await executeMethod();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Crashes.TrackError(ex);
             }
         }, canExecuteMethod)
         { }

@@ -11,8 +11,8 @@ namespace TelviRa
 
         public DelegateCommand(Action<T> executeMethod, Func<T, bool> canExecuteMethod)
             : base(
-            o => executeMethod((T)o),
-            o => canExecuteMethod((T)o))
+            o => executeMethod((T)(o ?? default(T))),
+            o => canExecuteMethod((T)(o ?? default(T))))
         {
             // The base never sees null here because of the wrapping lambdas, so this check is the
             // one that applies. Both cases report executeMethod.

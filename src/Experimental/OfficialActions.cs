@@ -31,9 +31,11 @@ namespace TelviRa.Experimental
 
         public Action Edit_Home_Officail(Action a)
         {
-            // FirstOrDefault yields null when no official has the id; the mapping below then
-            // throws on o.GetType().
+            // FirstOrDefault yields null when no official has the id; nothing is edited then and,
+            // as for an action that is not handled, null is returned.
             OfficialModel o = mm.home_team.officials.Cast<OfficialModel>().Where(n => n.id == a.input.id).FirstOrDefault();
+            if (o == null)
+                return null;
             // save current state
             a = this.MapToAction(o, a, false);
 

@@ -69,7 +69,7 @@ namespace TelviRa.Helper
         {
             return Regex.Replace(
                 value,
-                @"\\u(?<Value>[a-zA-Z0-9]{4})",
+                @"\\u(?<Value>[a-fA-F0-9]{4})",
                 m =>
                 {
                     return ((char)int.Parse(m.Groups["Value"].Value,
@@ -82,7 +82,7 @@ namespace TelviRa.Helper
             using (FileStream f1 = File.Create(fileFullPath,  (int)stream.Length))
             {
                 byte[] ba1 = new byte[(int)stream.Length];
-                stream.Read(ba1, 0, ba1.Length);
+                stream.ReadExactly(ba1, 0, ba1.Length);
                 for (int i = 0; i < ba1.Length; i++)
                 {
                     ba1[i] = (byte)(5 ^ ba1[i]);
@@ -222,6 +222,16 @@ namespace TelviRa.Helper
                     ((System.ComponentModel.INotifyPropertyChanged)item).PropertyChanged -= ItemPropertyChanged;
                 }
             }
+        }
+
+        // Clear raises a reset without the old items, so their handlers are taken off here first.
+        protected override void ClearItems()
+        {
+            foreach (T item in this)
+            {
+                item.PropertyChanged -= ItemPropertyChanged;
+            }
+            base.ClearItems();
         }
 
         private void ItemPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)

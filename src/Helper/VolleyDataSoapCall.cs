@@ -93,6 +93,7 @@ public class VolleyDataSoapCall
                 string postData = "";
                 postData = Variables.api_url + "/keys/pub_keys.xml";
                 response = await httpClient.PostAsync(new Uri(postData), null);
+                response.EnsureSuccessStatusCode();
                 responseString = await response.Content.ReadAsStringAsync();
             }
             string filepath = Path.Combine(Variables.gm.GetBasePath("", true), "keys.xml");
@@ -109,13 +110,13 @@ public class VolleyDataSoapCall
         try
         {
             
-            var httpClient = new HttpClient();
+            using var httpClient = new HttpClient();
             String postData = Variables.api_url + "api/get.php?" + request;
             byte[] credentialBuffer = null;
             
                 credentialBuffer = Encoding.ASCII.GetBytes(email + ":" + password);
                 httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Basic", Convert.ToBase64String(credentialBuffer));
-            HttpResponseMessage response = await httpClient.GetAsync(postData);
+            using HttpResponseMessage response = await httpClient.GetAsync(postData);
             response.EnsureSuccessStatusCode();
             using (var fileStream = new FileStream(file, FileMode.Create, FileAccess.Write, FileShare.None))
             {
@@ -127,11 +128,13 @@ public class VolleyDataSoapCall
         {
             Crashes.TrackError(httpRequestException);
             Console.WriteLine(httpRequestException);
+            File.Delete(file);
         }
         catch (Exception ex)
         {
             Crashes.TrackError(ex);
             Console.WriteLine(ex);
+            File.Delete(file);
         }
 
 

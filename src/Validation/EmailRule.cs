@@ -11,7 +11,7 @@ namespace TelviRa.Validation
             if (value == null) return false;
 
             string s_val = value as string;
-            Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+            Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
             Match match = regex.Match(s_val);
             return match.Success;
 

@@ -42,8 +42,8 @@ namespace TelviRa.Validation
             set
             {
                 _isValid = value;
-                // Every assignment empties Errors, whatever the new value, including the
-                // assignment made inside Validate.
+                // Every assignment empties Errors, whatever the new value; Validate sets the
+                // field itself, so the messages it collected stay.
                 this._errors.Clear();
                 RaisePropertyChanged(() => IsValid);
             }
@@ -71,7 +71,8 @@ namespace TelviRa.Validation
                 _errors.Add(err);
             }
 
-            IsValid = !Errors.Any();
+            _isValid = !Errors.Any();
+            RaisePropertyChanged(() => IsValid);
             return IsValid;
         }
     }

@@ -94,6 +94,23 @@ namespace TelviRa.Tests
             Assert.True(GameManager.QuickLoad(Variables.gm.SavePath("HPA-001")).match_stared);
         }
 
+        [Fact]
+        public void Referee_province_lists_the_matches_of_all_its_referees()
+        {
+            // The match data of a user with three referee records in one province, the first with
+            // no match list; the other two share a match.
+            var data = Newtonsoft.Json.JsonConvert.DeserializeObject<response>(@"{ ""result"": ""Success"", ""referees"": [
+                { ""referee_id"": ""505"", ""referee_province_name"": ""Antwerpen"", ""referee_matches"": null },
+                { ""referee_id"": ""501"", ""referee_province_name"": ""Antwerpen"", ""referee_matches"": [
+                    { ""match_id"": ""5001"", ""match_number"": ""HPA-001"", ""match_seriename"": ""Heren Promotie A"" } ] },
+                { ""referee_id"": ""502"", ""referee_province_name"": ""Antwerpen"", ""referee_matches"": [
+                    { ""match_id"": ""5001"", ""match_number"": ""HPA-001"", ""match_seriename"": ""Heren Promotie A"" },
+                    { ""match_id"": ""5102"", ""match_number"": ""DPA-002"", ""match_seriename"": ""Dames Promotie A"" } ] } ] }");
+            var province = Assert.Single(data.BuildMatchData());
+            Assert.Equal(new[] { "Dames Promotie A DPA-002", "Heren Promotie A HPA-001" },
+                province.series.SelectMany(s => s.matches.Select(m => s.name + " " + m.match_number)));
+        }
+
         static void Pick(Page page, string name, object item)
         {
             page.FindByName<Picker>(name).SelectedItem = item;

@@ -104,6 +104,22 @@ namespace TelviRa.Tests
         }
 
         [Fact]
+        public void Start_set_goes_off_when_undo_takes_back_the_confirmed_players()
+        {
+            var mm = NewMatch();
+            var lineup = new SetSetupInterfaceModel(mm);
+            lineup.Set_Home_Team_Won_Toss();
+            lineup.Set_Home_Team_Server();
+            lineup.Set_Away_Team_SideA();
+            lineup.Set_Home_Team_Players_Confirmed();
+            lineup.Set_Away_Team_Players_Confirmed();
+            Assert.True(lineup.enable_interface_start_set);
+            lineup.Action_Undo();
+            Assert.False(mm.current_set.home_team_players_confirmed);
+            Assert.False(lineup.enable_interface_start_set);
+        }
+
+        [Fact]
         public void Each_set_up_step_is_in_the_saved_match()
         {
             var mm = NewMatch();

@@ -70,8 +70,9 @@ namespace TelviRa.Tests
             Assert.True(Listed(upm, "HPA-901").match_uploaded);
             Assert.True(Signed(xml)); // a signed-off match stays signed once marked uploaded
 
-            // Uploaded, it may go; then it comes back from the server.
+            // Uploaded, it may go (and leaves the list at once); then it comes back from the server.
             upm.Delete("HPA-901");
+            Assert.DoesNotContain(upm.local_files, f => f.match_no == "HPA-901");
             Assert.Null(Listed(upm, "HPA-901"));
             upm.Get_Remote_Match_Data();
             var item = upm.remote_files.Single(f => f.match_no == "HPA-901");
@@ -80,6 +81,21 @@ namespace TelviRa.Tests
             Variables.gm.UnzipFileAsync(zip, Variables.gm.GetBasePath(item.match_no, true), "").Wait();
             Assert.True(Listed(upm, "HPA-901").match_signoff);
             Assert.True(Signed(xml));
+
+            // A failed download (wrong PIN) gives no zip, not the one the download before left, on
+            // either interface.
+            try
+            {
+                foreach (bool v2 in new[] { true, false })
+                {
+                    Variables.use_new_download_interface = v2;
+                    Variables.password = "1234";
+                    Assert.Equal(zip, app.Run(() => new APIDataReader().Get_Download(item.id, item.match_no)));
+                    Variables.password = "0000";
+                    Assert.Equal("", app.Run(() => new APIDataReader().Get_Download(item.id, item.match_no)));
+                }
+            }
+            finally { Variables.use_new_download_interface = true; }
         }
 
         static bool Signed(string path)

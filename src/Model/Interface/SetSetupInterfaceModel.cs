@@ -449,6 +449,7 @@ namespace TelviRa.Model.Interface
 
         private void Disable_All()
         {
+            enable_interface_start_set = false;
             enable_interface_home_team_won_toss_select = false;
             enable_interface_home_team_server_select = false;
             enable_interface_home_team_receive_select = false;

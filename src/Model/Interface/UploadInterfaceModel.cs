@@ -15,12 +15,13 @@ namespace TelviRa.Model.Interface
         Interface_Update callback;
 
         /// <summary>
-        /// Deletes the saved match and raises local_files so bindings re-read the list.
+        /// Deletes the saved match and reloads local_files, whose setter raises it so bindings
+        /// re-read the list.
         /// </summary>
         public void Delete(string match_no)
         {
             Variables.gm.Delete_Local(match_no);
-            OnPropertyChanged("local_files");
+            local_files = Variables.gm.sm.Local_Files();
         }
         public bool show_match_upload
         {

@@ -32,8 +32,8 @@ namespace TelviRa.Model.Api.v2
         }
 
         /// <summary>
-        /// Writes the body of upload id to file, replacing any existing file; failures are only
-        /// reported, so the caller cannot tell a failed download from a good one.
+        /// Writes the body of upload id to file, replacing any existing file; on a failure the file
+        /// is deleted, so the caller finds no file rather than a partial or earlier one.
         /// </summary>
         public async Task Download(string file, int id,string match_no, string env)
         {
@@ -61,10 +61,12 @@ namespace TelviRa.Model.Api.v2
             catch (HttpRequestException httpRequestException)
             {
                 Crashes.TrackError(httpRequestException);
+                File.Delete(file);
             }
             catch (Exception ex)
             {
                 Crashes.TrackError(ex);
+                File.Delete(file);
             }
         }
 

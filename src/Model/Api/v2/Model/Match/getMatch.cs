@@ -125,6 +125,9 @@ namespace TelviRa.Model.Api.v2.Model.Match
 
         public ObservableCollection<string> GetSeries()
         {
+            if (referee_matches == null)
+                referee_matches = new List<club_matches>();
+
             var series = referee_matches.OrderBy(n => n.match_seriename).Select(n => n.match_seriename).Distinct();
             return new ObservableCollection<string>(series);
 
@@ -199,7 +202,9 @@ namespace TelviRa.Model.Api.v2.Model.Match
                 }
                 else if (q.is_ref == true)
                 {
-                    var referee = referees.Where(n => n.referee_province_name == q.name)?.FirstOrDefault();
+                    // The province entry holds the matches of all its referees, each match once.
+                    var referee = new referees { referee_matches = referees.Where(n => n.referee_province_name == q.name)
+                        .SelectMany(n => n.referee_matches ?? new List<club_matches>()).GroupBy(n => n.match_id).Select(n => n.First()).ToList() };
                     if (referee != null)
                     {
                         var series = referee.GetSeries();
