@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Linq;
 using TelviRa.Model.Api;
 
 namespace TelviRa.Model.Interface
@@ -15,13 +16,13 @@ namespace TelviRa.Model.Interface
         Interface_Update callback;
 
         /// <summary>
-        /// Deletes the saved match and reloads local_files, whose setter raises it so bindings
-        /// re-read the list.
+        /// Deletes the saved match and sets local_files anew without the entries whose folder is
+        /// gone, so bindings re-read the list; the other matches are not loaded again.
         /// </summary>
         public void Delete(string match_no)
         {
             Variables.gm.Delete_Local(match_no);
-            local_files = Variables.gm.sm.Local_Files();
+            local_files = new ObservableCollection<MatchModelFileInfo>(local_files.Where(n => System.IO.Directory.Exists(n.path)));
         }
         public bool show_match_upload
         {
