@@ -132,7 +132,7 @@ namespace TelviRa.Views
             {
                 var button = (Button)this.FindByName("team_player_" + (i + 1) + "");
 
-                button.FontSize = Device.GetNamedSize(Device.Idiom == TargetIdiom.Phone ? NamedSize.Medium : NamedSize.Large, button);
+                button.FontSize = Device.GetNamedSize(MeasuredTextSize, button);
             }
         }
 
@@ -171,7 +171,7 @@ namespace TelviRa.Views
                 {
                     var check_button = (Button)this.FindByName("team_player_" + (i + 1) + "");
 
-                    check_button.FontSize = Device.GetNamedSize(Device.Idiom == TargetIdiom.Phone ? NamedSize.Medium : NamedSize.Large, check_button);
+                    check_button.FontSize = Device.GetNamedSize(MeasuredTextSize, check_button);
                 }
 
                 Debug.WriteLine("Valid Data: " + returnData);
@@ -215,7 +215,7 @@ namespace TelviRa.Views
                 {
                     var check_button = (Button)this.FindByName("team_player_" + (i + 1) + "");
 
-                    check_button.FontSize = Device.GetNamedSize(Device.Idiom == TargetIdiom.Phone ? NamedSize.Medium : NamedSize.Large, check_button);
+                    check_button.FontSize = Device.GetNamedSize(MeasuredTextSize, check_button);
                 }
 
                 Debug.WriteLine("Valid Data: " + returnData);
@@ -263,10 +263,12 @@ namespace TelviRa.Views
         {
             return TextMeasure.Measure(button.Text,
                 FontAttributes.None,
-                Device.Idiom == TargetIdiom.Phone
-                ? NamedSize.Medium
-                : NamedSize.Large).Width + 20;
+                MeasuredTextSize).Width + 20;
         }
+
+        private static NamedSize MeasuredTextSize => Device.Idiom == TargetIdiom.Phone
+                ? NamedSize.Medium
+                : NamedSize.Large;
 
         /// <summary>
         /// A button is looked up by the name pattern team_player_N, so N must match a name declared
