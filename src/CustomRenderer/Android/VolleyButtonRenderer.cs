@@ -157,11 +157,11 @@ namespace CustomRenderer.Android
 
             }
 
-            // Integer division. With Height 60 each card block is 12 px wide and 10 px tall. Face
+            // Integer division. With Height 60 each card block is 12 px wide and 10 px tall. CardTop
             // pushes the cards below the border: BorderWidth 1 at density 2 gives 4 px.
-            var TextBlockHeight = this.Height / 5;
-            var YTextPosition = this.Height / 6;
-            var Face = (float)this.Element.BorderWidth * 2 * this.Resources.DisplayMetrics.Density;
+            var CardWidth = this.Height / 5;
+            var CardHeight = this.Height / 6;
+            var CardTop = (float)this.Element.BorderWidth * 2 * this.Resources.DisplayMetrics.Density;
 
             paint = new Paint()
             {
@@ -176,11 +176,11 @@ namespace CustomRenderer.Android
                 paint.Color = global::Android.Graphics.Color.Orange;
                 paint.SetStyle(Paint.Style.FillAndStroke);
 
-                canvas.DrawRect(new RectF(10, Face, TextBlockHeight + 10, YTextPosition + Face), paint);
+                canvas.DrawRect(new RectF(10, CardTop, CardWidth + 10, CardHeight + CardTop), paint);
 
                 paint.Color = global::Android.Graphics.Color.White;
                 paint.SetStyle(Paint.Style.Stroke);
-                canvas.DrawRect(new RectF(10, Face, TextBlockHeight + 10, YTextPosition + Face), paint);
+                canvas.DrawRect(new RectF(10, CardTop, CardWidth + 10, CardHeight + CardTop), paint);
             }
 
             // A red block directly under the yellow slot for Red and Red_Yellow_1.
@@ -189,11 +189,11 @@ namespace CustomRenderer.Android
                 paint.Color = global::Android.Graphics.Color.Red;
                 paint.SetStyle(Paint.Style.FillAndStroke);
 
-                canvas.DrawRect(new RectF(10, YTextPosition + Face, TextBlockHeight + 10, (YTextPosition*2) + Face), paint);
+                canvas.DrawRect(new RectF(10, CardHeight + CardTop, CardWidth + 10, (CardHeight*2) + CardTop), paint);
 
                 paint.Color = global::Android.Graphics.Color.White;
                 paint.SetStyle(Paint.Style.Stroke);
-                canvas.DrawRect(new RectF(10, YTextPosition + Face, TextBlockHeight + 10, (YTextPosition * 2) + Face), paint);
+                canvas.DrawRect(new RectF(10, CardHeight + CardTop, CardWidth + 10, (CardHeight * 2) + CardTop), paint);
             }
 
             // A second red block to the right of the yellow one. Unless SetBan is set, a diagonal
@@ -203,21 +203,21 @@ namespace CustomRenderer.Android
                 paint.Color = global::Android.Graphics.Color.Red;
                 paint.SetStyle(Paint.Style.FillAndStroke);
 
-                canvas.DrawRect(new RectF(10 + TextBlockHeight, Face, (TextBlockHeight *2)+ 10, YTextPosition + Face), paint);
+                canvas.DrawRect(new RectF(10 + CardWidth, CardTop, (CardWidth *2)+ 10, CardHeight + CardTop), paint);
 
                 paint.Color = global::Android.Graphics.Color.White;
                 paint.SetStyle(Paint.Style.Stroke);
                 if (!Button.SetBan)
                 {
-                    canvas.DrawLine(10, Face, TextBlockHeight + 10, YTextPosition + Face, paint);
+                    canvas.DrawLine(10, CardTop, CardWidth + 10, CardHeight + CardTop, paint);
                 }
 
                 paint.Color = global::Android.Graphics.Color.White;
                 paint.SetStyle(Paint.Style.Stroke);
-                canvas.DrawRect(new RectF(10 + TextBlockHeight, Face, (TextBlockHeight * 2)+ 10, YTextPosition + Face), paint);
+                canvas.DrawRect(new RectF(10 + CardWidth, CardTop, (CardWidth * 2)+ 10, CardHeight + CardTop), paint);
                 if (!Button.SetBan)
                 {
-                    canvas.DrawLine(10 + TextBlockHeight, Face, (TextBlockHeight * 2) + 10, YTextPosition + Face, paint);
+                    canvas.DrawLine(10 + CardWidth, CardTop, (CardWidth * 2) + 10, CardHeight + CardTop, paint);
                 }
 
             }
@@ -228,11 +228,11 @@ namespace CustomRenderer.Android
                 paint.Color = global::Android.Graphics.Color.Red;
                 paint.SetStyle(Paint.Style.FillAndStroke);
 
-                canvas.DrawRect(new RectF(this.Width - (TextBlockHeight + 10), Face, this.Width - 10, YTextPosition + Face), paint);
+                canvas.DrawRect(new RectF(this.Width - (CardWidth + 10), CardTop, this.Width - 10, CardHeight + CardTop), paint);
 
                 paint.Color = global::Android.Graphics.Color.White;
                 paint.SetStyle(Paint.Style.Stroke);
-                canvas.DrawRect(new RectF(this.Width - (TextBlockHeight + 10), Face, this.Width - 10, YTextPosition + Face), paint);
+                canvas.DrawRect(new RectF(this.Width - (CardWidth + 10), CardTop, this.Width - 10, CardHeight + CardTop), paint);
             }
 
             if (Button.IsInjured)
@@ -247,14 +247,14 @@ namespace CustomRenderer.Android
                 paint.SetStyle(Paint.Style.FillAndStroke);
                 paint.Color = global::Android.Graphics.Color.Green;
 
-                // The circle is centred TextBlockHeight from the right edge with radius
-                // TextBlockHeight/2. Height 60 gives radius 6.
-                canvas.DrawCircle(this.Width - TextBlockHeight, this.Height / 2f, TextBlockHeight / 2f, paint);
+                // The circle is centred CardWidth from the right edge with radius
+                // CardWidth/2. Height 60 gives radius 6.
+                canvas.DrawCircle(this.Width - CardWidth, this.Height / 2f, CardWidth / 2f, paint);
 
                 paint.Color = global::Android.Graphics.Color.Red;
                 var point = CenterText(paint, rect, "+");
                 paint.TextSize = (float)(this.Element.FontSize * this.Resources.DisplayMetrics.Density)/2;
-                canvas.DrawText("+", this.Width-TextBlockHeight-10, this.Height / 2f + 10, paint);
+                canvas.DrawText("+", this.Width-CardWidth-10, this.Height / 2f + 10, paint);
                 paint.Dispose();
             }
             if (Button.HasPlayed)
