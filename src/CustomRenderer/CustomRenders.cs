@@ -401,8 +401,8 @@ namespace CustomRenderer.Android
             gd.SetColor(flatFrame.BackgroundColor.ToAndroid());
             // The stroke width is passed as raw pixels, while the corner radius is converted from
             // dp. For example, a radius of 8 at density 2 becomes 16 px.
-            gd.SetStroke(Convert.ToInt32(flatFrame.BorderWidth), flatFrame.BorderColor.ToAndroid());
-            gd.SetCornerRadius(DpToPixels(this.Context, (Convert.ToSingle(flatFrame.BorderRadius))));
+            gd.SetStroke(flatFrame.BorderWidth, flatFrame.BorderColor.ToAndroid());
+            gd.SetCornerRadius(DpToPixels(this.Context, flatFrame.BorderRadius));
 
             // The padding values are pixels, not dp, so they look smaller on dense screens.
             this.SetPadding(20, 10, 20, 10);
@@ -422,8 +422,7 @@ namespace CustomRenderer.Android
         public static int PixelsToDp(Context context, float pixelValue)
         {
             // The cast truncates. For example, 45 px at density 2 gives 22, not 22.5.
-            var dp = (int)(pixelValue / context.Resources.DisplayMetrics.Density);
-            return dp;
+            return (int)(pixelValue / context.Resources.DisplayMetrics.Density);
         }
 
         private static PointF CenterText(Paint paint, RectF rect, string text)
@@ -490,8 +489,7 @@ namespace CustomRenderer.Android
 
         public static int PixelsToDp(Context context, float pixelValue)
         {
-            var dp = (int)(pixelValue / context.Resources.DisplayMetrics.Density);
-            return dp;
+            return (int)(pixelValue / context.Resources.DisplayMetrics.Density);
         }
         /// <summary>
         /// Same calculation as in FlatFrameRenderer: the text origin is centred in the rectangle,

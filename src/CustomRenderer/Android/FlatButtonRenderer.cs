@@ -95,8 +95,7 @@ namespace CustomRenderer.Android
 
         public static int PixelsToDp(Context context, float pixelValue)
         {
-            int dp = (int)(pixelValue / context.Resources.DisplayMetrics.Density);
-            return dp;
+            return (int)(pixelValue / context.Resources.DisplayMetrics.Density);
         }
 
         private static PointF CenterText(Paint paint, RectF rect, string text)

@@ -34,8 +34,8 @@ namespace CustomRenderer.Android
             gd.SetShape(ShapeType.Rectangle);
             gd.SetColor(entry.BackgroundColor.ToAndroid());
             // BorderWidth is taken as pixels, while BorderRadius on the next line is taken as dp.
-            gd.SetStroke(Convert.ToInt32(entry.BorderWidth), entry.BorderColor.ToAndroid());
-            gd.SetCornerRadius(DpToPixels(this.Context, Convert.ToSingle(entry.BorderRadius)));
+            gd.SetStroke(entry.BorderWidth, entry.BorderColor.ToAndroid());
+            gd.SetCornerRadius(DpToPixels(this.Context, entry.BorderRadius));
             // Padding is raw pixels and replaces the platform default.
             Control.SetPadding(15, 15, 15, 15);
             Control.SetBackground(gd);
@@ -50,8 +50,7 @@ namespace CustomRenderer.Android
 
         public static int PixelsToDp(Context context, float pixelValue)
         {
-            int dp = (int)(pixelValue / context.Resources.DisplayMetrics.Density);
-            return dp;
+            return (int)(pixelValue / context.Resources.DisplayMetrics.Density);
         }
 
         private static PointF CenterText(Paint paint, RectF rect, string text)

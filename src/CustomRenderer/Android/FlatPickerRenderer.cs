@@ -54,8 +54,8 @@ namespace CustomRenderer.Android
             GradientDrawable gd = new GradientDrawable();
             gd.SetShape(ShapeType.Rectangle);
             gd.SetColor(Picker.BackgroundColor.ToAndroid());
-            gd.SetStroke(Convert.ToInt32(Picker.BorderWidth), Picker.BorderColor.ToAndroid());
-            gd.SetCornerRadius(DpToPixels(this.Context, Convert.ToSingle(Picker.BorderRadius)));
+            gd.SetStroke(Picker.BorderWidth, Picker.BorderColor.ToAndroid());
+            gd.SetCornerRadius(DpToPixels(this.Context, Picker.BorderRadius));
 
             var layers = new Drawable[] { gd, GetDrawable(imagePath) };
             LayerDrawable layerDrawable = new LayerDrawable(layers);
@@ -83,8 +83,7 @@ namespace CustomRenderer.Android
 
         public static int PixelsToDp(Context context, float pixelValue)
         {
-            int dp = (int)(pixelValue / context.Resources.DisplayMetrics.Density);
-            return dp;
+            return (int)(pixelValue / context.Resources.DisplayMetrics.Density);
         }
 
         private static PointF CenterText(Paint paint, RectF rect, string text)

@@ -70,7 +70,7 @@ namespace CustomRenderer.Android
             // 2 and 2.5 also becomes 2.
             gd.SetStroke(Convert.ToInt32(Button.BorderWidth), Button.BorderColor.ToAndroid());
             // The corner radius is a fixed 5 dp. At density 2 that is 10 px.
-            gd.SetCornerRadius(DpToPixels(this.Context, Convert.ToSingle(5)));
+            gd.SetCornerRadius(DpToPixels(this.Context, 5));
             Control.SetBackground(gd);
             gd.Dispose();
         }
@@ -103,7 +103,7 @@ namespace CustomRenderer.Android
 
                     // Integer division places the number. Width 95 gives 95 - 9*3 = 68, and Height
                     // 60 gives a baseline at 54.
-                    canvas.DrawText(Button.player_swapped_with_shirt_no.ToString(), (float)(this.Width - (this.Width / 10 * 3)), this.Height - (this.Height / 10), paint);
+                    canvas.DrawText(Button.player_swapped_with_shirt_no.ToString(), this.Width - (this.Width / 10 * 3), this.Height - (this.Height / 10), paint);
                     paint.Dispose();
                 }
 
@@ -308,8 +308,7 @@ namespace CustomRenderer.Android
         public static int PixelsToDp(Context context, float pixelValue)
         {
             // The cast truncates, so 15 px at density 2 gives 7 dp.
-            int dp = (int)(pixelValue / context.Resources.DisplayMetrics.Density);
-            return dp;
+            return (int)(pixelValue / context.Resources.DisplayMetrics.Density);
         }
 
         private static PointF CenterText(Paint paint, RectF rect, string text)
