@@ -35,7 +35,7 @@ namespace TelviRa.Droid
 
         //where to store player pics
         public static string external_backup_path { get; set; }
-        public static MainActivity.enum_app_version app_version { get; set; }
+        public static enum_app_version app_version { get; set; }
 
 
 
@@ -192,7 +192,7 @@ namespace TelviRa.Droid
 
             // From API 19, which has GetExternalFilesDirs, the app-specific external folders are
             // used; with two, the second is taken, as the first is the primary storage.
-            if ((int)Build.VERSION.SdkInt > 18)
+            if (Build.VERSION.SdkInt > BuildVersionCodes.JellyBeanMr2)
             {
                 try
                 {
