@@ -32,26 +32,26 @@ namespace TelviRa.Views
         {
             this.InitializeComponent();
 
-            TitleMenuOKCancelContentPage condition = null;
+            TitleMenuOKCancelContentPage tab = null;
 
             foreach (Page p in this.Children)
             {
                 if (p is TitleMenuOKCancelContentPage)
                 {
-                    condition = (TitleMenuOKCancelContentPage)p;
+                    tab = (TitleMenuOKCancelContentPage)p;
 
                     // Done_Command is reassigned two lines below, so Done ends up closing the page
                     // through the cancel handler and OK_Command_Click is never wired here.
-                    condition.Done_Command = new Command(OK_Command_Click);
-                    condition.Cancel_Command = new Command(CANCEL_Command_Click);
+                    tab.Done_Command = new Command(OK_Command_Click);
+                    tab.Cancel_Command = new Command(CANCEL_Command_Click);
 
-                    condition.Done_Command = new Command(CANCEL_Command_Click);
+                    tab.Done_Command = new Command(CANCEL_Command_Click);
 
-                    condition.Done_Enabled = true;
-                    condition.Done_Visible = true;
-                    condition.TitleImg = "fullbanner.png";
-                    condition.OK_Visible = false;
-                    condition.Cancel_Visible = false;
+                    tab.Done_Enabled = true;
+                    tab.Done_Visible = true;
+                    tab.TitleImg = "fullbanner.png";
+                    tab.OK_Visible = false;
+                    tab.Cancel_Visible = false;
                 }
             }
 
@@ -156,9 +156,9 @@ namespace TelviRa.Views
                 MatchModelFileInfo mfi = (MatchModelFileInfo)cboLocalMatchList.SelectedItem;
                 // Loads by match number on every selection change, so picking an entry replaces
                 // the current match without pressing Load.
-                bool a = mlim.Action_Load_Local_Match(mfi.match_no);
+                bool loaded = mlim.Action_Load_Local_Match(mfi.match_no);
 
-                if (a == false)
+                if (loaded == false)
                 {
                     DisplayAlert("Error", "Error loading Match Data", "OK");
                 }
