@@ -48,7 +48,7 @@ namespace TelviRa.Views
 
             this.Menu3_Visible = true;
             this.Menu3_Text = trans.ProvideValue("MSG_ADD_OFFICIAL"); ;
-            this.Menu3_Command = new Command(ADD_PLAYER_Command_Click);
+            this.Menu3_Command = new Command(ADD_OFFICIAL_Command_Click);
 
             this.Done_Command = new Command(Done_Command_Click);
             this.Done_Visible = true;
@@ -79,7 +79,7 @@ namespace TelviRa.Views
             Update_Total_Selcted();
         }
 
-        private void ADD_PLAYER_Command_Click()
+        private void ADD_OFFICIAL_Command_Click()
         {
             // In debug auto-add mode, a fixed set of officials is added without opening the
             // dialog, and the method returns early. With no side, two referees are added. For a
@@ -246,13 +246,13 @@ namespace TelviRa.Views
             {
 
                 var mi = ((MenuItem)sender);
-                Task<bool> resetno = DisplayAlert(trans.ProvideValue("MSG_CONFIRM"), " " + String.Format(trans.ProvideValue("MSG_CONFIRM_DELETE"), mi.CommandParameter), trans.ProvideValue("MSG_YES"), trans.ProvideValue("MSG_NO"));
+                Task<bool> confirm_delete = DisplayAlert(trans.ProvideValue("MSG_CONFIRM"), " " + String.Format(trans.ProvideValue("MSG_CONFIRM_DELETE"), mi.CommandParameter), trans.ProvideValue("MSG_YES"), trans.ProvideValue("MSG_NO"));
 
 
                 // The removal runs only after the user answers, and only on a yes. The list
                 // removed from depends on the side. ContinueWith does not run on the UI thread,
                 // so the bound list is changed through Device.BeginInvokeOnMainThread.
-                resetno.ContinueWith((Task<bool> task) =>
+                confirm_delete.ContinueWith((Task<bool> task) =>
                 {
 
                     if (task.Result)
