@@ -68,7 +68,6 @@ namespace TelviRa.Views
             cmdHomeOfficials.Text = Variables.gm.current_match.home_team.name + " " + trans.ProvideValue("MSM_LBL_STAFF");
             cmdAwayPlayers.Text = Variables.gm.current_match.away_team.name + " " + trans.ProvideValue("MSM_LBL_PLAYERS");
             cmdAwayOfficials.Text = Variables.gm.current_match.away_team.name + " " + trans.ProvideValue("MSM_LBL_STAFF");
-            bool name = Variables.gm.current_match.IsLite;
         }
 
         /// <summary>
