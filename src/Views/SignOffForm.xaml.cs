@@ -109,17 +109,17 @@ namespace TelviRa.Views
                 }
                 else
                 {
-                    OfficialModel p = (OfficialModel)item;
-                    if (p.side == TelviRa.Model.Enums.enums.Home_Away.Home)
+                    OfficialModel o = (OfficialModel)item;
+                    if (o.side == TelviRa.Model.Enums.enums.Home_Away.Home)
                     {
-                        AddOfficials(p, mm.home_team.name, "Home");
+                        AddOfficials(o, mm.home_team.name, "Home");
                     }
                     else
                     {
                         // Officials from the away side and from the match both go through this
                         // branch; only the away side's carry the team name. The side argument is
                         // not read by AddOfficials.
-                        AddOfficials(p, p.side == TelviRa.Model.Enums.enums.Home_Away.Away ? mm.away_team.name : "", "Home");
+                        AddOfficials(o, o.side == TelviRa.Model.Enums.enums.Home_Away.Away ? mm.away_team.name : "", "Home");
                     }
                 }
             }
@@ -264,16 +264,16 @@ namespace TelviRa.Views
 
         private void cmdCaptainSign_Clicked(object sender, EventArgs e)
         {
-            CustomRenderer.FlatButton result = (CustomRenderer.FlatButton)sender;
+            CustomRenderer.FlatButton button = (CustomRenderer.FlatButton)sender;
             SignOffPad modalPage = null;
 
-            if (result.player != null)
+            if (button.player != null)
             {
-                modalPage = new SignOffPad(result.player);
+                modalPage = new SignOffPad(button.player);
             }
             else
             {
-                modalPage = new SignOffPad(result.official);
+                modalPage = new SignOffPad(button.official);
             }
 
             if (FixDoubleClick(modalPage))
@@ -287,11 +287,11 @@ namespace TelviRa.Views
                     {
                         if (!String.IsNullOrEmpty(modalPage.Player_Result.end_signoff))
                         {
-                            result.Checked = true;
+                            button.Checked = true;
                         }
                         else
                         {
-                            result.Checked = false;
+                            button.Checked = false;
                         }
 
                         if (mm.Can_Sign_Off() && !mm.match_signoff_complete)
@@ -308,11 +308,11 @@ namespace TelviRa.Views
                     {
                         if (!String.IsNullOrEmpty(modalPage.Official_Result.end_signoff))
                         {
-                            result.Checked = true;
+                            button.Checked = true;
                         }
                         else
                         {
-                            result.Checked = false;
+                            button.Checked = false;
                         }
 
                         if (mm.Can_Sign_Off() && !mm.match_signoff_complete)
@@ -362,7 +362,7 @@ namespace TelviRa.Views
                 var answer = DisplayAlert("Confirm!", "Are You Sure?", "Yes", "No");
                 // The continuation does not run on the UI thread, so any UI change inside it is
                 // marshalled with BeginInvokeOnMainThread.
-                Task t = answer.ContinueWith(task =>
+                answer.ContinueWith(task =>
                 {
                     if (task.Result == true)
                     {
