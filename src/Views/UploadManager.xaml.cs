@@ -148,25 +148,25 @@ namespace TelviRa.Views
             btnOk.Clicked += async (object s, EventArgs e) =>
             {
                 //  close modal
-                var result1 = txtInput1.Text;
-                var result2 = txtInput2.Text;
+                var id_text = txtInput1.Text;
+                var match_no = txtInput2.Text;
                 // The input page is popped before the download, so the alerts that follow show on
                 // this page.
                 await navigation.PopModalAsync();
-                if (result1 != "" && result2 != "" && int.TryParse(result1, out int id))
+                if (id_text != "" && match_no != "" && int.TryParse(id_text, out int id))
                 {
                     var API = new APIDataReader();
-                    var zip_file = await API.Get_Download(id, result2);
+                    var zip_file = await API.Get_Download(id, match_no);
 
                     if (File.Exists(zip_file))
                     {
-                        var save_path = Variables.gm.GetBasePath(result2, true);
+                        var save_path = Variables.gm.GetBasePath(match_no, true);
 
                         // Same rule as the list download: a signed-off match folder is kept, while
                         // an unreadable or unsigned one is deleted before the unzip.
                         if (Directory.Exists(save_path))
                         {
-                            var data = GameManager.QuickLoad(Path.Combine(save_path, result2 + ".xml"));
+                            var data = GameManager.QuickLoad(Path.Combine(save_path, match_no + ".xml"));
 
                             if (data != null)
                             {

@@ -72,8 +72,8 @@ namespace TelviRa.Views.Reports
             {
                 //get the file match number, because it will be set when the files were downloaded
                 //(prior versions used a match number, not the name encoded with division and pool)
-                string up = Variables.gm.GetBasePath(Variables.gm.current_match.match_information.File_Match_Number, true);
-                string filename = Path.Combine(up, "reserve_match.xml");
+                string base_path = Variables.gm.GetBasePath(Variables.gm.current_match.match_information.File_Match_Number, true);
+                string filename = Path.Combine(base_path, "reserve_match.xml");
 
                 // Save runs before the page closes. If Save throws, the page stays open.
                 rm.Save(filename);
