@@ -1,7 +1,7 @@
 using Xamarin.Forms;
 
 namespace TelviRa.Views {
-	// Generated from: Views/Reports/Roster.xaml
+	// Fills the page laid out in Views/Reports/Roster.xaml from the current match.
 	[global::Xamarin.Forms.Xaml.XamlCompilation(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
 	public partial class Roster : global::Xamarin.Forms.ContentPage {
 		/// <summary>
@@ -78,8 +78,8 @@ namespace TelviRa.Views {
 			// Row i goes to controls suffixed i + 1. For example, the third player fills
 			// lblHomePlayerSN3, lblHomePlayer3 and lblHomePlayer3Img.
 			for (int i = 0; i < sorted_Team.Count; i++) {
-				var l1 = this.FindByName<global::Xamarin.Forms.Label>("lblHomePlayerSN" + (i + 1).ToString());
-				var l2 = this.FindByName<global::Xamarin.Forms.Label>("lblHomePlayer" + (i + 1).ToString());
+				var shirt_label = this.FindByName<global::Xamarin.Forms.Label>("lblHomePlayerSN" + (i + 1).ToString());
+				var name_label = this.FindByName<global::Xamarin.Forms.Label>("lblHomePlayer" + (i + 1).ToString());
 				var img = this.FindByName<global::Xamarin.Forms.Image>("lblHomePlayer" + (i + 1).ToString() + "Img");
 				// With no picture, the image control keeps whatever source it already had.
 				if (sorted_Team[i].picture_img != null)
@@ -89,11 +89,11 @@ namespace TelviRa.Views {
 				
 				// A captain's line starts with " (c) ", leading space included, followed by last
 				// name, first name and the GetLicence text.
-				l2.Text = ISCaptain(sorted_Team[i]) + sorted_Team[i].last_name + " " + sorted_Team[i].first_name + " " + GetLicence(sorted_Team, i);
-				l1.Text = sorted_Team[i].shirt_number.ToString();
+				name_label.Text = ISCaptain(sorted_Team[i]) + sorted_Team[i].last_name + " " + sorted_Team[i].first_name + " " + GetLicence(sorted_Team, i);
+				shirt_label.Text = sorted_Team[i].shirt_number.ToString();
 				// Must run for every row, because it also clears italics on rows that are not
 				// manual.
-				Manualy_Added(l2, sorted_Team[i].manually_added);
+				Manualy_Added(name_label, sorted_Team[i].manually_added);
 			}
 			
 			if (sort_By == TelviRa.Model.Enums.enums.Sort_By.Licence) {
@@ -140,17 +140,17 @@ namespace TelviRa.Views {
 			}
 			// Same row mapping as the home loop, using the lblAwayPlayer prefix.
 			for (int i = 0; i < sorted_Team.Count; i++) {
-				var l1 = this.FindByName<global::Xamarin.Forms.Label>("lblAwayPlayerSN" + (i + 1).ToString());
-				var l2 = this.FindByName<global::Xamarin.Forms.Label>("lblAwayPlayer" + (i + 1).ToString());
+				var shirt_label = this.FindByName<global::Xamarin.Forms.Label>("lblAwayPlayerSN" + (i + 1).ToString());
+				var name_label = this.FindByName<global::Xamarin.Forms.Label>("lblAwayPlayer" + (i + 1).ToString());
 				var img = this.FindByName<global::Xamarin.Forms.Image>("lblAwayPlayer" + (i + 1).ToString() + "Img");
 				if (sorted_Team[i].picture_img != null)
 				{
 					img.Source = sorted_Team[i].picture_img;
 				}
 				
-				l2.Text = ISCaptain(sorted_Team[i]) + sorted_Team[i].last_name + " " + sorted_Team[i].first_name + " " + GetLicence(sorted_Team, i);
-				l1.Text = sorted_Team[i].shirt_number.ToString();
-				Manualy_Added(l2, sorted_Team[i].manually_added);
+				name_label.Text = ISCaptain(sorted_Team[i]) + sorted_Team[i].last_name + " " + sorted_Team[i].first_name + " " + GetLicence(sorted_Team, i);
+				shirt_label.Text = sorted_Team[i].shirt_number.ToString();
+				Manualy_Added(name_label, sorted_Team[i].manually_added);
 			}
 			//Home Librerol
 			sorted_Team = mm.home_team_libero_players;
@@ -206,11 +206,11 @@ namespace TelviRa.Views {
 			// label is not found, and the loop stops after two officials.
 			int ACounter = 1;
 			foreach (TelviRa.Model.OfficialModel O in AC) {
-				var l2 = this.FindByName<global::Xamarin.Forms.Label>("lblHomeAC" + ACounter);
-				if (l2 != null)
+				var name_label = this.FindByName<global::Xamarin.Forms.Label>("lblHomeAC" + ACounter);
+				if (name_label != null)
 				{
-					l2.Text = O.last_name + " " + O.first_name + " " + O.license;
-					Manualy_Added(l2, O.manually_added);
+					name_label.Text = O.last_name + " " + O.first_name + " " + O.license;
+					Manualy_Added(name_label, O.manually_added);
 				}
 				ACounter = ACounter + 1;
 				
@@ -275,11 +275,11 @@ namespace TelviRa.Views {
 			ACounter = 1;
 			// Same two-slot rule as the home assistant coaches, using the lblAwayAC prefix.
 			foreach (TelviRa.Model.OfficialModel O in AC) {
-				var l2 = this.FindByName<global::Xamarin.Forms.Label>("lblAwayAC" + ACounter);
-				if (l2 != null)
+				var name_label = this.FindByName<global::Xamarin.Forms.Label>("lblAwayAC" + ACounter);
+				if (name_label != null)
 				{
-					l2.Text = O.last_name + " " + O.first_name + " " + O.license;
-					Manualy_Added(l2, O.manually_added);
+					name_label.Text = O.last_name + " " + O.first_name + " " + O.license;
+					Manualy_Added(name_label, O.manually_added);
 				}
 				ACounter = ACounter + 1;
 				
