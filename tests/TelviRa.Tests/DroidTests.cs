@@ -1,4 +1,4 @@
-// Issues 2 and 12: the app starts as Android starts it (SplashScreen -> MainActivity -> App) on its main
+// The app starts as Android starts it (SplashScreen -> MainActivity -> App) on its main
 // menu; the Android side: registered renderers draw their controls, the back button, the orientation.
 using System.Linq;
 using Android.Content.PM;

@@ -12,7 +12,7 @@ using static TelviRa.Model.Enums.enums;
 
 namespace TelviRa.Tests
 {
-    /// <summary>Issue 3: create a custom match and load a saved one on DownloadManager3.</summary>
+    /// <summary>Create a custom match and load a saved one on DownloadManager3.</summary>
     [Collection("App")]
     public class LocalMatchTests
     {

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace TelviRa.Tests
 {
-    /// <summary>Issue 4: log on, download an assigned match, request an account, against stubs/Server.</summary>
+    /// <summary>Log on, download an assigned match, request an account, against stubs/Server.</summary>
     [Collection("App")]
     public class RemoteMatchTests : IClassFixture<ServerFixture>
     {

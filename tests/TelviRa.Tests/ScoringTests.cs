@@ -11,7 +11,7 @@ using static TelviRa.Model.Enums.enums;
 namespace TelviRa.Tests
 {
     /// <summary>
-    /// Scoring a set (issue 7): SetFormInterfaceModel as the set pages join it, the set's rules, and
+    /// Scoring a set: SetFormInterfaceModel as the set pages join it, the set's rules, and
     /// the change of ends on the set pages.
     /// </summary>
     [Collection("App")]

@@ -1,4 +1,4 @@
-// Issue 6: set set-up (toss, serve and sides, pre-match sign-off with signatures, starting line-ups).
+// Set set-up (toss, serve and sides, pre-match sign-off with signatures, starting line-ups).
 using System.IO;
 using System.Linq;
 using CustomRenderer;

@@ -13,7 +13,7 @@ using Xunit;
 namespace TelviRa.Tests
 {
     /// <summary>
-    /// Issue 11: upload a match (UploadForm), list, download and restore it, delete local matches and
+    /// Upload a match (UploadForm), list, download and restore it, delete local matches and
     /// restore a backup zip (UploadManager's view model), against stubs/Server.
     /// </summary>
     [Collection("App")]
