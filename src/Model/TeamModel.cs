@@ -152,8 +152,8 @@ namespace TelviRa.Model
             // True when every shirt number occurs once among available players and liberos.
             // Players without a number all share 0, so two of them raise both this error and the
             // missing-number error below.
-            bool dup = Available_team_players.GroupBy(x => x.shirt_number).All(g => g.Count() == 1);
-            if (!dup)
+            bool unique_numbers = Available_team_players.GroupBy(x => x.shirt_number).All(g => g.Count() == 1);
+            if (!unique_numbers)
             {
                 results.errors.Add(new ValidationItem("You have duplicate shirt numbers", "ic_action_delete.png", "ic_action_score_blue.png", "MatchSetup", "team_players"));
                 results.has_errors = true;

@@ -226,8 +226,8 @@ namespace TelviRa.Model.Interface
 
         public Boolean away_team_full()
         {
-            var posfilter = mm.away_team.players.Where(n => n.position > 0).Count();
-            if (posfilter == mm.number_of_players)
+            var on_court = mm.away_team.players.Where(n => n.position > 0).Count();
+            if (on_court == mm.number_of_players)
                 return true;
             else
                 return false;
