@@ -17,16 +17,16 @@ namespace TelviRa.Model
         public Comment()
         {
         }
-        public Comment(string message, Home_Away side, int set, int home_score, int away_score, bool b1 = false, bool b2 = false, bool b3 = false)
+        public Comment(string message, Home_Away side, int set, int home_score, int away_score, bool is_set_comment = false, bool b2 = false, bool b3 = false)
         {
             // A note of the scoresheet: its text, the team it concerns, the set and the score when
-            // it was made; b1: a note of the set (CommentBox's is_set_comment).
+            // it was made, and whether it is a note of the set.
             comment_ecaspe = message;
             this.side = side;
             this.set = set;
             this.home_score = home_score;
             this.away_score = away_score;
-            is_set_comment = b1;
+            this.is_set_comment = is_set_comment;
             time = DateTime.Now;
         }
         public int away_score { get; set; }

@@ -267,12 +267,12 @@ namespace TelviRa.Model
             return Top(Get_Home_Team_Sanction_History());
         }
         /// <summary>
-        /// The heaviest sanction of a player or official: over the whole match with b (to catch a
-        /// card from an earlier set), else in the current set only.
+        /// The heaviest sanction of a player or official: with whole_match over the whole match (to
+        /// catch a card from an earlier set), else in the current set only.
         /// </summary>
-        public SanctionModel Get_Top_Team_Player_Sanction(Home_Away side, string player_id, bool b)
+        public SanctionModel Get_Top_Team_Player_Sanction(Home_Away side, string player_id, bool whole_match)
         {
-            return Top(Sanctions(side, b ? -1 : current_set_id).Where(n => n.id == player_id));
+            return Top(Sanctions(side, whole_match ? -1 : current_set_id).Where(n => n.id == player_id));
         }
         private static SanctionModel Top(IEnumerable<SanctionModel> sanctions)
         {

@@ -453,9 +453,9 @@ namespace TelviRa.Model.Interface
             return mm.Is_Captain_On_Court(side) || mm.Is_Field_Captain_On_Court(side);
         }
         public MatchModel mm { get; set; }
-        public void Save_State(action action, Home_Away side, string ext1 = "", string ext2 = "", bool b = false)
+        public void Save_State(action action, Home_Away side, string ext1 = "", string ext2 = "", bool save_to_server = false)
         {
-            mm.current_set.Save_State(action, side, ext1, ext2, b);
+            mm.current_set.Save_State(action, side, ext1, ext2, save_to_server);
         }
         public void Set_Field_Captain(Home_Away side, PlayerModel p)
         {
