@@ -52,7 +52,7 @@ namespace TelviRa.Model.Api
 
         public async Task<ObservableCollection<APIDownloadItemModel>> Get_Downloads()
         {
-            ObservableCollection<APIDownloadItemModel> team_list = new ObservableCollection<APIDownloadItemModel>();
+            ObservableCollection<APIDownloadItemModel> download_list = new ObservableCollection<APIDownloadItemModel>();
             string data;
             data = await api.GetApiData("context=uploads", Variables.email, Variables.password, false);
             if (data != "")
@@ -62,19 +62,19 @@ namespace TelviRa.Model.Api
                     XmlDocument doc = new XmlDocument();
                     doc.XmlResolver = null;
                     doc.LoadXml(data);
-                    XmlNodeList teams = doc.GetElementsByTagName("downloads");
-                    for (int i = 0; i < teams.Count; i++)
+                    XmlNodeList downloads = doc.GetElementsByTagName("downloads");
+                    for (int i = 0; i < downloads.Count; i++)
                     {
-                        APIDownloadItemModel team = new APIDownloadItemModel();
-                        XmlNode node = teams[i];
+                        APIDownloadItemModel download = new APIDownloadItemModel();
+                        XmlNode node = downloads[i];
 
-                        team.id = Tools.ToInt(node["id"].InnerText);
-                        team.filename = node["filename"].InnerText;
-                        team.uploadtype = node["uploadtype"].InnerText;
-                        team.created_date = DateTime.Parse(node["created_date"].InnerText);
-                        team.match_no = node["match_no"].InnerText;
+                        download.id = Tools.ToInt(node["id"].InnerText);
+                        download.filename = node["filename"].InnerText;
+                        download.uploadtype = node["uploadtype"].InnerText;
+                        download.created_date = DateTime.Parse(node["created_date"].InnerText);
+                        download.match_no = node["match_no"].InnerText;
                         
-                        team_list.Add(team);
+                        download_list.Add(download);
                     }
                 }
                 catch (Exception ex)
@@ -82,7 +82,7 @@ namespace TelviRa.Model.Api
                     Crashes.TrackError(ex);
                 }
             }
-            return team_list;
+            return download_list;
         }
 
 

@@ -115,9 +115,9 @@ namespace TelviRa.Model.Interface
         /// <summary>
         /// local_files is not created here; its getter supplies an empty list on first read.
         /// </summary>
-        public UploadInterfaceModel(string match_model)
+        public UploadInterfaceModel(string match_no)
         {
-            Get_Local_Match(match_model);
+            Get_Local_Match(match_no);
         }
         public void Get_Local_Match(string match_no)
         {
@@ -133,14 +133,14 @@ namespace TelviRa.Model.Interface
             // can invoke it.
             is_busy1 = true;
             this.callback = callback;
-            Variables.gm.sm.LoadFileList(FileLGet_Local_Match_Data_Callback, true, true);
+            Variables.gm.sm.LoadFileList(Get_Local_Match_Data_Callback, true, true);
         }
-        void FileLGet_Local_Match_Data_Callback(ObservableCollection<MatchModelFileInfo> file_list)
+        void Get_Local_Match_Data_Callback(ObservableCollection<MatchModelFileInfo> file_list)
         {
             local_files.Clear();
-            foreach (MatchModelFileInfo mew in file_list)
+            foreach (MatchModelFileInfo info in file_list)
             {
-                local_files.Add(mew);
+                local_files.Add(info);
             }
             // Run the caller's callback once, then drop it so a later load does not fire it again.
             RunCallBack(callback);
