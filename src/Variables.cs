@@ -131,21 +131,13 @@ namespace TelviRa
         /// </summary>
         public static string GetExternalPath()
         {
-            string container = "";
-
-            container = MainActivity.external_backup_path;
-
-            return container;
+            return MainActivity.external_backup_path;
         }
 
         public static string GetInternalSDPath()
         {
-
-            String container = "";
             // Path of Android's primary shared external storage.
-            container = global::Android.OS.Environment.ExternalStorageDirectory.Path.ToString();
-
-            return container;
+            return global::Android.OS.Environment.ExternalStorageDirectory.Path.ToString();
         }
 
 
@@ -156,9 +148,7 @@ namespace TelviRa
         /// </summary>
         public static Environment.SpecialFolder Get_Data_Path()
         {
-            Environment.SpecialFolder specialFolder = Environment.SpecialFolder.Personal;
-
-            return specialFolder;
+            return Environment.SpecialFolder.Personal;
         }
 
         /// <summary>

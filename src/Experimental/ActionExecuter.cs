@@ -99,7 +99,6 @@ namespace TelviRa.Experimental
                         var customAttribute = listAttribute as ActionData;
                         if (customAttribute != null)
                         {
-                            var copy = v[p.Name];
                             p.SetValue(o, v[p.Name]);
                         }
                     }

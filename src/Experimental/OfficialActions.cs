@@ -40,7 +40,7 @@ namespace TelviRa.Experimental
             a = this.MapToAction(o, a, false);
 
             //perform action
-            OfficialModel h = (OfficialModel)this.MapToObject(o, a, true);
+            this.MapToObject(o, a, true);
             a = this.MapToAction(o, a, true);
 
             return a;
@@ -127,7 +127,6 @@ namespace TelviRa.Experimental
                         var customAttribute = listAttribute as ActionData;
                         if (customAttribute != null)
                         {
-                            var copy = v[p.Name];
                             p.SetValue(o, v[p.Name]);
                         }
                     }

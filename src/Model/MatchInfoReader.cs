@@ -82,7 +82,7 @@ namespace TelviRa.Model
                     teamdata.sets_won = Int32.Parse(team["setswon"].InnerText);
 
                 // Functions
-                XmlNodeList functions_node = ((XmlNode)team["functions"]).ChildNodes;
+                XmlNodeList functions_node = team["functions"].ChildNodes;
                 // Team officials take their role through Translate.Trans_Role, so role holds the
                 // translated text that Allowed_Signoff compares against.
                 for (int k = 0; k < functions_node.Count; k++)
@@ -117,7 +117,7 @@ namespace TelviRa.Model
                 }
 
                 // Players
-                XmlNodeList players_nodes = ((XmlNode)team["players"]).ChildNodes;
+                XmlNodeList players_nodes = team["players"].ChildNodes;
                 // Dates and numbers parse with the device's current culture, so the same XML can
                 // read differently on phones with other regional settings.
                 for (int k = 0; k < players_nodes.Count; k++)
@@ -165,7 +165,7 @@ namespace TelviRa.Model
             // For Read all match as array by phases
             //
             // Gets All phases
-            XmlNodeList phases_node = match.GetElementsByTagName("phases"); ;
+            XmlNodeList phases_node = match.GetElementsByTagName("phases");
             // Loop the phases nodes
             for (int n = 0; n < phases_node.Count; n++)
             {

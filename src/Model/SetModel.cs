@@ -278,7 +278,7 @@ namespace TelviRa.Model
         public string get_libro_player(Home_Away side, int pos)
         {
             PlayerModel[] players = side == Home_Away.Home ? home_team_players : away_team_players;
-            int slot = pos - (int)Config.Lpos.Lf11 + 6;
+            int slot = pos - (int)Config.Lpos.Lf11 + COURT_SLOTS;
             if (players == null || slot < 0 || slot >= players.Length || players[slot] == null)
             {
                 return null;

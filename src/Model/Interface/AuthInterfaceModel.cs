@@ -207,12 +207,10 @@ namespace TelviRa.Model.Interface
         /// </summary>
         public string Register()
         {
-            string api_return = Task.Run(async () =>
+            return Task.Run(async () =>
             {
-                string data = await data_reader.api.Register(first_name, last_name, email, password, password_veryfy, team_id);
-                return data;
+                return await data_reader.api.Register(first_name, last_name, email, password, password_veryfy, team_id);
             }).Result;
-            return api_return;
         }
 
         public bool Validatea()
