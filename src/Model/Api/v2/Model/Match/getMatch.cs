@@ -172,9 +172,9 @@ namespace TelviRa.Model.Api.v2.Model.Match
             
             if (referees != null)
             {
-                var Club_Numbers = referees.OrderBy(n => n.referee_province_name).Select(n => n.referee_province_name).Distinct();
+                var Province_Names = referees.OrderBy(n => n.referee_province_name).Select(n => n.referee_province_name).Distinct();
                 // build the main list
-                foreach (var item in Club_Numbers)
+                foreach (var item in Province_Names)
                 {
                     club_list_item matchlist = new club_list_item(true, item);
                     col.Add(matchlist);
