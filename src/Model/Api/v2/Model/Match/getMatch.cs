@@ -22,9 +22,8 @@ namespace TelviRa.Model.Api.v2.Model.Match
         }
         public ObservableCollection<string> GetMatchNumbers(string seriename)
         {
-            IFormatProvider culture = new System.Globalization.CultureInfo("en-US", true);
-            var series = club_matches.Where(n => n.match_seriename == seriename).OrderBy(n => n.match_number).Select(n => n.Match_Number_Date).Distinct();
-            return new ObservableCollection<string>(series);
+            var numbers = club_matches.Where(n => n.match_seriename == seriename).OrderBy(n => n.match_number).Select(n => n.Match_Number_Date).Distinct();
+            return new ObservableCollection<string>(numbers);
         }
     }
     public class club_list_item
@@ -134,8 +133,8 @@ namespace TelviRa.Model.Api.v2.Model.Match
         }
         public ObservableCollection<string> GetMatchNumbers(string seriename)
         {
-            var series = referee_matches.Where(n => n.match_seriename == seriename).OrderBy(n => n.match_number).Select(n => n.match_number).Distinct();
-            return new ObservableCollection<string>(series);
+            var numbers = referee_matches.Where(n => n.match_seriename == seriename).OrderBy(n => n.match_number).Select(n => n.match_number).Distinct();
+            return new ObservableCollection<string>(numbers);
 
         }
     }
