@@ -234,7 +234,7 @@ namespace TelviRa.Views
 		private bool rollBackSetup()
 		{
 
-			bool sv_match = false;
+			bool stop = false;
 			MatchModel m = sf.mm;
 			switch (sf.mm.current_set.setup_state)
 			{
@@ -249,7 +249,7 @@ namespace TelviRa.Views
 					m.current_set.away_team_server_receive = Server_Receive.None;
 					m.current_set.away_team_side = Team_Side.None;
 					m.current_set.setup_state = set_setup_state.side_server;
-					sv_match = false;
+					stop = false;
 					break;
 				case set_setup_state.player_select:
 					// If either team had confirmed players, only the confirmations are cleared and
@@ -259,22 +259,22 @@ namespace TelviRa.Views
                     {
 						m.current_set.home_team_players_confirmed = false;
 						m.current_set.away_team_players_confirmed = false;
-						sv_match = true;
+						stop = true;
 					}
 					else if (m.current_set_id == 0)
 					{
 						m.current_set.setup_state = set_setup_state.signoff;
-						sv_match = false;
+						stop = false;
 					}
 					else if (m.current_set_id == 4 || (m.match_format == match_format.mini && m.current_set_id == 2) ||
 						(m.match_format == match_format.reserves && m.current_set_id == 2))
 					{
 						m.current_set.setup_state = set_setup_state.side_server;
-						sv_match = false;
+						stop = false;
 					}
 					else
 					{
-						sv_match = true;
+						stop = true;
 					}
 					break;
 				// Confirm drops both player confirmations and returns to player_select; the loop
@@ -283,7 +283,7 @@ namespace TelviRa.Views
 					m.current_set.home_team_players_confirmed = false;
 					m.current_set.away_team_players_confirmed = false;
 					m.current_set.setup_state = set_setup_state.player_select;
-					sv_match = false;
+					stop = false;
 					break;
 				default:
 					Console.WriteLine("Default case");
@@ -294,7 +294,7 @@ namespace TelviRa.Views
 			// Runs for every state, including side_server and unknown states, so the state is
 			// saved even when nothing changed.
 			m.current_set.Save_Setup_State();
-			return sv_match;
+			return stop;
 		}
 		private void Cmd_reset_set_Clicked(object sender, EventArgs e)
 		{
@@ -328,15 +328,15 @@ namespace TelviRa.Views
 							// Takes the last five undo entries, oldest first; with fewer than five
 							// entries the array is shorter, so a large step index can fall outside
 							// it and the exception is caught below.
-							UndoItem[] k = sf.mm.current_set.undo_list
+							UndoItem[] last_undos = sf.mm.current_set.undo_list
 							   .Skip(Math.Max(0, sf.mm.current_set.undo_list.Count() - 5))
 							   .Take(5)
 							   .ToArray();
 							// Needs at least two entries; the history buttons pass steps 1 to 4,
 							// so index 0 is never chosen here.
-							if (k != null && k.Count() > 1)
+							if (last_undos != null && last_undos.Count() > 1)
 							{
-								sf.Action_Undo(k[step].id);
+								sf.Action_Undo(last_undos[step].id);
 							}
 						}
 						catch (Exception ex)
@@ -511,30 +511,30 @@ namespace TelviRa.Views
 			{
 				pc = sm.card;
 			}
-			enum_player_cards d = enum_player_cards.None;
+			enum_player_cards new_card = enum_player_cards.None;
 			if (sm == null)
 			{
-				d = enum_player_cards.Yellow;
+				new_card = enum_player_cards.Yellow;
 			}
 			else if (sm.card == enum_player_cards.None)
 			{
-				d = enum_player_cards.Yellow;
+				new_card = enum_player_cards.Yellow;
 			}
 			else if (sm.card == enum_player_cards.Yellow)
 			{
-				d = enum_player_cards.Red;
+				new_card = enum_player_cards.Red;
 			}
 			else if (sm.card == enum_player_cards.Red)
 			{
-				d = enum_player_cards.Red;
+				new_card = enum_player_cards.Red;
 			}
 			if (side == Home_Away.Home)
 			{
 				// The time-waste count is increased before the state is saved, so the saved state
 				// records the updated count.
 				sf.Action_Inc_Home_Team_Time_Waste_Count();
-				sf.Action_Add_Team_Sanction(side, d, "Time Delay", true);
-				if (d == enum_player_cards.Red)
+				sf.Action_Add_Team_Sanction(side, new_card, "Time Delay", true);
+				if (new_card == enum_player_cards.Red)
 				{
 					// A red sanction gives the point to the opponent before the state is saved.
 					sf.mm.current_set.Action_Inc_Team_Score(Home_Away.Away, true);
@@ -548,8 +548,8 @@ namespace TelviRa.Views
 			else
 			{
 				sf.Action_Inc_Away_Team_Time_Waste_Count();
-				sf.Action_Add_Team_Sanction(side, d, "Time Delay", true);
-				if (d == enum_player_cards.Red)
+				sf.Action_Add_Team_Sanction(side, new_card, "Time Delay", true);
+				if (new_card == enum_player_cards.Red)
 				{
 					sf.mm.current_set.Action_Inc_Team_Score(Home_Away.Home, true);
 					sf.mm.current_set.Save_State(enums.action.SV_Red_Sanction, side, sf.mm.current_set.away_team_time_waste.ToString());
@@ -1675,18 +1675,17 @@ namespace TelviRa.Views
                 // The sanction is reset to None first so a cleared sanction does not leave the
                 // previous card on the team button.
                 cmdHometeam.Sanction = enums.enum_player_cards.None;
-                var home_top_sanction = sf.Get_Top_Home_Team_Sanction();
-                if (home_top_sanction != null)
+                var top_sanction = sf.Get_Top_Home_Team_Sanction();
+                if (top_sanction != null)
                 {
-                    cmdHometeam.Sanction = home_top_sanction.card;
+                    cmdHometeam.Sanction = top_sanction.card;
                 }
 
                 cmdAwayTeam.Sanction = enums.enum_player_cards.None;
-                // The variable named for home is reused for the away team's top sanction.
-                home_top_sanction = sf.Get_Top_Away_Team_Sanction();
-                if (home_top_sanction != null)
+                top_sanction = sf.Get_Top_Away_Team_Sanction();
+                if (top_sanction != null)
                 {
-                    cmdAwayTeam.Sanction = home_top_sanction.card;
+                    cmdAwayTeam.Sanction = top_sanction.card;
                 }
 
 
@@ -1696,20 +1695,20 @@ namespace TelviRa.Views
                 // Bench players are ordered by shirt number so bench buttons keep a stable order
                 // between refreshes. Only as many buttons as there are bench players are touched;
                 // buttons past that count keep their earlier state.
-                ObservableCollection<PlayerModel> p2 = new ObservableCollection<PlayerModel>(sf.mm.Get_BenchPlayers(enums.Home_Away.Home, enums.Bench_Select.bench_view).OrderBy(p => p.shirt_number));
-                for (int i = 0; i < p2.Count; i++)
+                ObservableCollection<PlayerModel> bench_players = new ObservableCollection<PlayerModel>(sf.mm.Get_BenchPlayers(enums.Home_Away.Home, enums.Bench_Select.bench_view).OrderBy(p => p.shirt_number));
+                for (int i = 0; i < bench_players.Count; i++)
                 {
                     var p = this.FindByName<VolleyButton>("home_team_bench_" + (i + 1));
-                    p.Player = p2[i];
+                    p.Player = bench_players[i];
                     p.IsVisible = true;
                 }
 
 
-                p2 = new ObservableCollection<PlayerModel>(sf.mm.Get_BenchPlayers(enums.Home_Away.Away, enums.Bench_Select.bench_view).OrderBy(p => p.shirt_number));
-                for (int i = 0; i < p2.Count; i++)
+                bench_players = new ObservableCollection<PlayerModel>(sf.mm.Get_BenchPlayers(enums.Home_Away.Away, enums.Bench_Select.bench_view).OrderBy(p => p.shirt_number));
+                for (int i = 0; i < bench_players.Count; i++)
                 {
                     var p = this.FindByName<VolleyButton>("away_team_bench_" + (i + 1));
-                    p.Player = p2[i];
+                    p.Player = bench_players[i];
                     p.IsVisible = true;
                 }
                 #endregion
@@ -1786,8 +1785,8 @@ namespace TelviRa.Views
                 // The same handler is shared by the right-hand page, so the runtime type decides
                 // which side layout this page expects; if the model's left side disagrees, the
                 // sides are swapped to match this page.
-                String s = this.GetType().ToString();
-                if (s == "TelviRa.Views.SetViewHomeTeamLeft")
+                String page_type = this.GetType().ToString();
+                if (page_type == "TelviRa.Views.SetViewHomeTeamLeft")
                 {
                     if (sf.mm.current_set.left_side_team == enums.Home_Away.Away)
                     {
@@ -1795,7 +1794,7 @@ namespace TelviRa.Views
                     }
 
                 }
-                else if (s == "TelviRa.Views.SetViewHomeTeamRight")
+                else if (page_type == "TelviRa.Views.SetViewHomeTeamRight")
                 {
                     if (sf.mm.current_set.left_side_team == enums.Home_Away.Home)
                     {
@@ -2021,11 +2020,10 @@ namespace TelviRa.Views
             TelviRa.Model.PlayerModel current_player = click_libero.Player;
             if (current_player != null)
             {
-                string s = "Unable to play";
-                s = "Unable to play";
+                string information = "Unable to play";
                 // Injured or set-banned liberos get the disabled options; once a libero has
                 // played, the played option is off too.
-                PlayerAction PlayerActionPage = new PlayerAction(true, false, current_player.injured || current_player.set_ban, current_player.injured || current_player.liberal_played || current_player.set_ban, !current_player.injured && !current_player.set_ban, s);
+                PlayerAction PlayerActionPage = new PlayerAction(true, false, current_player.injured || current_player.set_ban, current_player.injured || current_player.liberal_played || current_player.set_ban, !current_player.injured && !current_player.set_ban, information);
                 if (FixDoubleClick(PlayerActionPage))
                 {
                     PlayerActionPage.Disappearing += (sender2, e1) => {
