@@ -765,7 +765,7 @@ namespace TelviRa.Views
                 {
                     if (side == enums.Home_Away.Home)
                     {
-                        ObservableCollection<PlayerModel> pml = new ObservableCollection<PlayerModel>(sf.mm.Get_BenchPlayers(enums.Home_Away.Home, enums.Bench_Select.Available, sf.mm.current_set_id).Cast<PlayerModel>().OrderBy(n => n.shirt_number));
+                        ObservableCollection<PlayerModel> home_players = new ObservableCollection<PlayerModel>(sf.mm.Get_BenchPlayers(enums.Home_Away.Home, enums.Bench_Select.Available, sf.mm.current_set_id).Cast<PlayerModel>().OrderBy(n => n.shirt_number));
                         //Libero can only come in to place of back row
                         if (Variables.liberos_active == true & sanction == enums.enum_player_cards.None)
                         {
@@ -775,14 +775,14 @@ namespace TelviRa.Views
                             {
                                 // Each libero slot is filled only when that libero exists, so the
                                 // list can have zero, one or two liberos added.
-                                if (((Collection<PlayerModel>)sf.interface_home_team_player_libro)[0] != null)
+                                if (sf.interface_home_team_player_libro[0] != null)
                                 {
-                                    pml.Add(((Collection<PlayerModel>)sf.interface_home_team_player_libro)[0]);
+                                    home_players.Add(sf.interface_home_team_player_libro[0]);
                                 }
 
-                                if (((Collection<PlayerModel>)sf.interface_home_team_player_libro)[1] != null)
+                                if (sf.interface_home_team_player_libro[1] != null)
                                 {
-                                    pml.Add(((Collection<PlayerModel>)sf.interface_home_team_player_libro)[1]);
+                                    home_players.Add(sf.interface_home_team_player_libro[1]);
                                 }
                             }
                         }
@@ -790,15 +790,15 @@ namespace TelviRa.Views
                         // The picker is created only when there is at least one candidate.
                         // Otherwise PlayerSelectPage stays null and the no-player path below is
                         // used.
-                        if (((Collection<PlayerModel>)pml).Count > 0)
+                        if (home_players.Count > 0)
                         {
-                            PlayerSelectPage = new PlayerBenchSelect(enums.Home_Away.Home, pml, false, "");
+                            PlayerSelectPage = new PlayerBenchSelect(enums.Home_Away.Home, home_players, false, "");
                         }
                         
                     }
                     else
                     {
-                        ObservableCollection<PlayerModel> pma = new ObservableCollection<PlayerModel>(sf.mm.Get_BenchPlayers(enums.Home_Away.Away, enums.Bench_Select.Available, sf.mm.current_set_id).Cast<PlayerModel>().OrderBy(n => n.shirt_number));
+                        ObservableCollection<PlayerModel> away_players = new ObservableCollection<PlayerModel>(sf.mm.Get_BenchPlayers(enums.Home_Away.Away, enums.Bench_Select.Available, sf.mm.current_set_id).Cast<PlayerModel>().OrderBy(n => n.shirt_number));
 
                         // This is the same back-row libero rule as for the home side, applied to
                         // the away liberos.
@@ -806,21 +806,21 @@ namespace TelviRa.Views
                         {
                             if (selected_player.position == 1 || selected_player.position == 5 || selected_player.position == 6)
                             {
-                                if (((Collection<PlayerModel>)sf.interface_away_team_player_libro)[0] != null)
+                                if (sf.interface_away_team_player_libro[0] != null)
                                 {
-                                    pma.Add(((Collection<PlayerModel>)sf.interface_away_team_player_libro)[0]);
+                                    away_players.Add(sf.interface_away_team_player_libro[0]);
                                 }
 
-                                if (((Collection<PlayerModel>)sf.interface_away_team_player_libro)[1] != null)
+                                if (sf.interface_away_team_player_libro[1] != null)
                                 {
-                                    pma.Add(((Collection<PlayerModel>)sf.interface_away_team_player_libro)[1]);
+                                    away_players.Add(sf.interface_away_team_player_libro[1]);
                                 }
                             }
                         }
 
-                        if (((Collection<PlayerModel>)pma).Count > 0)
+                        if (away_players.Count > 0)
                         {
-                            PlayerSelectPage = new PlayerBenchSelect(enums.Home_Away.Away, pma, false, "");
+                            PlayerSelectPage = new PlayerBenchSelect(enums.Home_Away.Away, away_players, false, "");
                         }
                         
                     }
@@ -879,17 +879,17 @@ namespace TelviRa.Views
 
                 modalPage.Disappearing += (sender2, e2) =>
                 {
-                    ObservableCollection<PlayerModel> pma;
+                    ObservableCollection<PlayerModel> players;
                     if (side == enums.Home_Away.Home)
                     {
-                        pma = new ObservableCollection<PlayerModel>(sf.mm.home_team_players.Cast<PlayerModel>().Where(n => n.position > 0 && n.liberals == false));
+                        players = new ObservableCollection<PlayerModel>(sf.mm.home_team_players.Cast<PlayerModel>().Where(n => n.position > 0 && n.liberals == false));
                     }
                     else
                     {
-                        pma = new ObservableCollection<PlayerModel>(sf.mm.away_team_players.Cast<PlayerModel>().Where(n => n.position > 0 && n.liberals == false));
+                        players = new ObservableCollection<PlayerModel>(sf.mm.away_team_players.Cast<PlayerModel>().Where(n => n.position > 0 && n.liberals == false));
                     }
 
-                    PlayerSelectPage = new PlayerBenchSelect(side, pma, false, "Select Field Captain", true, true);
+                    PlayerSelectPage = new PlayerBenchSelect(side, players, false, "Select Field Captain", true, true);
 
                     // The picker was just created, so this check is always true.
                     if (PlayerSelectPage != null)
@@ -1125,18 +1125,18 @@ namespace TelviRa.Views
         private void Display_Other_Team_Will_Win(enums.Home_Away side, PlayerModel original_player, enums.enum_player_cards sanction, bool save = false)
         {
 
-            String teamMoreSwaps = "";
+            String side_win = "";
 
             if (side == enums.Home_Away.Home)
             {
-                teamMoreSwaps = "Away";
+                side_win = "Away";
             }
             else
             {
-                teamMoreSwaps = "Home";
+                side_win = "Home";
             }
 
-            DialogMessage modalPage = new DialogMessage("Win", "The " + teamMoreSwaps + " Team Will Win, Are You Sure?");
+            DialogMessage modalPage = new DialogMessage("Win", "The " + side_win + " Team Will Win, Are You Sure?");
 
             if (FixDoubleClick(modalPage) == true)
             {
@@ -1290,15 +1290,15 @@ namespace TelviRa.Views
             // team wins unless the official cancels.
             if (players.Count == 0)
             {
-                string teamMoreSwaps = "";
+                string side_win = "";
 
                 if (side == enums.Home_Away.Home)
                 {
-                    teamMoreSwaps = "Away";
+                    side_win = "Away";
                 }
                 else
                 {
-                    teamMoreSwaps = "Home";
+                    side_win = "Home";
                 }
 
                 if (selected_player.liberals == true)
@@ -1308,7 +1308,7 @@ namespace TelviRa.Views
                 else
                 {
 
-                    DialogMessage modalPage = new DialogMessage("Win", "The " + teamMoreSwaps + " Team Will Win, Are You Sure?");
+                    DialogMessage modalPage = new DialogMessage("Win", "The " + side_win + " Team Will Win, Are You Sure?");
 
                     if (FixDoubleClick(modalPage) == true)
                     {
@@ -1591,7 +1591,7 @@ namespace TelviRa.Views
 
                 if (sanction != null)
                 {
-                    cmdAwayTeam.Sanction = (enums.enum_player_cards)sanction.card;
+                    cmdAwayTeam.Sanction = sanction.card;
                 }
 
                 // Bench buttons are filled in shirt-number order. Buttons beyond the bench count
@@ -1885,14 +1885,14 @@ namespace TelviRa.Views
                     {
                         case TelviRa.Model.Enums.enums.Home_Away.Home:
 
-                            SetViewHomeTeamLeft set1 = new SetViewHomeTeamLeft();
-                            Application.Current.MainPage.Navigation.PushModalAsync(set1);
+                            SetViewHomeTeamLeft left_page = new SetViewHomeTeamLeft();
+                            Application.Current.MainPage.Navigation.PushModalAsync(left_page);
                             break;
 
                         default:
 
-                            SetViewHomeTeamRight set2 = new SetViewHomeTeamRight();
-                            Application.Current.MainPage.Navigation.PushModalAsync(set2);
+                            SetViewHomeTeamRight right_page = new SetViewHomeTeamRight();
+                            Application.Current.MainPage.Navigation.PushModalAsync(right_page);
 
                             break;
                     }
