@@ -438,10 +438,10 @@ namespace TelviRa.Views
             {
                 return;
             }
-            Task<bool> test = DisplayAlert("Alert!", "Are you sure?", "Yes", "No");
+            Task<bool> answer = DisplayAlert("Alert!", "Are you sure?", "Yes", "No");
             // ContinueWith does not run on the UI thread. The modal page is therefore popped
             // through Device.BeginInvokeOnMainThread.
-            test.ContinueWith((task) =>
+            answer.ContinueWith((task) =>
             {
                 if (task.Result == true)
                 {                    
