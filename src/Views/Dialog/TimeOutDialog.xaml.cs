@@ -25,8 +25,8 @@ namespace TelviRa.Views.Dialog
             TitleLabel.Text = titleText;
             CloseButton.Text = closeButtonText;
 
-            // A value of 0 starts no timer, so the label stays empty.
-            if ((int)this.time_out_timer != 0)
+            // None starts no timer, so the label stays empty.
+            if (this.time_out_timer != enums.time_out.None)
             {
                 Start_timer();
             }
