@@ -365,7 +365,6 @@ namespace TelviRa.Views {
         }
         
         private bool Validate() {
-            Model.SetModel S = sf.mm.current_set;
             // The set counts as complete only when the set model reports the end of the game.
             // Otherwise Done asks before leaving.
             if (sf.mm.current_set.Check_IF_End_Game()) {

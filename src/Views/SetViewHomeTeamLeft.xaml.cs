@@ -1071,7 +1071,6 @@ namespace TelviRa.Views
                 }
                 else
                 {
-                    int player_pos = original_player.position;
                     if (sanction == enums.enum_player_cards.None)
                     {
                         // Court slots are zero-based here, so position 1 maps to index 0.

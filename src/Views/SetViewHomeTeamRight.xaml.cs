@@ -996,10 +996,6 @@ namespace TelviRa.Views
                 }
             }
 
-            // This value is captured before the swap changes the lineup, but it is not used
-            // afterwards.
-            int ori_position = original_player.position;
-
             if (sanction == enums.enum_player_cards.None)
             {
 
